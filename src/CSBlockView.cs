@@ -1,0 +1,6 @@
+/// <summary>
+/// Common base for block views; adds nothing to CSExecutableView.
+/// </summary>
+public abstract class CSBlockView : CSExecutableView {
+	
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Base for single commands; commandType names the kind of action.
+/// </summary>
+public abstract class CSCommandModel : CSExecutableModel {
+  public CSCommandType commandType;
+}
