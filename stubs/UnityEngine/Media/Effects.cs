@@ -1,0 +1,32 @@
+// Stand-in for UnityEngine (Unity 5.x): particles, uGUI Canvas and render settings, which keep state only.
+namespace UnityEngine
+{
+    public class ParticleSystem : Component
+    {
+        private bool mPlaying;
+
+        public bool enableEmission { get; set; } = true;
+        public bool isPlaying { get { return mPlaying; } }
+        public bool isStopped { get { return !mPlaying; } }
+
+        public void Play()
+        {
+            mPlaying = true;
+        }
+
+        public void Stop()
+        {
+            mPlaying = false;
+        }
+    }
+
+    public class Canvas : Behaviour
+    {
+    }
+
+    public sealed class RenderSettings
+    {
+        public static Color fogColor { get; set; } = Color.gray;
+        public static float fogDensity { get; set; } = 0.01f;
+    }
+}
