@@ -103,7 +103,7 @@ public class CSEditorController : MonoBehaviour
 		}
 
 		// Don't edit if camera is taking picture.
-		if (Camera.main.gameObject.GetComponent<CameraFSM>().state == CSCameraState.TAKING_PICTURE) {
+		if (Camera.main.gameObject.GetComponent<CameraFSM>().state == CameraState.TakingPicture) {
 			return;
 		}
 

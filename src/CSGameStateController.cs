@@ -34,6 +34,7 @@ public class CSGameStateController : MonoBehaviour
 	public static string MainMenu = "MainMenu";
 	public static string StudioMenu = "StudioMenu";
 	public static string FSPlatformer = "Platformer";
+	public const string AppVersion = CSAnalytics.BUNDLE_VERSION;
 	
   public GameObject WaitingPrefab;
   public GameObject PopupPrefab;

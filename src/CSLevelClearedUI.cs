@@ -3,8 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Level-cleared card: flings in reward tiles, flies coins to the score card, then fades the win
-/// text.
+/// Level-cleared card: flings in reward tiles, then flies coins to the score card.
 /// </summary>
 public class CSLevelClearedUI : MonoBehaviour
 {
@@ -131,216 +130,103 @@ public class CSLevelClearedUI : MonoBehaviour
 
 	
 	/// <summary>
-	/// Only one reward list is shown, checked in the order commands, events, conditionals, loops. A
-	/// list is skipped when it has more than three entries, and the next list is tried instead.
+	/// Only one reward is shown, checked in the order commands, events, conditional, loop. A list is
+	/// skipped when it has more than three entries, and the next reward is tried instead. The tiles
+	/// only show the reward: GiveRewards has granted it before the card opens.
 	/// </summary>
 	IEnumerator OpenSequence()
 	{
-		
-		GameObject mWonLeveLText = GameObject.Find("GameStateController").GetComponent<CSGameStateController>().mWonLevelTextInstance;
-		mWonLeveLText.GetComponent<TweenScale>().enabled = true;
-		
 		yield return new WaitForSeconds(0.5f);
 
-		// When the game is finished, no rewards or coins are shown and the win text is hidden.
-		if (CSMissionProxy.gameComplete)
+		int i;
+		// Caps rewards at three, one per star slot.
+		int starsLeft = 3;
+		
+		if (rewardModel != null)
 		{
-			// if the game is complete, don't show anything
-			GameObject mainText = mWonLeveLText.transform.Find("LevelComplete").gameObject;
-			NGUITools.SetActive(mainText, false);
-			yield return new WaitForSeconds(0.5f);
-		}
-		else
-		{
-			int i;
-			// Caps rewards at three, one per star slot.
-			int starsLeft = 3;
-			
-			if (rewardModel != null)
+			// show a reward coming into score card
+			GameObject tileObj = null;
+			// if rewards available are not more than starsLeft
+			if (rewardModel.commands != null && rewardModel.commands.Count <= starsLeft)
 			{
-				// show a reward coming into score card
-				GameObject tileObj = null;
-				// if rewards available are not more than starsLeft
-				if (rewardModel.CommandList != null && rewardModel.CommandList.Count <= starsLeft)
+				foreach (CSCommandType commandType in rewardModel.commands)
 				{
-					foreach (CSCommandType commandType in rewardModel.CommandList)
-					{
-						switch (commandType)
-						{
-						case CSCommandType.MoveForward:
-							tileObj = CreateRewardTileAndTweenIn(CommandTilePrefab);
-							CSMoveModel move = tileObj.GetComponent<CSMoveModel>();
-							move.canFillUpgrades = false;
-							CSMoveView moveView = tileObj.GetComponent<CSMoveView>();
-							moveView.Refresh(move);
-							CSFacade.inventoryController.UnlockItem(new CSUnlockableItemId(CSUnlockableItemId.TypeId.Command, move.id));
-							break;
-						case CSCommandType.TurnLeft:
-							tileObj = CreateRewardTileAndTweenIn(CommandTilePrefab);
-							CSTurnLeftModel left = tileObj.GetComponent<CSTurnLeftModel>();
-							left.canFillUpgrades = false;
-							CSTurnLeftView leftView = tileObj.GetComponent<CSTurnLeftView>();
-							leftView.Refresh(left);
-							CSFacade.inventoryController.UnlockItem(new CSUnlockableItemId(CSUnlockableItemId.TypeId.Command, left.id));
-							break;
-						case CSCommandType.TurnRight:
-							tileObj = CreateRewardTileAndTweenIn(CommandTilePrefab);
-							CSTurnRightModel right = tileObj.GetComponent<CSTurnRightModel>();
-							right.canFillUpgrades = false;
-							CSTurnRightView rightView = tileObj.GetComponent<CSTurnRightView>();
-							rightView.Refresh(right);
-							CSFacade.inventoryController.UnlockItem(new CSUnlockableItemId(CSUnlockableItemId.TypeId.Command, right.id));
-							break;
-						case CSCommandType.CollectCoin:
-							tileObj = CreateRewardTileAndTweenIn(CommandTilePrefab);
-							CSCollectCoinModel coin = tileObj.GetComponent<CSCollectCoinModel>();
-							coin.canFillUpgrades = false;
-							CSCollectCoinView coinView = tileObj.GetComponent<CSCollectCoinView>();
-							coinView.Refresh(coin);
-							CSFacade.inventoryController.UnlockCommand(CSCommandType.CollectCoin);
-							break;
-						case CSCommandType.JumpForward:
-							tileObj = CreateRewardTileAndTweenIn(CommandTilePrefab);
-							CSJumpForwardModel jump = tileObj.GetComponent<CSJumpForwardModel>();
-							jump.canFillUpgrades = false;
-							CSJumpForwardView jumpView = tileObj.GetComponent<CSJumpForwardView>();
-							jumpView.Refresh(jump);
-							CSFacade.inventoryController.UnlockItem(new CSUnlockableItemId(CSUnlockableItemId.TypeId.Command, jump.id));
-							break;
-
-						// An unhandled type leaves tileObj as the previous tile, or null for the
-						// first entry, and the particle and throw-out calls below then use that
-						// value.
-						default:
-							break;
-						}
-						
-						CreateGlowyParticles(tileObj);
-						yield return new WaitForSeconds(1f);
-						
-						TweenRewardOut(tileObj);
-						starsLeft = starsLeft - 1;
-						yield return new WaitForSeconds(0.2f);
-						
-					}
-				}
-				else if (rewardModel.EventList != null && rewardModel.EventList.Count <= starsLeft)
-				{
-					foreach (CSEventType eventType in rewardModel.EventList)
-					{
-						switch (eventType)
-						{
-						case CSEventType.OnClick:
-							tileObj = CreateRewardTileAndTweenIn(EventTilePrefab);
-							CSOnClickModel click = tileObj.GetComponent<CSOnClickModel>();
-							CSFacade.inventoryController.UnlockItem(new CSUnlockableItemId(CSUnlockableItemId.TypeId.Event, click.id));
-							break;
-						case CSEventType.WhenCollect:
-							tileObj = CreateRewardTileAndTweenIn(EventTilePrefab);
-							CSWhenCollectModel when = tileObj.GetComponent<CSWhenCollectModel>();
-							CSFacade.inventoryController.UnlockItem(new CSUnlockableItemId(CSUnlockableItemId.TypeId.Event, when.id));
-							break;
-						case CSEventType.WhenHitWall:
-							tileObj = CreateRewardTileAndTweenIn(EventTilePrefab);
-							CSWhenHitWallModel hit = tileObj.GetComponent<CSWhenHitWallModel>();
-							CSFacade.inventoryController.UnlockItem(new CSUnlockableItemId(CSUnlockableItemId.TypeId.Event, hit.id));
-							break;
-
-						default:
-							break;
-						}
-						
-						CreateGlowyParticles(tileObj);
-						yield return new WaitForSeconds(1f);
-						
-						TweenRewardOut(tileObj);
-						starsLeft = starsLeft - 1;
-						yield return new WaitForSeconds(1f);
-					}
-				}
-				else if (rewardModel.ConditionalList != null && rewardModel.ConditionalList.Count <= starsLeft)
-				{
-					foreach (int count in rewardModel.ConditionalList)
-					{
-						tileObj = CreateRewardTileAndTweenIn(ConditionalTilePrefab);
-						
-						CSRepeatNModel repeatN = tileObj.GetComponent<CSRepeatNModel>();
-						// from ConfigureModel
-						repeatN.count = repeatN.maxCount;
-						// The maxCount set above is read when the item is restocked here.
-						CSFacade.inventoryController.StockCount(new CSUnlockableItemId(CSUnlockableItemId.TypeId.Conditional, repeatN.id));
-						CSParameterView parameterView = tileObj.GetComponentInChildren<CSParameterView>();
-						// The reward count from the model replaces the number shown on the tile.
-						parameterView.text = count;
-						parameterView.Refresh();
-
-						CreateGlowyParticles(tileObj);
-						yield return new WaitForSeconds(1f);
-						
-						TweenRewardOut(tileObj);
-						starsLeft = starsLeft - 1;
-						yield return new WaitForSeconds(1f);
-					}
-				}
-				else if (rewardModel.LoopList != null && rewardModel.LoopList.Count <= starsLeft)
-				{
-					foreach (int count in rewardModel.LoopList)
-					{
-						tileObj = CreateRewardTileAndTweenIn(LoopTilePrefab);
-						
-						CSRepeatModel repeat= tileObj.GetComponent<CSRepeatModel>();
-						// from ConfigureModel
-						repeat.count = repeat.maxCount;
-						CSFacade.inventoryController.StockCount(new CSUnlockableItemId(CSUnlockableItemId.TypeId.Loop, repeat.id));
-						CSParameterView parameterView = tileObj.GetComponentInChildren<CSParameterView>();
-						parameterView.text = count;
-						parameterView.Refresh();
-						
-						CreateGlowyParticles(tileObj);
-						yield return new WaitForSeconds(1f);
-						
-						TweenRewardOut(tileObj);
-						starsLeft = starsLeft - 1;
-						yield return new WaitForSeconds(1f);
-					}
+					tileObj = CreateRewardTileAndTweenIn(CommandTilePrefab);
+					// The tile's default model, retyped, makes its view show the rewarded command.
+					CSCommandView commandView = tileObj.GetComponent<CSCommandView>();
+					CSCommandModel commandModel = (CSCommandModel)commandView.CreateDefaultModel();
+					commandModel.commandType = commandType;
+					commandView.model = commandModel;
+					
+					CreateGlowyParticles(tileObj);
+					yield return new WaitForSeconds(1f);
+					
+					TweenRewardOut(tileObj);
+					starsLeft = starsLeft - 1;
+					yield return new WaitForSeconds(0.2f);
+					
 				}
 			}
-			
-			if (numStars > 0)
+			else if (rewardModel.events != null && rewardModel.events.Count <= starsLeft)
 			{
-				float delay = 0;
-				const float kDelayTime = 0.25f;
-
-				// For each star, move a gold "coin" to the score card
-				int starOffset = 3 - oldStarsEarned;
-				for (i = 0; i < numStars; ++i)
+				foreach (CSEventType eventType in rewardModel.events)
 				{
-					Stars[i+starOffset].SetActive(true);
-					GameObject coin = Coins[i];
-					coin.SetActive(true);
-
-					// Coins start 0.25 s apart, so three coins land at 1.0, 1.25 and 1.5 s. The
-					// oncomplete handler takes the coin as its parameter.
-					Hashtable data = iTween.Hash(
-						"position", CoinTarget.transform.position,
-						"islocal", false,
-						"delay", delay,
-						"time", 1f,
-						"easetype", iTween.EaseType.easeInQuad,
-						"oncompletetarget", gameObject,
-						"oncomplete", "OnCoinTweenComplete",
-						"oncompleteparams", coin);
-
-					iTween.MoveTo(coin, data);
-					delay += kDelayTime; 
+					tileObj = CreateRewardTileAndTweenIn(EventTilePrefab);
+					tileObj.GetComponent<CSEventView>().model = CSEventModel.CreateModelFromType(eventType);
+					
+					CreateGlowyParticles(tileObj);
+					yield return new WaitForSeconds(1f);
+					
+					TweenRewardOut(tileObj);
+					starsLeft = starsLeft - 1;
+					yield return new WaitForSeconds(1f);
 				}
 			}
+			else if (rewardModel.conditional || rewardModel.loop)
+			{
+				// The conditional and loop tiles show their prefab's own block.
+				tileObj = CreateRewardTileAndTweenIn(rewardModel.conditional ? ConditionalTilePrefab : LoopTilePrefab);
 
-			yield return new WaitForSeconds(0.5f);
+				CreateGlowyParticles(tileObj);
+				yield return new WaitForSeconds(1f);
+				
+				TweenRewardOut(tileObj);
+				starsLeft = starsLeft - 1;
+				yield return new WaitForSeconds(1f);
+			}
 		}
 		
-		// Fade the text element owned by the GameStateControllerInstance
-		mWonLeveLText.GetComponent<CSWonLevelText>().FadeText();
+		if (numStars > 0)
+		{
+			float delay = 0;
+			const float kDelayTime = 0.25f;
+
+			// For each star, move a gold "coin" to the score card
+			int starOffset = 3 - oldStarsEarned;
+			for (i = 0; i < numStars; ++i)
+			{
+				Stars[i+starOffset].SetActive(true);
+				GameObject coin = Coins[i];
+				coin.SetActive(true);
+
+				// Coins start 0.25 s apart, so three coins land at 1.0, 1.25 and 1.5 s. The
+				// oncomplete handler takes the coin as its parameter.
+				Hashtable data = iTween.Hash(
+					"position", CoinTarget.transform.position,
+					"islocal", false,
+					"delay", delay,
+					"time", 1f,
+					"easetype", iTween.EaseType.easeInQuad,
+					"oncompletetarget", gameObject,
+					"oncomplete", "OnCoinTweenComplete",
+					"oncompleteparams", coin);
+
+				iTween.MoveTo(coin, data);
+				delay += kDelayTime; 
+			}
+		}
+
+		yield return new WaitForSeconds(0.5f);
 	}
 	
 	/// <summary>

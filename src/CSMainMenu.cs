@@ -33,7 +33,7 @@ public class CSMainMenu : MonoBehaviour
 		if (null != CSParseUser.CurrentUser) {
 			CSParseUser user = CSParseUser.CurrentUser;
 			// Default value for the role property is not null!
-			if (null != user.role && user.role.roleId == CSParseRole.Role.Developer) {
+			if (null != user.role && user.role.roleId == (int)UserRole.Role.developer) {
 				Debug.Log("developer");
 				devCheatsBtn.SetActive(true);
 			}

@@ -8,9 +8,8 @@ using System.Collections.Generic;
 /// </summary>
 public class CSScriptableTypeUtility {
     /// <summary>
-    /// A kind missing from this table makes GetResourcePath warn and return an empty string. Coin
-    /// appears twice, at the head and the tail of the FS block, so class initialization throws
-    /// ArgumentException and every static member of this class then fails.
+    /// A kind missing from this table makes GetResourcePath warn and return an empty string.
+    /// FSCoin is Coin, so the one Coin entry serves both names.
     /// </summary>
     private static Dictionary<CSScriptableType, string> ScriptableResources = new Dictionary<CSScriptableType, string> {
         // foo resources
@@ -57,7 +56,6 @@ public class CSScriptableTypeUtility {
         { CSScriptableType.FSLava, "FSProps/FSLava" },
         { CSScriptableType.FSSpikes, "FSProps/FSSpikes" },
         { CSScriptableType.FSBoulder, "FSProps/FSBoulder" },
-        { CSScriptableType.FSCoin, "FSProps/FSCoin" }
 
     };
 

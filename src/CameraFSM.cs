@@ -10,6 +10,10 @@ public enum CameraState
 	EditorDisplay,
 	EditorEdit,
 	Cutscene,
+	Scripted,
+	StudioEditing,
+	StudioPlaying,
+	TakingPicture,
 }
 
 /// <summary>

@@ -4,14 +4,32 @@ using UnityEngine;
 /// Top-level shop category of an item.
 /// </summary>
 public enum ItemCategoryType {
+    None,
     Foos,
     Objects,
-    Iaps
+    Iaps,
+    Characters,
+    Settings,
+    Themes,
+    Sales,
+    Commands
 }
 
 public enum ItemSubcategoryType {
+    None,
+    // character subcategory types
+    CharacterFoo,
+    CharacterPet,
+    CharacterEnemy,
     // object subcategory types
-    ObjectBlock
+    ObjectCollectible,
+    ObjectHazard,
+    ObjectBlock,
+    ObjectProp,
+    // setting subcategory types
+    SettingBackground,
+    SettingSign,
+    SettingSticker
 }
 
 /// <summary>

@@ -117,7 +117,7 @@ public class LoginController : MonoBehaviour {
 		}
 	}
 
-	public static IEnumerable GetChildProfiles()
+	public static IEnumerable<ChildProfile> GetChildProfiles()
 	{
 		return mChildProfiles.Values;
 	}

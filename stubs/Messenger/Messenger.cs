@@ -14,7 +14,6 @@ public static class Messenger
     public static List<string> permanentMessages = new List<string>();
 
     static MessengerHelper sHelper;
-    static bool sHadHelper;
 
     public static void MarkAsPermanent(string eventType)
     {
@@ -113,10 +112,6 @@ public static class Messenger
     /// <summary>The listeners of an event, or null when it has none; a listener of another signature throws.</summary>
     static T Listeners<T>(string eventType) where T : class
     {
-        if (sHadHelper && sHelper == null)
-        {
-            EnsureHelper();
-        }
         Delegate d;
         if (!eventTable.TryGetValue(eventType, out d) || d == null)
         {
@@ -135,25 +130,25 @@ public static class Messenger
     {
         if (sHelper == null)
         {
-            if (sHadHelper)
-            {
-                // The helper only goes with an engine reset; the old world's listeners go with it.
-                eventTable.Clear();
-                permanentMessages.Clear();
-            }
-            GameObject go = new GameObject("MessengerHelper");
-            UnityEngine.Object.DontDestroyOnLoad(go);
-            sHelper = go.AddComponent<MessengerHelper>();
-            sHadHelper = true;
+            sHelper = new GameObject("MessengerHelper").AddComponent<MessengerHelper>();
         }
+    }
+
+    internal static void HelperGone(MessengerHelper helper)
+    {
+        if (sHelper == helper)
+        {
+            sHelper = null;
+        }
+        Cleanup();
     }
 }
 
-/// <summary>Kept across loads; clears the non-permanent listeners after each scene load.</summary>
+/// <summary>A scene object: when a scene load unloads it, the non-permanent listeners go, before the new scene wakes.</summary>
 public sealed class MessengerHelper : MonoBehaviour
 {
-    void OnLevelWasLoaded(int level)
+    void OnDestroy()
     {
-        Messenger.Cleanup();
+        Messenger.HelperGone(this);
     }
 }

@@ -119,22 +119,17 @@ namespace UnityEngine
         // The world box around a local box (center, half size), through the transform's rotation and scale.
         protected void LocalBoxToWorld(Vector3 center, Vector3 half, out Vector3 min, out Vector3 max)
         {
-            min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-            max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
             Transform t = transform;
-            for (int corner = 0; corner < 8; corner++)
-            {
-                Vector3 local = new Vector3(
-                    center.x + ((corner & 1) != 0 ? half.x : -half.x),
-                    center.y + ((corner & 2) != 0 ? half.y : -half.y),
-                    center.z + ((corner & 4) != 0 ? half.z : -half.z));
-                Vector3 p = t.TransformPoint(local);
-                for (int i = 0; i < 3; i++)
-                {
-                    min[i] = Math.Min(min[i], p[i]);
-                    max[i] = Math.Max(max[i], p[i]);
-                }
-            }
+            Vector3 c = t.TransformPoint(center);
+            Vector3 ax = t.TransformPoint(center + new Vector3(half.x, 0f, 0f)) - c;
+            Vector3 ay = t.TransformPoint(center + new Vector3(0f, half.y, 0f)) - c;
+            Vector3 az = t.TransformPoint(center + new Vector3(0f, 0f, half.z)) - c;
+            Vector3 e = new Vector3(
+                Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x),
+                Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y),
+                Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
+            min = c - e;
+            max = c + e;
         }
     }
 

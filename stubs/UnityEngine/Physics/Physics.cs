@@ -258,6 +258,12 @@ namespace UnityEngine
                 bodies[rb] = body;
             }
 
+            if (bodies.Count == 0)
+            {
+                previousContacts = new List<Contact>();
+                return;
+            }
+
             List<Shape> shapes = new List<Shape>();
             foreach (Collider c in LiveColliders())
             {
@@ -284,13 +290,30 @@ namespace UnityEngine
                 shapes.Add(s);
             }
 
+            // Pairs near enough to matter this step; at least one of the two has a rigidbody.
+            List<Shape[]> near = new List<Shape[]>();
+            for (int i = 0; i < shapes.Count; i++)
+            {
+                if (shapes[i].body == null)
+                {
+                    continue;
+                }
+                for (int j = 0; j < shapes.Count; j++)
+                {
+                    if (j != i && (j > i || shapes[j].body == null) && Near(shapes[i], shapes[j]))
+                    {
+                        near.Add(new[] { shapes[i], shapes[j] });
+                    }
+                }
+            }
+
             // Push bodies out of solid colliders: a few passes, each resolving the vertical
             // contacts first so that bodies slide over seams between ground tiles.
             for (int pass = 0; pass < 3; pass++)
             {
                 for (int phase = 0; phase < 2; phase++)
                 {
-                    foreach (Shape[] pair in Pairs(shapes, s => s.body != null && s.body.dynamic))
+                    foreach (Shape[] pair in near)
                     {
                         Resolve(pair[0], pair[1], phase == 0);
                     }
@@ -303,7 +326,7 @@ namespace UnityEngine
             {
                 taking.Add(s.collider);
             }
-            foreach (Shape[] pair in Pairs(shapes, s => s.body != null))
+            foreach (Shape[] pair in near)
             {
                 Contact k = FindContact(pair[0], pair[1]);
                 if (k != null)
@@ -327,23 +350,13 @@ namespace UnityEngine
             }
         }
 
-        // Each unordered pair once, where at least the first of the two passes the test.
-        static IEnumerable<Shape[]> Pairs(List<Shape> shapes, Func<Shape, bool> test)
+        static bool Near(Shape s1, Shape s2)
         {
-            for (int i = 0; i < shapes.Count; i++)
-            {
-                if (!test(shapes[i]))
-                {
-                    continue;
-                }
-                for (int j = 0; j < shapes.Count; j++)
-                {
-                    if (j != i && (j > i || !test(shapes[j])))
-                    {
-                        yield return new[] { shapes[i], shapes[j] };
-                    }
-                }
-            }
+            const float m = 0.1f;
+            return !ReferenceEquals(s1.body, s2.body)
+                && s1.min.x < s2.max.x + m && s2.min.x < s1.max.x + m
+                && s1.min.y < s2.max.y + m && s2.min.y < s1.max.y + m
+                && s1.min.z < s2.max.z + m && s2.min.z < s1.max.z + m;
         }
 
         static bool Same(Contact p, Contact k)

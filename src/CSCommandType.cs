@@ -1,0 +1,43 @@
+/// <summary>
+/// Command block kinds. None marks "no command". GetAllCommands lists every member; saved
+/// inventories and programs hold the numbers.
+/// </summary>
+public enum CSCommandType
+{
+    None = 0,
+    Wait,
+    Walk,
+    Shout,
+    Color,
+    Fade,
+    Jump,
+    Eat,
+    PickUp,
+    Throw,
+    BuildCrate,
+    Bomb,
+    Patrol,
+    Chase,
+    Arrest,
+    Spawn,
+    Scale,
+    Unlock,
+    Move,
+    Push,
+    ShowHide,
+    PlaySound,
+    Damage,
+    Heal,
+    Death,
+    WinGame,
+    Collect,
+    UseToaster,
+    UseCookingPot,
+    UseBlender,
+    UseCookingPan,
+    KitchenThrow,
+    KitchenOpenShout,
+    Cook,
+    Gift,
+    Search,
+}
