@@ -130,7 +130,7 @@ public static class CSAnalytics
         {
             GameObject obj = new GameObject("CSAnalytics Coroutines");
             GameObject.DontDestroyOnLoad(obj);
-            _coroutineObject = obj.AddComponent<MonoBehaviour>();
+            _coroutineObject = obj.AddComponent<FSLevelEditorUI>();
         }
         _coroutineObject.StartCoroutine(coroutine);
     }

@@ -33,7 +33,7 @@ public class CSInventoryManagerController
             // Kept across scene loads so a sync coroutine started in one scene finishes after the
             // scene changes.
             GameObject.DontDestroyOnLoad(helperObj);
-            mCoroutineObject = helperObj.AddComponent<MonoBehaviour>();
+            mCoroutineObject = helperObj.AddComponent<FSLevelEditorUI>();
         }
     }
 

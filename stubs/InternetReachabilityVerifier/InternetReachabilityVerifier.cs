@@ -41,8 +41,15 @@ public class InternetReachabilityVerifier : MonoBehaviour
         }
     }
 
+    // A singleton kept across scene loads: a later copy removes itself.
     void Awake()
     {
+        if (sInstance != null && sInstance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        DontDestroyOnLoad(gameObject);
         sInstance = this;
         sLive.Add(this);
     }

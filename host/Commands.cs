@@ -1,0 +1,215 @@
+// The host's commands: input through UICamera, time, and looks at the scene and the saved state.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+
+public class Commands
+{
+    public void Run(string line)
+    {
+        line = line.Trim();
+        if (line.Length == 0 || line.StartsWith("#"))
+        {
+            return;
+        }
+        Console.WriteLine("> " + line);
+        int space = line.IndexOf(' ');
+        string verb = space < 0 ? line : line.Substring(0, space);
+        string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+        switch (verb)
+        {
+            case "click":
+                WithObject(rest, go => UICamera.HostClick(go));
+                EngineHost.Step();
+                break;
+            case "hold":
+                Hold(rest);
+                break;
+            case "drag":
+                Drag(rest);
+                break;
+            case "type":
+                Type(rest);
+                break;
+            case "key":
+                EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+                EngineHost.Step();
+                EngineHost.Step();
+                break;
+            case "wait":
+                EngineHost.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+                break;
+            case "show":
+                Show(rest);
+                break;
+            case "scene":
+                Console.WriteLine(Application.loadedLevelName);
+                break;
+            case "prefs":
+                foreach (KeyValuePair<string, object> pref in EngineHost.PlayerPrefsValues())
+                {
+                    Console.WriteLine(pref.Key + " = " + pref.Value);
+                }
+                break;
+            case "offline":
+            case "online":
+                InternetReachabilityVerifier.SetOffline(verb == "offline");
+                EngineHost.Step();
+                break;
+            case "quit":
+                EngineHost.Quit();
+                break;
+            default:
+                Console.WriteLine("unknown command: " + verb);
+                break;
+        }
+    }
+
+    /// <summary>The live object at a full scene path such as "UI Root/Panel/PlayButton".</summary>
+    public static GameObject FindPath(string path)
+    {
+        path = path.Trim().Trim('"').Trim('/');
+        int slash = path.IndexOf('/');
+        string rootName = slash < 0 ? path : path.Substring(0, slash);
+        GameObject found = null;
+        foreach (GameObject root in EngineHost.RootObjects())
+        {
+            if (root.name != rootName)
+            {
+                continue;
+            }
+            Transform t = slash < 0 ? root.transform : root.transform.Find(path.Substring(slash + 1));
+            if (t != null && (found == null || t.gameObject.activeInHierarchy))
+            {
+                found = t.gameObject;
+            }
+        }
+        return found;
+    }
+
+    void WithObject(string path, Action<GameObject> action)
+    {
+        GameObject go = FindPath(path);
+        if (go == null)
+        {
+            Console.WriteLine("no object at " + path);
+            return;
+        }
+        action(go);
+    }
+
+    void Hold(string rest)
+    {
+        int space = rest.LastIndexOf(' ');
+        float seconds = float.Parse(rest.Substring(space + 1), CultureInfo.InvariantCulture);
+        WithObject(rest.Substring(0, space), go =>
+        {
+            UICamera.HostPress(go, true);
+            EngineHost.Run(seconds);
+            UICamera.HostPress(go, false);
+        });
+        EngineHost.Step();
+    }
+
+    // Two paths; quoted, or else split where both halves name objects.
+    void Drag(string rest)
+    {
+        GameObject from = null;
+        GameObject to = null;
+        if (rest.StartsWith("\""))
+        {
+            string[] parts = rest.Split('"');
+            from = FindPath(parts[1]);
+            to = parts.Length > 3 ? FindPath(parts[3]) : null;
+        }
+        else
+        {
+            for (int i = rest.IndexOf(' '); i > 0 && (from == null || to == null); i = rest.IndexOf(' ', i + 1))
+            {
+                from = FindPath(rest.Substring(0, i));
+                to = FindPath(rest.Substring(i + 1));
+            }
+        }
+        if (from == null || to == null)
+        {
+            Console.WriteLine("no objects at " + rest);
+            return;
+        }
+        UICamera.HostDrag(from, to);
+        EngineHost.Step();
+    }
+
+    // A path then the text: the longest start of the line that names an object with a UIInput.
+    void Type(string rest)
+    {
+        for (int i = rest.Length; i > 0; i = rest.LastIndexOf(' ', i - 1))
+        {
+            GameObject go = FindPath(rest.Substring(0, i));
+            UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+            if (input != null)
+            {
+                input.value = i < rest.Length ? rest.Substring(i + 1) : "";
+                EngineHost.Step();
+                return;
+            }
+        }
+        Console.WriteLine("no input at " + rest);
+    }
+
+    void Show(string path)
+    {
+        if (path.Length > 0)
+        {
+            GameObject go = FindPath(path);
+            if (go == null)
+            {
+                Console.WriteLine("no object at " + path);
+                return;
+            }
+            Print(go.transform, "");
+            return;
+        }
+        foreach (GameObject root in EngineHost.RootObjects())
+        {
+            if (root.activeInHierarchy)
+            {
+                Print(root.transform, "");
+            }
+        }
+    }
+
+    static void Print(Transform t, string indent)
+    {
+        StringBuilder line = new StringBuilder(indent + t.name);
+        UILabel label = t.GetComponent<UILabel>();
+        if (label != null)
+        {
+            line.Append(" label=\"" + label.text + "\"");
+        }
+        UIInput input = t.GetComponent<UIInput>();
+        if (input != null)
+        {
+            line.Append(" input=\"" + input.value + "\"");
+        }
+        UISprite sprite = t.GetComponent<UISprite>();
+        if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+        {
+            line.Append(" sprite=" + sprite.spriteName);
+        }
+        UIButton button = t.GetComponent<UIButton>();
+        if (button != null)
+        {
+            line.Append(button.isEnabled ? " [button]" : " [button off]");
+        }
+        Console.WriteLine(line);
+        foreach (Transform child in t)
+        {
+            if (child.gameObject.activeSelf)
+            {
+                Print(child, indent + "  ");
+            }
+        }
+    }
+}

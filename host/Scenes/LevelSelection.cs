@@ -1,0 +1,12 @@
+// The level map.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    [Scene("LevelSelection")]
+    static void LevelSelection()
+    {
+        Build.GameState();
+        Build.UIRoot();
+    }
+}
