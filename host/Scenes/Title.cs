@@ -55,18 +55,8 @@ public static partial class Scenes
         Build.Button(profileGo, "RegisterGuestButton", profile, "RegisterGuestCallback", "Register");
 
         Options(ui);
-    }
-
-    /// <summary>The options panel: parent area, language, music and the offline indicator.</summary>
-    static OptionsController Options(GameObject ui)
-    {
-        GameObject go = Build.Go("Options", ui);
-        OptionsController options = go.AddComponent<OptionsController>();
-        options.parentButton = Build.Button(go, "ParentButton", options, "ParentCallback", "Parents");
-        options.languageButton = Build.Button(go, "LanguageButton", options, "LanguageCallback", "Language");
-        options.muteButton = Build.Button(go, "MuteButton", options, "MuteCallback", "Music");
-        options.offlineButton = Build.Button(go, "OfflineButton", options, "OfflineCallback", "Offline");
-        return options;
+        // The old cheats' spot: a long press explains where chapter unlocks went.
+        Build.Go("CheatsMigratedNotice", ui).AddComponent<BoxCollider>().gameObject.AddComponent<CheatsMigratedNoticeButton>();
     }
 
     [Scene("GenderAgeMenu")]
