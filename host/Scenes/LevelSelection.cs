@@ -21,7 +21,6 @@ public static partial class Scenes
         UIScrollView scrollView = view.AddComponent<UIScrollView>();
         GameObject gridGo = Build.Go("Grid", view);
         UIGrid grid = gridGo.AddComponent<UIGrid>();
-        grid.cellWidth = 1024f;
         UICenterOnChild center = gridGo.AddComponent<UICenterOnChild>();
         CSLevelScrollView pages = gridGo.AddComponent<CSLevelScrollView>();
         for (int c = 0; c < CSMissionController.Chapters.Count; c++)
