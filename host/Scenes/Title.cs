@@ -14,7 +14,7 @@ public static partial class Scenes
         GameObject ui = Build.UIRoot();
         Facade<CSFacade>("Facade");
 
-        Build.Go("LoginController").AddComponent<LoginController>();
+        LoginPopups(Build.Go("LoginController").AddComponent<LoginController>());
         Build.Go("ItemController").AddComponent<ItemController>();
         Build.Go("ShopController").AddComponent<ShopController>();
         Build.Go("InventoryItemController").AddComponent<InventoryItemController>();
@@ -46,6 +46,7 @@ public static partial class Scenes
         Build.Button(menuGo, "StudioButton", menu, "StudioButtonCallback", "Studio");
         Build.Button(menuGo, "ShopButton", menu, "StoreButtonCallback", "Store");
         Build.Button(ui, "DevCheatsBtn", state, "ShowCheats", "Cheats");
+        DevCheatPanel(ui);
 
         GameObject profileGo = Build.Go("ChildProfilePanel", ui);
         CSChildProfilePanel profile = profileGo.AddComponent<CSChildProfilePanel>();
