@@ -9,9 +9,9 @@ public class AccountsTests
     const string Choose = "UI Root/ChooseChildPrefab(Clone)/Panel/";
     const string Create = "UI Root/CreateChildPrefab(Clone)/Panel/";
 
-    static string[] Register(string name, string password, string email)
+    static string[] Register(string name, string password, string email, string open = "UI Root/Title/RegisterButton")
     {
-        return new[] { "click UI Root/Title/RegisterButton", "type " + Reg + "UsernameInput " + name,
+        return new[] { "click " + open, "type " + Reg + "UsernameInput " + name,
             "type " + Reg + "PasswordInput " + password, "type " + Reg + "EmailInput " + email, "click " + Reg + "RegisterButton" };
     }
 
@@ -148,7 +148,7 @@ public class AccountsTests
     public void ProfileBadgeSwitchesAndTheChooserDeletes()
     {
         string data = HostRun.NewData();
-        string output = HostRun.Run(data, Script(Register("parent3", "secret3", "p3@example.org"), CreateChild(2, "Cy"),
+        string output = HostRun.Run(data, Script(Register("parent3", "secret3", "p3@example.org", "UI Root/ChildProfilePanel/RegisterGuestButton"), CreateChild(2, "Cy"),
             new[] { "click UI Root/ChildProfilePanel/SwitchProfileButton", "show " + Choose + "Child2",
                 "click " + Choose + "Child2/DeleteButton", "click UI Root/PopupPrefab(Clone)/Panel/AcceptButton", "wait 1", "show " + Choose + "Child2" }));
         Assert.Contains("NameLabel label=\"Cy\"", HostRun.After(output, "show " + Choose + "Child2", 1));
