@@ -371,29 +371,32 @@ namespace Parse
             }
         }
 
+        /// <summary>
+        /// The server does the work at once, so the store is as it would be, and the task completes
+        /// at the start of the next frame, as an answer over the network would.
+        /// </summary>
         internal static Task Run(Action action)
         {
-            try
+            return Run<object>(() =>
             {
                 action();
-                return Task.CompletedTask;
-            }
-            catch (ParseException e)
-            {
-                return Task.FromException(e);
-            }
+                return null;
+            });
         }
 
         internal static Task<T> Run<T>(Func<T> function)
         {
+            var answer = new TaskCompletionSource<T>();
             try
             {
-                return Task.FromResult(function());
+                T result = function();
+                UnityEngine.Engine.AtNextFrame(() => answer.SetResult(result));
             }
             catch (ParseException e)
             {
-                return Task.FromException<T>(e);
+                UnityEngine.Engine.AtNextFrame(() => answer.SetException(e));
             }
+            return answer.Task;
         }
 
         public Task SaveAsync()

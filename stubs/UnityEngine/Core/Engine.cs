@@ -24,6 +24,7 @@ namespace UnityEngine
         internal static string loadedLevelName = "";
         static int pendingLoad = -1;
         static readonly List<AsyncOperation> pendingLoadOps = new List<AsyncOperation>();
+        static readonly List<Action> nextFrame = new List<Action>();
 
         internal static void Reset()
         {
@@ -49,6 +50,7 @@ namespace UnityEngine
             loadedLevelName = "";
             pendingLoad = -1;
             pendingLoadOps.Clear();
+            nextFrame.Clear();
             Coroutines.Reset();
             Time.Reset();
             Input.Reset();
@@ -253,6 +255,12 @@ namespace UnityEngine
             }
             Input.BeginFrame();
             Time.Advance();
+            Action[] answers = nextFrame.ToArray();
+            nextFrame.Clear();
+            foreach (Action answer in answers)
+            {
+                answer();
+            }
             RunStarts();
             while (Time.fixedTimeD + Time.fixedDeltaTime <= Time.timeD + 1e-7)
             {
@@ -287,6 +295,12 @@ namespace UnityEngine
             {
                 DoQuit();
             }
+        }
+
+        // Work that completes at the start of the next frame, as a server's answer arrives (Parse tasks).
+        internal static void AtNextFrame(Action action)
+        {
+            nextFrame.Add(action);
         }
 
         // ---- destroy ----
