@@ -67,7 +67,10 @@ public class Commands
         }
     }
 
-    /// <summary>The live object at a full scene path such as "UI Root/Panel/PlayButton".</summary>
+    /// <summary>
+    /// The live object at a full scene path such as "UI Root/Panel/PlayButton". Below the root, a
+    /// name ending in #N takes the Nth child of that name (from 1), e.g. "Grid/Offer(Clone)#2".
+    /// </summary>
     public static GameObject FindPath(string path)
     {
         path = path.Trim().Trim('"').Trim('/');
@@ -80,13 +83,44 @@ public class Commands
             {
                 continue;
             }
-            Transform t = slash < 0 ? root.transform : root.transform.Find(path.Substring(slash + 1));
+            Transform t = slash < 0 ? root.transform : FindBelow(root.transform, path.Substring(slash + 1));
             if (t != null && (found == null || t.gameObject.activeInHierarchy))
             {
                 found = t.gameObject;
             }
         }
         return found;
+    }
+
+    static Transform FindBelow(Transform t, string path)
+    {
+        foreach (string part in path.Split('/'))
+        {
+            int hash = part.LastIndexOf('#');
+            int nth;
+            if (hash < 0 || !int.TryParse(part.Substring(hash + 1), out nth))
+            {
+                t = t.Find(part);
+            }
+            else
+            {
+                Transform match = null;
+                foreach (Transform child in t)
+                {
+                    if (child.name == part.Substring(0, hash) && --nth == 0)
+                    {
+                        match = child;
+                        break;
+                    }
+                }
+                t = match;
+            }
+            if (t == null)
+            {
+                return null;
+            }
+        }
+        return t;
     }
 
     void WithObject(string path, Action<GameObject> action)

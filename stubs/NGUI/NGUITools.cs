@@ -288,6 +288,7 @@ public static class Localization
         {
             return null;
         }
+        Load();
         int index = Array.IndexOf(mLanguages, language);
         string[] values;
         if (index >= 0 && mDictionary.TryGetValue(key, out values) && index < values.Length && !string.IsNullOrEmpty(values[index]))

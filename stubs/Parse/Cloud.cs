@@ -95,10 +95,11 @@ namespace Parse
         }
 
         /// <summary>
-        /// Buys a shop offer for a child: checks the offer, that the child does not own the item
-        /// and has the coins (the sale price when there is one), takes them and records an
-        /// InventoryItem. Refusals are the error object ShopController reads:
-        /// {"errorCode": N, "messageKey": KEY} as the message of a ScriptFailed exception.
+        /// Buys a shop offer for a child: checks that the offer is for sale (isAvailable, as the shop
+        /// shows it), that the child does not own the item and has the coins (the sale price when
+        /// there is one), takes them and records an InventoryItem; answers its id. Refusals are the
+        /// error object ShopController reads, {"errorCode": N, "messageKey": KEY} as the message of
+        /// a ScriptFailed exception; each KEY is in src/Resources/Localization.txt.
         /// </summary>
         internal static JToken PurchaseItem(JObject parameters)
         {
@@ -112,7 +113,7 @@ namespace Parse
             }
             JObject offer = ParseStore.Find("ShopOffer", offerId);
             var item = offer == null ? null : offer["item"] as JObject;
-            if (item == null || (offer["isAvailable"] != null && offer["isAvailable"].Type == JTokenType.Boolean && !(bool)offer["isAvailable"]))
+            if (item == null || (bool?)offer["isAvailable"] != true)
             {
                 Refuse(2, "SH_OfferUnavailable");
             }

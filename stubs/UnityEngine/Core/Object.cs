@@ -320,7 +320,11 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    f.SetValue(dst, CloneValue(f.GetValue(src), map));
+                    // Unity does not serialize a dictionary: the copy keeps the one its own constructor made.
+                    if (!(f.GetValue(src) is IDictionary))
+                    {
+                        f.SetValue(dst, CloneValue(f.GetValue(src), map));
+                    }
                 }
             }
             Behaviour sb = src as Behaviour;
