@@ -1,0 +1,139 @@
+using System.IO;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+/// <summary>The shop: the catalogue loaded at start, browsing from the main menu, buying (J55–J57).</summary>
+public class ShopTests
+{
+    const string Shop = "UI Root/ShopPanel(Clone)";
+    const string Blocks = Shop + "/ShopCategory[Objects]/ShopCategoryPanel(Clone)#3";
+    const string Offer = Blocks + "/ScrollView/Grid/ShopOfferPanel(Clone)#";
+
+    static readonly string[] OpenBlocks =
+    {
+        "click UI Root/Title/ProfilesButton", "wait 2", "click UI Root/MainMenu/ShopButton",
+        "click " + Shop + "/ShopFront/ObjectsButton", "click " + Shop + "/ShopCategory[Objects]/ShopTab(Clone)#3", "show " + Blocks
+    };
+
+    /// <summary>
+    /// A device that logged in before: the title's Profiles button makes the device account, then the
+    /// server's keeper gives it a child (and, when asked, a subscription) and the device remembers
+    /// the child as the last one chosen, so the next Profiles tap logs the child in.
+    /// </summary>
+    static string ChildWithCoins(int coins, bool subscriber)
+    {
+        string data = HostRun.NewData();
+        HostRun.Run(data, "click UI Root/Title/ProfilesButton", "wait 1");
+        JObject users = Store(data, "_User");
+        string user = ((JProperty)users.First).Name;
+        if (subscriber)
+        {
+            users[user]["subscriptionData"] = Pointer("SubscriptionData", "sub1");
+            Save(data, "_User", users);
+            Save(data, "SubscriptionData", new JObject { ["sub1"] = new JObject { ["objectId"] = "sub1", ["user"] = Pointer("_User", user), ["isSubscriber"] = true } });
+        }
+        Save(data, "ChildProfile", new JObject { ["kid1"] = new JObject { ["objectId"] = "kid1", ["parent"] = Pointer("_User", user), ["displayName"] = "Ann", ["slot"] = 0, ["coins"] = coins } });
+        string prefsPath = Path.Combine(data, "playerprefs.json");
+        JObject prefs = JObject.Parse(File.ReadAllText(prefsPath));
+        prefs["last_logged_in_child_id"] = "kid1";
+        File.WriteAllText(prefsPath, prefs.ToString());
+        return data;
+    }
+
+    static JObject Pointer(string className, string id)
+    {
+        return new JObject { ["__type"] = "Pointer", ["className"] = className, ["objectId"] = id };
+    }
+
+    static JObject Store(string data, string className)
+    {
+        string path = Path.Combine(data, "parse", className + ".json");
+        return File.Exists(path) ? JObject.Parse(File.ReadAllText(path)) : new JObject();
+    }
+
+    static void Save(string data, string className, JObject objects)
+    {
+        File.WriteAllText(Path.Combine(data, "parse", className + ".json"), objects.ToString());
+    }
+
+    /// <summary>The offers the nth show of the blocks tab printed, in catalogue order.</summary>
+    static string[] Offers(string output, int nth = 1)
+    {
+        string[] parts = HostRun.After(output, "show " + Blocks, nth).Split("ShopOfferPanel(Clone)");
+        Assert.Equal(4, parts.Length);
+        return parts[1..];
+    }
+
+    static string[] With(params string[] more)
+    {
+        string[] all = new string[OpenBlocks.Length + more.Length];
+        OpenBlocks.CopyTo(all, 0);
+        more.CopyTo(all, OpenBlocks.Length);
+        return all;
+    }
+
+    [Fact]
+    public void StartingOnlineLoadsTheCatalogueOffersAndInventory()
+    {
+        string data = HostRun.NewData();
+        string online = HostRun.Run(data, "wait 0.1");
+        Assert.Contains("QueryItems complete: found 3 items.", online);
+        Assert.Contains("QueryShopOffers complete: found 3 shop items.", online);
+        Assert.Contains("QueryInventory complete", online);
+        Assert.Contains("FSBrownBrick", File.ReadAllText(Path.Combine(data, "parse", "Item.json")));
+    }
+
+    [Fact]
+    public void StoreShowsTheCatalogueAndANonSubscriberBuysNothing()
+    {
+        string data = ChildWithCoins(120, false);
+        string output = HostRun.Run(data, With("click " + Offer + "1", "show UI Root/PopupPrefab(Clone)"));
+        string[] offers = Offers(output);
+        Assert.Contains("label=\"50\"", offers[0]);
+        Assert.Contains("[button]", offers[0]);
+        Assert.Contains("You must be a subscriber to purchase items.", HostRun.After(output, "show UI Root/PopupPrefab(Clone)"));
+        Assert.Equal(120, (int)Store(data, "ChildProfile")["kid1"]["coins"]);
+        Assert.False(Store(data, "InventoryItem").HasValues);
+    }
+
+    [Fact]
+    public void SubscriberSeesEachOfferStateAndBuysWithCoins()
+    {
+        string data = ChildWithCoins(0, true);
+        string[] poor = Offers(HostRun.Run(data, OpenBlocks));
+        Assert.Contains("Coin", poor[0]);                       // TooExpensive: the price, not tappable
+        Assert.Contains("[button off]", poor[0]);
+        Assert.Contains("Star", poor[1]);                       // LockedByStars: 3 stars needed
+        Assert.Contains("label=\"3\"", poor[1]);
+        Assert.Contains("Trophy", poor[2]);                     // LockedByTrophies: 1 chapter needed
+        Assert.Contains("label=\"1\"", poor[2]);
+
+        JObject children = Store(data, "ChildProfile");
+        children["kid1"]["coins"] = 120;
+        children["kid1"]["missionsCompleted"] = new JObject { ["Tutorial_1_1"] = 3 };
+        Save(data, "ChildProfile", children);
+        string output = HostRun.Run(data, With(
+            "click " + Offer + "1", "wait 0.2", "show " + Blocks,
+            "click " + Offer + "2", "wait 0.2", "show UI Root/PopupPrefab(Clone)",
+            "click " + Shop + "/TopPanel/CloseButton", "click UI Root/MainMenu/ShopButton", "click " + Shop + "/ShopFront/ObjectsButton",
+            "click " + Shop + "/ShopCategory[Objects]/ShopTab(Clone)#3", "show " + Blocks));
+        string[] rich = Offers(output);
+        Assert.Contains("[button]", rich[0]);                   // Available
+        Assert.Contains("[button]", rich[1]);                   // Available at the sale price
+        Assert.Contains("label=\"100\"", rich[1]);
+        Assert.Contains("Sale", rich[1]);
+        Assert.DoesNotContain("Coin", Offers(output, 2)[0]);    // just bought
+        // The client still counts 120 coins; the server, which took 50, refuses the next 100.
+        string refusal = HostRun.After(output, "show UI Root/PopupPrefab(Clone)");
+        Assert.Contains("Purchase Error", refusal);
+        Assert.Contains("You do not have enough coins for this item.", refusal);
+        string reopened = Offers(output, 3)[0];
+        Assert.Contains("[button off]", reopened);              // Owned
+        Assert.DoesNotContain("label=", reopened);
+
+        Assert.Equal(70, (int)Store(data, "ChildProfile")["kid1"]["coins"]);
+        JProperty bought = (JProperty)Assert.Single(Store(data, "InventoryItem").Properties());
+        Assert.Equal("kid1", (string)bought.Value["owner"]["objectId"]);
+        Assert.Equal("itemWoodCrate", (string)bought.Value["item"]["objectId"]);
+    }
+}
