@@ -22,7 +22,7 @@ public class Commands
         {
             case "click":
                 WithObject(rest, go => UICamera.HostClick(go));
-                EngineHost.Step();
+                Settle();
                 break;
             case "hold":
                 Hold(rest);
@@ -35,8 +35,7 @@ public class Commands
                 break;
             case "key":
                 EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
-                EngineHost.Step();
-                EngineHost.Step();
+                Settle();
                 break;
             case "wait":
                 EngineHost.Run(float.Parse(rest, CultureInfo.InvariantCulture));
@@ -65,6 +64,12 @@ public class Commands
                 Console.WriteLine("unknown command: " + verb);
                 break;
         }
+    }
+
+    /// <summary>A few frames after an input, so that what it starts (a Parse call answers in the next frame) has happened.</summary>
+    static void Settle()
+    {
+        EngineHost.Run(0.1f);
     }
 
     /// <summary>
@@ -144,7 +149,7 @@ public class Commands
             EngineHost.Run(seconds);
             UICamera.HostPress(go, false);
         });
-        EngineHost.Step();
+        Settle();
     }
 
     // Two paths; quoted, or else split where both halves name objects.
@@ -172,7 +177,7 @@ public class Commands
             return;
         }
         UICamera.HostDrag(from, to);
-        EngineHost.Step();
+        Settle();
     }
 
     // A path then the text: the longest start of the line that names an object with a UIInput.
@@ -185,7 +190,7 @@ public class Commands
             if (input != null)
             {
                 input.value = i < rest.Length ? rest.Substring(i + 1) : "";
-                EngineHost.Step();
+                Settle();
                 return;
             }
         }

@@ -134,7 +134,7 @@ public class AccountsTests
         Assert.Contains("Icon sprite=FooChef", offline);
         Assert.Contains("DisplayName label=\"Bo\"", offline);
         Assert.Contains("\"objectId\":null,\"displayName\":\"Bo\"", HostRun.After(offline, "prefs"));
-        Assert.False(Directory.Exists(Path.Combine(data, "parse")));
+        Assert.Equal("", Store(data, "ChildProfile"));
 
         // The offline profile cache brings Bo back on the next start; online, a device account takes him up.
         string again = HostRun.Run(data, "offline", "click UI Root/Title/ProfilesButton", "show " + Choose + "Child1",

@@ -32,7 +32,7 @@ public class TitleTests
     [Fact]
     public void SceneChangesGoThroughTheLoadingScene()
     {
-        string output = HostRun.Run(HostRun.NewData(), Play, "wait 0.2", "scene", "wait 0.5", "scene");
+        string output = HostRun.Run(HostRun.NewData(), Play, "wait 0.1", "scene", "wait 0.5", "scene");
         Assert.Equal("Loading", HostRun.After(output, "scene").Trim());
         Assert.Equal("GenderAgeMenu", HostRun.After(output, "scene", 2).Trim());
     }
