@@ -198,6 +198,11 @@ public class Commands
         {
             line.Append(" sprite=" + sprite.spriteName);
         }
+        if (t.GetComponent<Rigidbody>() != null || t.GetComponent<Camera>() != null)
+        {
+            Vector3 p = t.position;
+            line.Append(string.Format(CultureInfo.InvariantCulture, " at ({0:0.0}, {1:0.0})", Math.Round(p.x, 1) + 0.0, Math.Round(p.y, 1) + 0.0));
+        }
         UIButton button = t.GetComponent<UIButton>();
         if (button != null)
         {

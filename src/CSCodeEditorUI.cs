@@ -511,8 +511,9 @@ public class CSCodeEditorUI : MonoBehaviour
 
 	public void RemoveScriptableCallback()
 	{
+		CSScriptableView target = mTarget;
 		CSFacade.Global.editorController.DeselectScriptable();
-		GameObject.Destroy(mTarget.gameObject);
+		GameObject.Destroy(target.gameObject);
 	}
 
 	public void AddCodeToEvent(CSEventType eventType, CSExecutableModel model)

@@ -84,12 +84,6 @@ public static partial class Scenes
         return go;
     }
 
-    [Prefab("Prefabs/FXSpawner")]
-    static GameObject FXSpawner()
-    {
-        return Build.Go("FXSpawner").AddComponent<CSFxLibrary>().gameObject;
-    }
-
     /// <summary>A facade on an object with an AudioSource, with the FX library prefab (H-Facade).</summary>
     static T Facade<T>(string name) where T : CSFacade
     {

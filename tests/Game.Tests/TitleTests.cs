@@ -55,11 +55,11 @@ public class TitleTests
     }
 
     [Fact]
-    public void SkippingTheSurveyGoesOnToTheMap()
+    public void SkippingTheSurveyGoesOnToTheFirstMissionsComic()
     {
         string output = HostRun.Run(HostRun.NewData(), Play, "wait 1",
             "click UI Root/GenderAgePanel/SkipButton", "wait 1", "scene", "prefs");
-        Assert.Equal("LevelSelection", HostRun.After(output, "scene").Trim());
+        Assert.Equal("Comic", HostRun.After(output, "scene").Trim());
         Assert.Contains("skippedGenderAge = 1", HostRun.After(output, "prefs"));
     }
 

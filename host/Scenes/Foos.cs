@@ -1,0 +1,40 @@
+// The characters, loaded by path ("Foos/" + name, CSScriptableTypeUtility) or placed by the mission table.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    [Prefab("Foos/FooGlitch")] static GameObject FooGlitch() { return Foo(CSFooType.Glitch, "FooGlitch"); }
+    [Prefab("Foos/FooConstruction")] static GameObject FooConstruction() { return Foo(CSFooType.Construction, "FooConstruction"); }
+    [Prefab("Foos/FooPolice")] static GameObject FooPolice() { return Foo(CSFooType.Police, "FooPolice"); }
+    [Prefab("Foos/FooChef")] static GameObject FooChef() { return Foo(CSFooType.Chef, "FooChef"); }
+    [Prefab("Foos/FooSnowman")] static GameObject FooSnowman() { return Foo(CSFooType.Snowman, "FooSnowman"); }
+    [Prefab("Foos/FooDoctor")] static GameObject FooDoctor() { return Foo(CSFooType.Doctor, "FooDoctor"); }
+    [Prefab("Foos/FooNinja")] static GameObject FooNinja() { return Foo(CSFooType.Ninja, "FooNinja"); }
+    [Prefab("Foos/FooAstronaut")] static GameObject FooAstronaut() { return Foo(CSFooType.Astronaut, "FooAstronaut"); }
+
+    /// <summary>
+    /// A Foo: on the Foo layer, a one-unit box standing on its origin, a frictionless body that
+    /// does not tip over, the model (its kind), the view, the controller, the mood machine, and an
+    /// Animator on a child as the rigged model carries it.
+    /// </summary>
+    public static GameObject Foo(CSFooType fooType, string name)
+    {
+        GameObject go = Build.Go(name);
+        go.layer = LayerMask.NameToLayer("Foo");
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.center = new Vector3(0f, 0.5f, 0f);
+        box.size = Vector3.one;
+        box.material = Frictionless;
+        Rigidbody body = go.AddComponent<Rigidbody>();
+        body.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
+        Build.Go("Model", go).AddComponent<Animator>();
+        CSFooModel model = go.AddComponent<CSFooModel>();
+        model.fooType = fooType;
+        CSFooView view = go.AddComponent<CSFooView>();
+        view.model = model;
+        CSFooController controller = go.AddComponent<CSFooController>();
+        controller.model = model;
+        go.AddComponent<CSFooStateMachine>();
+        return go;
+    }
+}
