@@ -51,7 +51,7 @@ public static partial class Scenes
 
         CSProcessor processor = Build.Go("Processor").AddComponent<CSProcessor>();
         CSMissionController missionController = Build.Go("MissionController").AddComponent<CSMissionController>();
-        MissionEditorController editor = Build.Go("EditorController").AddComponent<MissionEditorController>();
+        CSEditorController editor = (CSEditorController)Build.Go("EditorController").AddComponent(row.Editor);
 
         // The UI: tutorial panel, fall-through touches, the Foo panel, the code editor and library, the card.
         Build.Add<UIPanel>(ui, "TutorialPanel");
@@ -79,6 +79,10 @@ public static partial class Scenes
         facade.processor = processor;
         facade.editorController = editor;
         facade.fooPanel = fooPanel;
+        if (row.Wire != null)
+        {
+            row.Wire(scene);
+        }
     }
 
     /// <summary>The scene controller's serialized whitelists, set as the inspector does.</summary>

@@ -27,6 +27,15 @@ public class MissionRow
     /// <summary>The scene controller class (a MissionSceneController subclass, e.g. Level1Scene).</summary>
     public Type Level = typeof(MissionSceneController);
 
+    /// <summary>The editor controller class (KitchenMissionEditorController in chapter 5).</summary>
+    public Type Editor = typeof(MissionEditorController);
+
+    /// <summary>
+    /// Level-specific inspector links, set once everything is built (e.g. Level6Scene.policeFoo,
+    /// Chapter4Base.AstronautFoo): placed objects are found by their names under the scene controller.
+    /// </summary>
+    public Action<CSSceneController> Wire;
+
     /// <summary>The scriptables, made children of the scene controller (Foos/*, and Props/* that carry a controller).</summary>
     public List<Placed> Characters = new List<Placed>();
 

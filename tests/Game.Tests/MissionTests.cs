@@ -28,12 +28,14 @@ public class MissionTests
     }
 
     [Fact]
-    public void TheComicLoadsTheMissionWhenItsTimeIsUp()
+    public void TheComicLoadsTheMissionWhenItsTimeIsUpOrOnEscape()
     {
         string output = Run(HostRun.NewData(), ToComic, new[] { "scene", "wait 12", "scene", "wait 2", "scene" });
         Assert.Equal("Comic", HostRun.After(output, "scene").Trim());
         Assert.Equal("Comic", HostRun.After(output, "scene", 2).Trim());
         Assert.Equal("Level1.1", HostRun.After(output, "scene", 3).Trim());
+        string escape = Run(HostRun.NewData(), ToComic, new[] { "key Escape", "wait 1", "scene" });
+        Assert.Equal("Level1.1", HostRun.After(escape, "scene").Trim());
     }
 
     [Fact]
