@@ -81,12 +81,16 @@ public static partial class Scenes
         return go;
     }
 
-    /// <summary>A library tile: its view, marked as the tray's template, cloned when dragged out.</summary>
+    /// <summary>
+    /// A library tile: its view, marked as the tray's template, cloned when dragged out; a tap
+    /// (its button, wired to OnButtonPress) appends it to the centred row.
+    /// </summary>
     static void LibraryTile(GameObject go, Type view)
     {
         CSExecutableView v = (CSExecutableView)go.AddComponent(view);
         v.trayTemplate = true;
         v.cloneOnDrag = true;
+        go.AddComponent<UIButton>().onClick.Add(new EventDelegate(v, "OnButtonPress"));
     }
 
     /// <summary>One event row: its event slot, the command slot holding the code grid, the timer head and the indents.</summary>

@@ -66,9 +66,10 @@ public class MissionTests
     }
 
     [Fact]
-    public void ARowTakesSevenTilesAndATileDraggedOffTheEditorIsDeleted()
+    public void ARowTakesSevenDroppedOrTappedTilesAndATileDraggedOffTheEditorIsDeleted()
     {
-        string[] fill = Enumerable.Repeat(DropWalk, 8).ToArray();
+        // Four dropped and four tapped in the library (a tap appends to the centred row).
+        string[] fill = Enumerable.Repeat(DropWalk, 4).Concat(Enumerable.Repeat("click UI Root/CodeLibrary/Scroll View/Grid/Tile_Walk", 4)).ToArray();
         string output = Run(HostRun.NewData(), ToMission, new[] { Foo }, fill, new[] { "show " + Row,
             "drag \"" + Tile + "\" \"" + Row + "\"", "show " + Row,
             "drag \"" + Tile + "\" \"UI Root/HUD/PlayButton\"", "wait 0.5", "show " + Row });
