@@ -52,18 +52,20 @@ public class AccountsTests
     {
         string data = HostRun.NewData();
         string first = HostRun.Run(data, Script(Register("parent1", "secret1", "p1@example.org"), CreateChild(0, "Ada"),
-            new[] { "show UI Root", "prefs" }));
+            new[] { "show UI Root", "click UI Root/MainMenu/MissionButton", "wait 1", "click UI Root/GenderAgePanel/SkipButton", "wait 1",
+                "click UI Root/Comic/SkipButton", "wait 1", "click Scene/Foo",
+                "drag \"UI Root/CodeLibrary/Scroll View/Grid/Tile_Walk\" \"UI Root/CodeEditor/Scroll View/Grid/EventLink(Tap)/CommandSlot\"",
+                "click Scene/Foo", "wait 5", "prefs" }));
         Assert.Contains("DisplayName label=\"Ada\"", HostRun.After(first, "show UI Root"));
         Assert.DoesNotContain("DevCheatsBtn", HostRun.After(first, "show UI Root"));
+        Assert.Contains("\"Tutorial_1_1\":3", HostRun.After(first, "prefs"));
         Assert.Contains("\"isDevice\": false", Store(data, "_User"));
         Assert.Contains("\"displayName\": \"Ada\"", Store(data, "ChildProfile"));
 
-        // A developer (the role set in the store) gives Ada three stars everywhere and 40 coins, then logs out.
+        // Choosing Ada again syncs her stars to the store; a developer (the role set in the store) logs out.
         MakeDevelopers(data);
         string second = HostRun.Run(data, "click UI Root/Title/ProfilesButton", "wait 1", "show UI Root",
-            "click UI Root/DevCheatsBtn", "click UI Root/DevCheatPanel/ThreeStarAllMissionsButton", "wait 0.5",
-            "type UI Root/DevCheatPanel/CoinsPanelBg 40", "click UI Root/DevCheatPanel/GiveCoinsButton", "wait 0.5",
-            "click UI Root/DevCheatPanel/LogoutParseUserButton");
+            "click UI Root/DevCheatsBtn", "click UI Root/DevCheatPanel/LogoutParseUserButton");
         Assert.Contains("DevCheatsBtn [button]", HostRun.After(second, "show UI Root"));
         Assert.Contains("\"Tutorial_1_1\": 3", Store(data, "ChildProfile"));
         Assert.False(File.Exists(Path.Combine(data, "parse", "session.json")));
@@ -82,7 +84,6 @@ public class AccountsTests
         Assert.Equal("GameTitle", HostRun.After(third, "scene").Trim());
         string prefs = HostRun.After(third, "prefs");
         Assert.Contains("\"Tutorial_1_1\":3", prefs);
-        Assert.Contains("\"CoinsCollected\":40", prefs);
         Assert.Contains("\"displayName\":\"Ada\"", prefs);
     }
 
