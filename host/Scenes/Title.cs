@@ -45,6 +45,7 @@ public static partial class Scenes
         Build.Button(menuGo, "MissionButton", menu, "MissionButtonCallback", "Missions");
         Build.Button(menuGo, "StudioButton", menu, "StudioButtonCallback", "Studio");
         Build.Button(menuGo, "ShopButton", menu, "StoreButtonCallback", "Store");
+        Build.Button(menuGo, "UnlockButton", state, "LoadUnlockMenu", "Unlock");
         Build.Button(ui, "DevCheatsBtn", state, "ShowCheats", "Cheats");
         DevCheatPanel(ui);
 
