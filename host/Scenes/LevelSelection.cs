@@ -29,6 +29,7 @@ public static partial class Scenes
         }
         pages.PrevPageButton = Build.Button(ui, "PrevPageButton", pages, "PrevPage", "<");
         pages.NextPageButton = Build.Button(ui, "NextPageButton", pages, "NextPage", ">");
+        HOCPage(ui, pages);
 
         CSScrollIndicator dots = Build.Go("ScrollIndicator", ui).AddComponent<CSScrollIndicator>();
         dots.ButtonPrefab = Resources.Load<GameObject>("Prefabs/ScrollIndicatorButton");
