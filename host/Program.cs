@@ -12,6 +12,11 @@ public static class Program
     {
         EngineHost.SetResourcesFolder(Path.Combine(AppContext.BaseDirectory, "Resources"));
         Scenes.Register();
+        string platform = Environment.GetEnvironmentVariable("GAME_PLATFORM");
+        if (!string.IsNullOrEmpty(platform))
+        {
+            EngineHost.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), platform);
+        }
         EngineHost.Start(FirstScene);
         EngineHost.Step();
 

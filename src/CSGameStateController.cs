@@ -53,6 +53,7 @@ public class CSGameStateController : MonoBehaviour
     {
 	    Application.targetFrameRate = 60;
       CSAnalytics.AppOpen();
+      CSFacebookUtil.RegisterInstall();
       FirstTimeRun = false;
       
       // On the very first session the player is sent straight into the tutorial instead of level
