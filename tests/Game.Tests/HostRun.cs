@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
@@ -17,12 +18,22 @@ public static class HostRun
 
     public static string Run(string gameData, params string[] commands)
     {
+        return Run(gameData, (IDictionary<string, string>)null, commands);
+    }
+
+    /// <summary>As Run, with more environment for the program, e.g. GAME_EDITOR=1 or GAME_PLATFORM=IPhonePlayer.</summary>
+    public static string Run(string gameData, IDictionary<string, string> env, params string[] commands)
+    {
         ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"));
         start.RedirectStandardInput = true;
         start.RedirectStandardOutput = true;
         start.RedirectStandardError = true;
         start.WorkingDirectory = gameData;
         start.Environment["GAME_DATA"] = gameData;
+        foreach (KeyValuePair<string, string> pair in env ?? new Dictionary<string, string>())
+        {
+            start.Environment[pair.Key] = pair.Value;
+        }
         using (Process process = Process.Start(start))
         {
             process.StandardInput.Write(string.Join("\n", commands) + "\n");
