@@ -31,6 +31,13 @@ public static partial class Scenes
         { CSCommandType.Unlock, typeof(CSUnlockView) },
         { CSCommandType.Move, typeof(CSMoveView) },
         { CSCommandType.Push, typeof(CSPushView) },
+        { CSCommandType.Spawn, typeof(CSSpawnPropView) },
+        { CSCommandType.Damage, typeof(CSDamageView) },
+        { CSCommandType.Heal, typeof(CSHealView) },
+        { CSCommandType.Death, typeof(CSDeathView) },
+        { CSCommandType.PlaySound, typeof(CSPlaySoundView) },
+        { CSCommandType.WinGame, typeof(CSWinGameView) },
+        { CSCommandType.Collect, typeof(CSCollectView) },
     };
 
     [Prefab("Prefabs/CodeEditor")]

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    [Prefab("Foos/FooGlitch")] static GameObject FooGlitch() { return Foo(CSFooType.Glitch, "FooGlitch"); }
+    [Prefab("Foos/FooGlitch")] static GameObject FooGlitch() { return GlitchParts(Foo(CSFooType.Glitch, "FooGlitch")); }
     [Prefab("Foos/FooConstruction")] static GameObject FooConstruction() { return Foo(CSFooType.Construction, "FooConstruction"); }
     [Prefab("Foos/FooPolice")] static GameObject FooPolice() { return Foo(CSFooType.Police, "FooPolice"); }
     [Prefab("Foos/FooChef")] static GameObject FooChef() { return Foo(CSFooType.Chef, "FooChef"); }
@@ -27,11 +27,14 @@ public static partial class Scenes
         box.material = Frictionless;
         Rigidbody body = go.AddComponent<Rigidbody>();
         body.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
-        Build.Go("Model", go).AddComponent<Animator>();
+        GameObject rig = Build.Go("Model", go);
+        rig.AddComponent<Animator>();
+        rig.AddComponent<SkinnedMeshRenderer>();
         CSFooModel model = go.AddComponent<CSFooModel>();
         model.fooType = fooType;
         CSFooView view = go.AddComponent<CSFooView>();
         view.model = model;
+        view.ShoutPrefab = Resources.Load<GameObject>("Prefabs/Shout");
         CSFooController controller = go.AddComponent<CSFooController>();
         controller.model = model;
         go.AddComponent<CSFooStateMachine>();
