@@ -241,17 +241,16 @@ public class Commands
         {
             Vector3 p = t.position;
             line.Append(string.Format(CultureInfo.InvariantCulture, " at ({0:0.0}, {1:0.0})", Math.Round(p.x, 1) + 0.0, Math.Round(p.y, 1) + 0.0));
-            Vector3 s = t.localScale;
-            if (s != Vector3.one)
-            {
-                line.Append(string.Format(CultureInfo.InvariantCulture, " scale={0:0.0}", s.y));
-            }
             Renderer r = t.GetComponentInChildren<Renderer>();
             if (r != null && r.material.color != Color.white)
             {
                 Color c = r.material.color;
                 line.Append(string.Format(CultureInfo.InvariantCulture, " color=({0:0.0}, {1:0.0}, {2:0.0}, {3:0.0})", c.r, c.g, c.b, c.a));
             }
+        }
+        if (t.localScale != Vector3.one && t.gameObject.layer != LayerMask.NameToLayer("NGUI") && t.gameObject.layer != LayerMask.NameToLayer("NGUIPopup"))
+        {
+            line.Append(string.Format(CultureInfo.InvariantCulture, " scale={0:0.0}", t.localScale.y));
         }
         UIButton button = t.GetComponent<UIButton>();
         if (button != null)

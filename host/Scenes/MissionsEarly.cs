@@ -24,7 +24,7 @@ public static class EarlyMissions
 {
     static readonly CSCommandType[] Chapter1 = { CSCommandType.Walk, CSCommandType.Wait, CSCommandType.Shout, CSCommandType.Color, CSCommandType.Fade };
     static readonly CSCommandType[] Chapter2 = { CSCommandType.Walk, CSCommandType.Jump, CSCommandType.BuildCrate, CSCommandType.Wait };
-    static readonly CSCommandType[] Chapter3 = { CSCommandType.Walk, CSCommandType.Jump, CSCommandType.Scale, CSCommandType.Throw, CSCommandType.Bomb };
+    static readonly CSCommandType[] Chapter3 = { CSCommandType.Walk, CSCommandType.Jump, CSCommandType.Scale, CSCommandType.Throw };
     static readonly CSEventType[] Chapter3Events = { CSEventType.Tap, CSEventType.SeeObject, CSEventType.ShoutEvent };
 
     /// <summary>Adds the rows once.</summary>
@@ -83,7 +83,7 @@ public static class EarlyMissions
         for (int n = 1; n <= 8; n++)
         {
             Type level = n == 5 ? typeof(Level3_5Scene) : n == 7 ? typeof(Level3_7Scene) : n == 8 ? typeof(Level3_8Scene) : typeof(Chapter3Base);
-            MissionRow row = Row(level, "FooNinja", 2.4f, Chapter3, 5);
+            MissionRow row = Row(level, "FooNinja", 2.4f, Chapter3, 4);
             row.Loop = n >= 2;
             row.Conditional = n >= 3;
             row.ConditionalCategories.AddRange(new[] { CSConditionalCategoryType.ConditionalScriptable, CSConditionalCategoryType.ConditionalBumpDirection });
@@ -100,7 +100,7 @@ public static class EarlyMissions
             {
                 // The finale: the Bump event, and the Astronaut and the Chef join with their own tiles.
                 row.Events.Add(CSEventType.BumpObject);
-                row.Commands.AddRange(new[] { CSCommandType.Move, CSCommandType.Push, CSCommandType.Spawn, CSCommandType.Damage,
+                row.Commands.AddRange(new[] { CSCommandType.Move, CSCommandType.Push, CSCommandType.Bomb, CSCommandType.Spawn, CSCommandType.Damage,
                     CSCommandType.Heal, CSCommandType.Death, CSCommandType.WinGame, CSCommandType.Collect });
                 row.Characters.Add(new Placed("Foos/FooAstronaut", "Astronaut", -4f));
                 row.Characters.Add(new Placed("Foos/FooChef", "Chef", -7f));

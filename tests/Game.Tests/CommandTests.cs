@@ -1,0 +1,114 @@
+using System.Linq;
+using Xunit;
+
+/// <summary>The missions of chapters 1 to 3 and the command tiles, loops and events they offer.</summary>
+public class CommandTests
+{
+    const string Library = "UI Root/CodeLibrary/";
+    const string Editor = "UI Root/CodeEditor/Scroll View/Grid/";
+
+    /// <summary>A device with every mission of chapters 1 to 3 unlocked.</summary>
+    static string Device()
+    {
+        string ids = string.Join(",", Enumerable.Range(1, 8).SelectMany(i => new[] { "Tutorial_1_" + i, "Chapter_2_" + i, "Chapter_3_" + i })
+            .Select(id => "\"" + id + "\":0"));
+        return MapTests.Device("{\"MissionsCompleted\":{" + ids + "}}");
+    }
+
+    /// <summary>From the map into a mission (past its comic when it opens a chapter), then the commands.</summary>
+    static string Play(string mission, params string[] commands)
+    {
+        string[] open = { "click " + MapTests.Grid + "Chapter" + mission[0] + "/Mission" + mission, "wait 1" };
+        string[] comic = mission.EndsWith(".1") && mission != "1.1" ? new[] { "click UI Root/Comic/SkipButton", "wait 1" } : new string[0];
+        return MapTests.OnMap(Device(), open.Concat(comic).Concat(commands).ToArray());
+    }
+
+    static string Drag(string tile, string row)
+    {
+        return "drag \"" + Library + tile + "\" \"" + Editor + "EventLink(" + row + ")/CommandSlot" + "\"";
+    }
+
+    [Theory]
+    [InlineData("1.8", "Foo", "Scroll View/Grid/Tile_Color", 3, "Foo at (0.0, 0.0) color=(0.0, 0.0, 1.0, 1.0)")]
+    [InlineData("1.8", "Foo", "Scroll View/Grid/Tile_Fade", 3, "Foo at (0.0, 0.0) color=(1.0, 1.0, 1.0, 0.0)")]
+    [InlineData("1.7", "Foo", "Scroll View/Grid/Tile_Jump", 3, "Foo at (2.1, 0.0)")]
+    [InlineData("1.8", "Foo", "Scroll View/Grid/Tile_PickUp", 4, "    Apple at (0.0, 1.2)")]
+    [InlineData("1.8", "Foo", "Scroll View/Grid/Tile_Throw", 3, "Apple(Clone)")]
+    [InlineData("1.8", "Foo", "Scroll View/Grid/Tile_Eat", 6, "-Apple")]
+    [InlineData("1.8", "Foo", "Scroll View/Grid/Tile_Shout", 1, "ShoutLocator")]
+    [InlineData("1.8", "Foo", "FooSpecificGrid/Tile_Arrest", 8, "BarrelGeo")]
+    [InlineData("1.8", "Foo", "FooSpecificGrid/Tile_Chase", 6, "Foo at (3.0, 0.0)")]
+    [InlineData("3.7", "Foo", "FooSpecificGrid/Tile_Unlock", 9, "-TreasureChest")]
+    [InlineData("3.8", "Foo", "FooSpecificGrid/Tile_Scale", 3, "Model scale=2.4")]
+    [InlineData("3.8", "Foo", "Scroll View/Grid/Tile_Damage", 3, "Foo at (-0.5, 0.0)")]
+    [InlineData("3.8", "Foo", "Scroll View/Grid/Tile_Collect", 2, "-Foo at")]
+    [InlineData("3.8", "Astronaut", "FooSpecificGrid/Tile_Move", 3, "Astronaut at (-3.0, 0.0)")]
+    [InlineData("3.8", "Astronaut", "FooSpecificGrid/Tile_Push", 3, "Stone at (-2.2, 0.0)")]
+    [InlineData("3.8", "Astronaut", "FooSpecificGrid/Tile_Bomb", 3, "-Stone")]
+    [InlineData("3.8", "Chef", "FooSpecificGrid/Tile_Spawn", 8, "(Clone) at")]
+    public void ACommandTileRunsItsController(string mission, string who, string tile, int seconds, string expected)
+    {
+        string output = Play(mission, "click Scene/" + who, "click " + Library + tile, "click Scene/" + who, "wait " + seconds, "show Scene");
+        string scene = HostRun.After(output, "show Scene");
+        if (expected.StartsWith("-"))
+        {
+            Assert.DoesNotContain(expected.Substring(1), scene);
+        }
+        else
+        {
+            Assert.Contains(expected, scene);
+        }
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
+    public void EveryMissionOfChapters1To3LoadsFromItsRow()
+    {
+        string[] missions = Enumerable.Range(1, 3).SelectMany(c => Enumerable.Range(1, 8).Select(n => c + "." + n)).ToArray();
+        string output = MapTests.OnMap(Device(), missions.SelectMany(m => new[] { "click " + MapTests.Grid + "Chapter" + m[0] + "/Mission" + m,
+            "wait 1", "key Escape", "wait 1", "scene", "click UI Root/HUD/ExitButton", "wait 1" }).ToArray());
+        for (int i = 0; i < missions.Length; i++)
+        {
+            Assert.Equal("Level" + missions[i], HostRun.After(output, "scene", i + 1).Trim());
+        }
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
+    public void TwoWalksWinLevel1_3AndUnlockTheNext()
+    {
+        string output = Play("1.3", "click Scene/Foo", "click " + Library + "Scroll View/Grid/Tile_Walk",
+            "click " + Library + "Scroll View/Grid/Tile_Walk", "click Scene/Foo", "wait 6", "prefs");
+        Assert.Contains("\"Tutorial_1_3\":3", HostRun.After(output, "prefs"));
+        Assert.Contains("[analytics] MissionComplete {\"category\":\"mission\",\"label\":\"Level1.3\"", output);
+    }
+
+    [Fact]
+    public void TheCrateTutorialsLeadToALoopOfCratesUpToTheStar()
+    {
+        string one = Play("2.1", "show UI Root/TutorialPanel", "click Scene/Foo", "click " + Library + "FooSpecificGrid/Tile_BuildCrate",
+            "click Scene/Foo", "wait 9", "show Scene", "prefs");
+        Assert.Contains("TutorialFinger", HostRun.After(one, "show UI Root/TutorialPanel"));
+        Assert.Contains("Foo at (0.0, 1.0)", HostRun.After(one, "show Scene"));
+        Assert.Contains("\"Chapter_2_1\":3", HostRun.After(one, "prefs"));
+        Assert.Contains("\"LoopAvailable\":true", HostRun.After(one, "prefs"));
+
+        string loop = Play("2.2", "click Scene/Foo", Drag("LoopBlockTile", "Tap"),
+            "drag \"" + Library + "FooSpecificGrid/Tile_BuildCrate(Clone)\" \"" + Editor + "EventLink(Tap)/CommandSlot/Grid/LoopBlock(Clone)\"",
+            "show UI Root/TutorialPanel", "click Scene/Foo", "wait 12", "show Scene", "prefs");
+        Assert.Contains("TutorialFingerUp", HostRun.After(loop, "show UI Root/TutorialPanel"));
+        Assert.Equal(3, MapTests.Count(HostRun.After(loop, "show Scene"), "WoodCrate(Clone)"));
+        Assert.Contains("Foo at (0.0, 3.0)", HostRun.After(loop, "show Scene"));
+        // The reward of 2.2, the Jump command, is now owned.
+        Assert.Contains("\"ownedCommands\":[2,10,16,15,6]", HostRun.After(loop, "prefs"));
+    }
+
+    [Fact]
+    public void SeeingTheGlitchAfterAWalkRunsTheSeeRowAndWinsLevel3_4()
+    {
+        string output = Play("3.4", "click Scene/Foo", Drag("Scroll View/Grid/Tile_Jump", "SeeObject"),
+            Drag("Scroll View/Grid/Tile_Walk", "Tap"), "click Scene/Foo", "wait 3", "show Scene", "prefs");
+        Assert.Contains("Foo at (3.5, 0.0)", HostRun.After(output, "show Scene"));
+        Assert.Contains("\"Chapter_3_4\":3", HostRun.After(output, "prefs"));
+    }
+}
