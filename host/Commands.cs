@@ -24,6 +24,9 @@ public class Commands
                 WithObject(rest, go => UICamera.HostClick(go));
                 Settle();
                 break;
+            case "tap":
+                Tap(rest);
+                break;
             case "hold":
                 Hold(rest);
                 break;
@@ -139,6 +142,17 @@ public class Commands
         action(go);
     }
 
+    /// <summary>A tap on the screen where the main camera sees the world point (X, Y, 0): on nothing, so on UICamera.fallThrough.</summary>
+    void Tap(string rest)
+    {
+        string[] xy = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        Vector3 world = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f);
+        EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(world));
+        EngineHost.Step();
+        UICamera.HostClick(null);
+        Settle();
+    }
+
     void Hold(string rest)
     {
         int space = rest.LastIndexOf(' ');
@@ -152,11 +166,25 @@ public class Commands
         Settle();
     }
 
-    // Two paths; quoted, or else split where both halves name objects.
+    // Two paths; quoted, or else split where both halves name objects. "drag PATH X Y" drops at the
+    // world point (X, Y, 0), on a touchable point made for the drag.
     void Drag(string rest)
     {
         GameObject from = null;
         GameObject to = null;
+        string[] words = rest.Split(' ');
+        float x, y;
+        if (words.Length > 2 && float.TryParse(words[words.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+            && float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+        {
+            GameObject point = new GameObject("point");
+            point.transform.position = new Vector3(x, y, 0f);
+            point.AddComponent<BoxCollider>().isTrigger = true;
+            WithObject(string.Join(" ", words, 0, words.Length - 2).Trim('"'), go => UICamera.HostDrag(go, point));
+            UnityEngine.Object.Destroy(point);
+            Settle();
+            return;
+        }
         if (rest.StartsWith("\""))
         {
             string[] parts = rest.Split('"');
