@@ -17,12 +17,22 @@ public static class HostRun
 
     public static string Run(string gameData, params string[] commands)
     {
+        return Run(gameData, false, commands);
+    }
+
+    /// <summary>With editor set, the run is as in the Unity editor (GAME_EDITOR=1), for the editor-only keys.</summary>
+    public static string Run(string gameData, bool editor, params string[] commands)
+    {
         ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"));
         start.RedirectStandardInput = true;
         start.RedirectStandardOutput = true;
         start.RedirectStandardError = true;
         start.WorkingDirectory = gameData;
         start.Environment["GAME_DATA"] = gameData;
+        if (editor)
+        {
+            start.Environment["GAME_EDITOR"] = "1";
+        }
         using (Process process = Process.Start(start))
         {
             process.StandardInput.Write(string.Join("\n", commands) + "\n");

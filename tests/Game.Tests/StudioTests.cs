@@ -1,0 +1,167 @@
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+/// <summary>The studio: make, save, publish, play and remix levels (J58–J67, J70's studio keys).</summary>
+public class StudioTests
+{
+    const string Menu = "UI Root/StudioMenu/";
+    const string Drafts = Menu + "UserPanel/DraftScrollView/Table/";
+    const string Card = "UI Root/FSLevelDetailPopup(Clone)/Panel/";
+    const string Star = "Scene/FSStar(Clone)";
+    static readonly string[] ToStudio = { "click UI Root/Title/ProfilesButton", "wait 2", "click UI Root/MainMenu/StudioButton", "wait 1" };
+    static readonly string[] NewLevel = { "click " + Drafts + "FSDraftLevelNew(Clone)", "wait 2" };
+    // Select the star, drag it over the player's head, give it a Walk on its Tap row.
+    static readonly string[] MoveAndProgramStar = { "click " + Star, "wait 1", "drag " + Star + " 0 1",
+        "drag \"UI Root/CodeLibrary/Scroll View/Grid/Tile_Walk\" \"UI Root/CodeEditor/Scroll View/Grid/EventLink(Tap)/CommandSlot\"" };
+    static readonly string[] OpenDraft = { "click " + Drafts + "FSDraftLevelThumbnail(Clone)", "wait 1" };
+
+    static string[] Script(params string[][] parts)
+    {
+        return parts.SelectMany(p => p).ToArray();
+    }
+
+    static JObject Pointer(string className, string id)
+    {
+        return new JObject { ["__type"] = "Pointer", ["className"] = className, ["objectId"] = id };
+    }
+
+    static JObject Store(string data, string className)
+    {
+        string path = Path.Combine(data, "parse", className + ".json");
+        return File.Exists(path) ? JObject.Parse(File.ReadAllText(path)) : new JObject();
+    }
+
+    static void Save(string data, string className, JObject objects)
+    {
+        File.WriteAllText(Path.Combine(data, "parse", className + ".json"), objects.ToString());
+    }
+
+    /// <summary>
+    /// The device's account gets a child from the server's keeper (as in ShopTests) and the device
+    /// remembers it as the last one chosen, so the title's Profiles button logs it in.
+    /// </summary>
+    static void Child(string data, string kid, string name, bool subscriber = false, int coins = 0)
+    {
+        if (!File.Exists(Path.Combine(data, "parse", "_User.json")))
+        {
+            HostRun.Run(data, "click UI Root/Title/ProfilesButton", "wait 1");
+        }
+        JObject users = Store(data, "_User");
+        string user = ((JProperty)users.First).Name;
+        if (subscriber)
+        {
+            users[user]["subscriptionData"] = Pointer("SubscriptionData", "sub1");
+            Save(data, "_User", users);
+            Save(data, "SubscriptionData", new JObject { ["sub1"] = new JObject { ["objectId"] = "sub1", ["user"] = Pointer("_User", user), ["isSubscriber"] = true } });
+        }
+        JObject children = Store(data, "ChildProfile");
+        children[kid] = new JObject { ["objectId"] = kid, ["parent"] = Pointer("_User", user), ["displayName"] = name, ["slot"] = children.Count, ["coins"] = coins };
+        Save(data, "ChildProfile", children);
+        string prefsPath = Path.Combine(data, "playerprefs.json");
+        JObject prefs = JObject.Parse(File.ReadAllText(prefsPath));
+        prefs["last_logged_in_child_id"] = kid;
+        File.WriteAllText(prefsPath, prefs.ToString());
+    }
+
+    static string LevelData(string data, JToken level)
+    {
+        return File.ReadAllText(Path.Combine(data, "parse", "files", (string)level["dataFile"]["name"]));
+    }
+
+    /// <summary>The check: Ann makes, saves and publishes a level; Ben plays it, wins, remixes it.</summary>
+    [Fact]
+    public void AChildMakesSavesAndPublishesALevelThatAnotherPlaysAndRemixes()
+    {
+        string data = HostRun.NewData();
+        Child(data, "kid1", "Ann");
+        string ann = HostRun.Run(data, Script(ToStudio, new[] { "show " + Menu }, NewLevel, new[] { "scene", "show Scene" }, MoveAndProgramStar,
+            new[] { "show Scene", "click UI Root/HUD/HomeButton", "wait 2", "scene", "show " + Menu }, OpenDraft,
+            new[] { "show " + Card, "click " + Card + "PublishButton", "click UI Root/PopupPrefab(Clone)/Panel/AcceptButton", "wait 1", "show " + Menu }));
+        // J58, J59: the menu lists only the new-level tile; it makes a draft and opens it in the editor.
+        Assert.DoesNotContain("FSDraftLevelThumbnail", HostRun.After(ann, "show " + Menu));
+        Assert.Equal("Platformer", HostRun.After(ann, "scene").Trim());
+        Assert.Contains("FSStar(Clone) at (3.0, 0.0)", HostRun.After(ann, "show Scene"));
+        Assert.Contains("FSStar(Clone) at (0.0, 1.0)", HostRun.After(ann, "show Scene", 2));
+        // J63: Home saves and goes back to the menu, which lists the draft; J60 its card; J64 published.
+        Assert.Contains("HandleSave complete", ann);
+        Assert.Contains("LevelName label=\"New Level\"", HostRun.After(ann, "show " + Menu, 2));
+        Assert.Contains("StatsLabel label=\"Created By: Ann\"", HostRun.After(ann, "show " + Card));
+        Assert.Contains("PublishedScrollView\n      Table\n        FSPublishedLevelThumbnail(Clone) [button]", HostRun.After(ann, "show " + Menu, 3));
+        JToken level = ((JProperty)Store(data, "StudioLevel").First).Value;
+        Assert.Equal(1, (int)level["publishStatus"]);
+        Assert.NotNull(level["thumbnail"]);
+        string saved = LevelData(data, level);
+        Assert.Contains("\"CSWalkByModel, Assembly-CSharp\"", saved);
+        Assert.Contains("\"scriptableType\": \"FSStar\"", saved);
+
+        Child(data, "kid2", "Ben");
+        const string Public = "UI Root/FSPublicLevelDetailPopup(Clone)/Panel/";
+        string ben = HostRun.Run(data, Script(ToStudio, new[] { "click " + Menu + "EveryoneTab", "wait 1", "show " + Menu,
+            "click " + Menu + "EveryonePanel/PublishedScrollView/Table/FSPublicLevelThumbnail(Clone)", "wait 1", "show " + Public,
+            "click " + Public + "PlayButton", "wait 4", "show Scene", "key Space", "wait 3", "show UI Root",
+            "click UI Root/FSGameFeedbackPopup(Clone)/Panel/RemixButton", "wait 2", "show Scene", "click UI Root/HUD/HomeButton", "wait 2",
+            "click " + Menu + "UserTab", "wait 1", "show " + Menu }));
+        // J58, J60, J67: Ben sees Ann's level under Everyone and plays it; the jump reaches the star.
+        Assert.Contains("LevelName label=\"New Level\"", HostRun.After(ben, "show " + Menu));
+        Assert.Contains("Created By: Ann", HostRun.After(ben, "show " + Public));
+        Assert.Contains("FSStar(Clone) at (0.0, 1.0)", HostRun.After(ben, "show Scene"));
+        string won = HostRun.After(ben, "show UI Root");
+        Assert.Contains("FSGameFeedbackPopup(Clone)", won);
+        // J66: the remix opens in the editor and is saved as Ben's draft.
+        Assert.Contains("FSStar(Clone) at (0.0, 1.0)", HostRun.After(ben, "show Scene", 2));
+        Assert.Contains("LevelName label=\"New Level Remix\"", HostRun.After(ben, "show " + Menu, 2));
+        JToken remix = Store(data, "StudioLevel").Properties().Select(p => p.Value).Single(l => (string)l["creator"]["objectId"] == "kid2");
+        Assert.Equal(0, (int)remix["publishStatus"]);
+        Assert.Contains("CSWalkByModel", LevelData(data, remix));
+    }
+
+    /// <summary>J61: the drawer holds what the child bought (behind the subscription); place, grow, rotate, erase.</summary>
+    [Fact]
+    public void ADrawerItemIsPlacedOnTheGridThenScaledRotatedAndErased()
+    {
+        string data = HostRun.NewData();
+        Child(data, "kid1", "Ann", subscriber: true, coins: 100);
+        const string Shop = "UI Root/ShopPanel(Clone)";
+        const string Block = "UI Root/Inventory/Subcategories/FSInventorySubcategoryUI(Clone)#3/Grid";
+        const string Crate = "Scene/FSWoodCrate(Clone)";
+        string output = HostRun.Run(data, Script(new[] { "click UI Root/Title/ProfilesButton", "wait 2", "click UI Root/MainMenu/ShopButton",
+            "click " + Shop + "/ShopFront/ObjectsButton", "click " + Shop + "/ShopCategory[Objects]/ShopTab(Clone)#3",
+            "click " + Shop + "/ShopCategory[Objects]/ShopCategoryPanel(Clone)#3/ScrollView/Grid/ShopOfferPanel(Clone)#1", "wait 1",
+            "click " + Shop + "/TopPanel/CloseButton", "click UI Root/MainMenu/StudioButton", "wait 1" }, NewLevel, new[] {
+            "click UI Root/HUD/DrawButton", "show " + Block, "click " + Block + "/FSInventoryIcon(Clone)", "tap 2 0.5", "wait 1", "show Scene",
+            "click " + Crate, "wait 1", "hold UI Root/SelectionHalo/ScaleButton 0.1", "click Scene/FooPolice(Clone)", "wait 1",
+            "show UI Root/SelectionHalo", "click " + Crate, "wait 1", "click UI Root/SelectionHalo/EraseButton", "wait 1", "show Scene" }));
+        Assert.Single(HostRun.After(output, "show " + Block).Split("FSInventoryIcon(Clone)").Skip(1));
+        Assert.Contains("FSWoodCrate(Clone) at (2.0, 0.0)", HostRun.After(output, "show Scene"));
+        Assert.Contains("EraseButton [button off]", HostRun.After(output, "show UI Root/SelectionHalo"));   // the player stays
+        Assert.DoesNotContain("FSWoodCrate", HostRun.After(output, "show Scene", 2));
+    }
+
+    /// <summary>J65 delete; J70 in the editor: "=" saves one's own level, Space plays; another's level is not saved; the autosave.</summary>
+    [Fact]
+    public void EditorKeysSaveAndPlayOnlyTheOwnersLevelIsSavedAndADeletedLevelIsGone()
+    {
+        string data = HostRun.NewData();
+        Child(data, "kid1", "Ann");
+        string ann = HostRun.Run(data, true, Script(ToStudio, NewLevel, new[] { "key Equals", "wait 1" }, MoveAndProgramStar,
+            new[] { "wait 61", "key Space", "wait 1", "show UI Root/HUD" }));
+        Assert.Contains("HandleSave complete", HostRun.After(ann, "key Equals"));
+        Assert.Contains("Auto save complete", HostRun.After(ann, "wait 61"));
+        Assert.Contains("PauseButton", HostRun.After(ann, "show UI Root/HUD"));
+        Assert.Contains("CSWalkByModel", LevelData(data, ((JProperty)Store(data, "StudioLevel").First).Value));
+
+        Child(data, "kid2", "Ben");
+        string ben = HostRun.Run(data, true, Script(ToStudio, new[] { "click " + Menu + "EveryoneTab", "wait 1", "show " + Menu }));
+        Assert.DoesNotContain("FSPublicLevelThumbnail", HostRun.After(ben, "show " + Menu));   // a draft is not public
+
+        Child(data, "kid1", "Ann");
+        string delete = HostRun.Run(data, Script(ToStudio, new[] { "click " + Menu + "UserTab", "wait 1" }, OpenDraft, new[] { "click " + Card + "PlayButton", "wait 3",
+            "click UI Root/HUD/PauseButton", "wait 1", "click UI Root/HUD/HomeButton", "wait 2" }, OpenDraft,
+            new[] { "click " + Card + "DeleteButton", "click UI Root/PopupPrefab(Clone)/Panel/AcceptButton", "wait 1", "show " + Menu }));
+        Assert.Contains("No need to save anything", delete);
+        Assert.DoesNotContain("FSDraftLevelThumbnail", HostRun.After(delete, "show " + Menu));
+        Assert.False(Store(data, "StudioLevel").HasValues);
+    }
+}
