@@ -16,6 +16,9 @@ public static class HostRun
         return dir;
     }
 
+    /// <summary>The environment of a run as in the Unity editor, for the editor-only keys.</summary>
+    public static readonly IDictionary<string, string> Editor = new Dictionary<string, string> { { "GAME_EDITOR", "1" } };
+
     public static string Run(string gameData, params string[] commands)
     {
         return Run(gameData, (IDictionary<string, string>)null, commands);

@@ -100,7 +100,7 @@ public class ServicesTests
     {
         string[] keys = ToComic.Concat(new[] { "key Space", "wait 1", "scene", "key U", "key S", "key C", "key P",
             "click UI Root/HUD/ExitButton", "wait 1", "show UI Root/StarCounter", "show UI Root/CoinCounter" }).ToArray();
-        string editor = HostRun.Run(HostRun.NewData(), new Dictionary<string, string> { { "GAME_EDITOR", "1" } }, keys);
+        string editor = HostRun.Run(HostRun.NewData(), HostRun.Editor, keys);
         string player = HostRun.Run(HostRun.NewData(), keys);
         Assert.Equal("Level1.1", HostRun.After(editor, "scene").Trim());
         Assert.Equal("Level1.1", HostRun.After(player, "scene").Trim());
