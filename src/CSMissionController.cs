@@ -100,8 +100,7 @@ public class CSMissionController : MonoBehaviour {
 
   /// <summary>
   /// Maps a completed mission to the one it unlocks. Chapter_5_10 has no entry, so finishing it
-  /// unlocks nothing and nextMissionId stays at its default. Chapter_4_6 leads straight to
-  /// Chapter_4_8, so Chapter_4_7 is never unlocked through this chain.
+  /// unlocks nothing and nextMissionId stays at its default.
   /// </summary>
   private static Dictionary<CSMissionId, CSMissionId> mChain = new Dictionary<CSMissionId, CSMissionId> {
 			{CSMissionId.Tutorial_1_1, CSMissionId.Tutorial_1_2},
@@ -136,7 +135,8 @@ public class CSMissionController : MonoBehaviour {
 			{CSMissionId.Chapter_4_3, CSMissionId.Chapter_4_4},
 			{CSMissionId.Chapter_4_4, CSMissionId.Chapter_4_5},
 			{CSMissionId.Chapter_4_5, CSMissionId.Chapter_4_6},
-			{CSMissionId.Chapter_4_6, CSMissionId.Chapter_4_8},
+			{CSMissionId.Chapter_4_6, CSMissionId.Chapter_4_7},
+			{CSMissionId.Chapter_4_7, CSMissionId.Chapter_4_8},
 			{CSMissionId.Chapter_4_8, CSMissionId.Chapter_5_1},
 
 			{CSMissionId.Chapter_5_1, CSMissionId.Chapter_5_2},
