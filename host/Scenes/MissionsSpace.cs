@@ -41,8 +41,8 @@ public static partial class Scenes
         Missions.Table["Level4.5"] = belt;
         // A level portal lifts the astronaut to the star's height.
         Missions.Table["Level4.6"] = Preset(typeof(Level4_6Scene), 6f, 6f, new Placed("Prefabs/SpacePortal", "Portal1", 3f, 2.5f), new Placed("Prefabs/SpacePortal", "Portal2", 3f, 6f));
-        // A portal that leads back to the ship, behind a crate.
-        Missions.Table["Level4.7"] = Preset(typeof(Level4_7Scene), 5f, 3f, Crate(2f, 2f), new Placed("Prefabs/SpacePortal", "Portal1", 3.5f, 2.3f), new Placed("Prefabs/SpacePortal", "Portal2", -5f, 5f));
+        // Behind the crate: over it the star, under it a portal that leads back to the ship.
+        Missions.Table["Level4.7"] = Preset(typeof(Level4_7Scene), 5f, 3f, Crate(2f, 2f), new Placed("Prefabs/SpacePortal", "Portal1", 3.5f, 1.3f), new Placed("Prefabs/SpacePortal", "Portal2", -3f, 7f));
         // Under the crate, a portal to the star's height.
         Missions.Table["Level4.8"] = Preset(typeof(Level4_8Scene), 8f, 6f, Crate(2f, 2f), new Placed("Prefabs/SpacePortal", "Portal1", 4f, 1.5f), new Placed("Prefabs/SpacePortal", "Portal2", 5f, 6f));
     }
@@ -200,6 +200,16 @@ public static partial class Scenes
     static GameObject SpaceJunk()
     {
         return Build.Go("SpaceJunk");
+    }
+
+    /// <summary>The event tile that pops up where the astronaut bumps into something.</summary>
+    [Prefab("GUI/EventTilePopup")]
+    static GameObject EventTilePopup()
+    {
+        GameObject go = UIGo("EventTilePopup", null);
+        Sprite(go, "EventTile", 80, 80);
+        Sprite(UIGo("Icon", go), null, 60, 60);
+        return go;
     }
 
     /// <summary>Comets across the sky where the player taps empty space.</summary>

@@ -232,6 +232,30 @@ public class UIScrollView : MonoBehaviour
 public class UIDragScrollView : MonoBehaviour
 {
     public UIScrollView scrollView;
+
+    // A drag scrolls the view; on release the view centres on the child that the drag brought
+    // nearest to the centred one's place (NGUI's UICenterOnChild on drag finished).
+    void OnDragEnd()
+    {
+        UICenterOnChild center = NGUITools.FindInParents<UICenterOnChild>(gameObject);
+        UICamera.MouseOrTouch touch = UICamera.currentTouch;
+        Camera cam = UICamera.currentCamera;
+        if (center == null || center.centeredObject == null || touch == null || cam == null)
+        {
+            return;
+        }
+        Vector3 move = cam.ScreenToWorldPoint(touch.pos) - cam.ScreenToWorldPoint(touch.pos - touch.totalDelta);
+        Vector3 mid = center.centeredObject.transform.position;
+        Transform best = null;
+        foreach (Transform t in center.transform)
+        {
+            if (t.gameObject.activeInHierarchy && (best == null || (t.position + move - mid).sqrMagnitude < (best.position + move - mid).sqrMagnitude))
+            {
+                best = t;
+            }
+        }
+        center.CenterOn(best);
+    }
 }
 
 public class UICenterOnChild : MonoBehaviour
