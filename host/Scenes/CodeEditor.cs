@@ -31,6 +31,8 @@ public static partial class Scenes
         { CSCommandType.Unlock, typeof(CSUnlockView) },
         { CSCommandType.Move, typeof(CSMoveView) },
         { CSCommandType.Push, typeof(CSPushView) },
+        { CSCommandType.Cook, typeof(CSCookView) },
+        { CSCommandType.KitchenThrow, typeof(CSKitchenThrowView) },
     };
 
     [Prefab("Prefabs/CodeEditor")]

@@ -13,7 +13,7 @@ public static partial class Scenes
     [Prefab("Foos/FooAstronaut")] static GameObject FooAstronaut() { return Foo(CSFooType.Astronaut, "FooAstronaut"); }
 
     /// <summary>
-    /// A Foo: on the Foo layer, a one-unit box standing on its origin, a frictionless body that
+    /// A Foo: on the Foo layer, a one-unit capsule standing on its origin (turning does not widen it), a frictionless body that
     /// does not tip over, the model (its kind), the view, the controller, the mood machine, and an
     /// Animator on a child as the rigged model carries it.
     /// </summary>
@@ -21,12 +21,13 @@ public static partial class Scenes
     {
         GameObject go = Build.Go(name);
         go.layer = LayerMask.NameToLayer("Foo");
-        BoxCollider box = go.AddComponent<BoxCollider>();
-        box.center = new Vector3(0f, 0.5f, 0f);
-        box.size = Vector3.one;
-        box.material = Frictionless;
-        Rigidbody body = go.AddComponent<Rigidbody>();
-        body.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
+        CapsuleCollider body = go.AddComponent<CapsuleCollider>();
+        body.center = new Vector3(0f, 0.5f, 0f);
+        body.radius = 0.5f;
+        body.height = 1f;
+        body.material = Frictionless;
+        Rigidbody rigidbody = go.AddComponent<Rigidbody>();
+        rigidbody.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
         Build.Go("Model", go).AddComponent<Animator>();
         CSFooModel model = go.AddComponent<CSFooModel>();
         model.fooType = fooType;

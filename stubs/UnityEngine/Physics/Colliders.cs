@@ -167,11 +167,19 @@ namespace UnityEngine
         public float height { get; set; } = 2f;
         public int direction { get; set; } = 1;
 
+        // The box around the segment between the end spheres' centres, widened by the radius, so
+        // turning the capsule about its own axis leaves its box as it is.
         internal override void GetWorldBox(out Vector3 min, out Vector3 max)
         {
-            Vector3 half = new Vector3(radius, radius, radius);
-            half[Math.Min(Math.Max(direction, 0), 2)] = Math.Max(height * 0.5f, radius);
-            LocalBoxToWorld(center, half, out min, out max);
+            int d = Math.Min(Math.Max(direction, 0), 2);
+            Vector3 along = Vector3.zero;
+            along[d] = Math.Max(height * 0.5f - radius, 0f);
+            Vector3 a = transform.TransformPoint(center + along), b = transform.TransformPoint(center - along);
+            Vector3 s = transform.lossyScale;
+            float r = radius * Math.Max(Math.Abs(s[(d + 1) % 3]), Math.Abs(s[(d + 2) % 3]));
+            Vector3 e = new Vector3(r, r, r);
+            min = Vector3.Min(a, b) - e;
+            max = Vector3.Max(a, b) + e;
         }
     }
 }
