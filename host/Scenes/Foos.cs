@@ -14,7 +14,7 @@ public static partial class Scenes
 
     /// <summary>
     /// A Foo: on the Foo layer, a one-unit capsule standing on its origin (turning does not widen it), a frictionless body that
-    /// does not tip over, the model (its kind), the view, the controller, the mood machine, and an
+    /// does not tip over, the model (its kind), the view (with its shout bubble), the controller, the mood machine, and an
     /// Animator on a child as the rigged model carries it.
     /// </summary>
     public static GameObject Foo(CSFooType fooType, string name)
@@ -33,6 +33,7 @@ public static partial class Scenes
         model.fooType = fooType;
         CSFooView view = go.AddComponent<CSFooView>();
         view.model = model;
+        view.ShoutPrefab = Resources.Load<GameObject>("Prefabs/ShoutBubble");
         CSFooController controller = go.AddComponent<CSFooController>();
         controller.model = model;
         go.AddComponent<CSFooStateMachine>();

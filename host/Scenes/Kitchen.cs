@@ -14,8 +14,10 @@ public class KitchenLevel
     public Food[] Orders;
     public Food[] Available;
     public Chapter5Base.FooCustomerTypes[] Customers = { Chapter5Base.FooCustomerTypes.FooPolice, Chapter5Base.FooCustomerTypes.FooConstruction, Chapter5Base.FooCustomerTypes.FooDoctor };
-    /// <summary>Customers shout their orders and the chef hears them (5.5 and after), with the Eat conditional.</summary>
+    /// <summary>Customers shout their orders and the chef hears them (5.4 and after).</summary>
     public bool Shout;
+    /// <summary>The conditional on what the customer wants to eat (5.5 and after).</summary>
+    public bool Conditional;
     public bool Cutscene;
     public Ingredient[] Ingredients;
 }
@@ -25,31 +27,32 @@ public static partial class Scenes
     /// <summary>The chapter's levels (the recipes are the chapter's, the same in every level).</summary>
     public static readonly Dictionary<string, KitchenLevel> KitchenLevels = new Dictionary<string, KitchenLevel>
     {
-        // The cook-and-throw tutorial: three plates of spaghetti, one tap each (par 3).
+        // The cook-and-throw tutorial: three plates of spaghetti, one tap each (par 3). Until 5.4
+        // one tap runs the whole round (par 1): cook, throw, cook, throw...
         ["Level5.1"] = new KitchenLevel { Level = typeof(Level5_1Scene), Orders = new[] { Food.Spaghetti, Food.Spaghetti, Food.Spaghetti },
             Available = new[] { Food.Spaghetti }, Cutscene = true, Ingredients = new[] { Ingredient.Spaghetti } },
         ["Level5.2"] = new KitchenLevel { Orders = new[] { Food.Smoothie, Food.Smoothie, Food.Smoothie },
             Available = new[] { Food.Smoothie }, Ingredients = new[] { Ingredient.Spaghetti, Ingredient.IceCream } },
         ["Level5.3"] = new KitchenLevel { Orders = new[] { Food.FriedEgg, Food.Smoothie, Food.FriedEgg },
             Available = new[] { Food.FriedEgg, Food.Smoothie }, Ingredients = new[] { Ingredient.Spaghetti, Ingredient.IceCream, Ingredient.Egg } },
-        // Two ingredients in one pot: the sauce tutorial.
-        ["Level5.4"] = new KitchenLevel { Level = typeof(Level5_4Scene), Orders = new[] { Food.SpaghettiWithSauce, Food.SpaghettiWithSauce },
-            Available = new[] { Food.SpaghettiWithSauce }, Ingredients = new[] { Ingredient.Spaghetti, Ingredient.Tomato } },
-        // The shout tutorial: the chef hears each order and cooks it.
+        // The hearing tutorial: two ingredients in one pot, cooked when a customer shouts.
+        ["Level5.4"] = new KitchenLevel { Level = typeof(Level5_4Scene), Orders = new[] { Food.SpaghettiWithSauce, Food.SpaghettiWithSauce, Food.SpaghettiWithSauce },
+            Available = new[] { Food.SpaghettiWithSauce }, Shout = true, Ingredients = new[] { Ingredient.Spaghetti, Ingredient.Tomato } },
+        // The conditional tutorial: sauce only for the customers who want it.
         ["Level5.5"] = new KitchenLevel { Level = typeof(Level5_5Scene), Orders = new[] { Food.Spaghetti, Food.SpaghettiWithSauce, Food.SpaghettiWithSauce },
-            Available = new[] { Food.Spaghetti, Food.SpaghettiWithSauce }, Shout = true, Ingredients = new[] { Ingredient.Spaghetti, Ingredient.Tomato } },
+            Available = new[] { Food.Spaghetti, Food.SpaghettiWithSauce }, Shout = true, Conditional = true, Ingredients = new[] { Ingredient.Spaghetti, Ingredient.Tomato } },
         ["Level5.6"] = new KitchenLevel { Orders = new[] { Food.FriedEgg, Food.EggInAHole, Food.FriedEgg },
-            Available = new[] { Food.FriedEgg, Food.EggInAHole }, Shout = true, Ingredients = new[] { Ingredient.Bread, Ingredient.Egg } },
+            Available = new[] { Food.FriedEgg, Food.EggInAHole }, Shout = true, Conditional = true, Ingredients = new[] { Ingredient.Bread, Ingredient.Egg } },
         ["Level5.7"] = new KitchenLevel { Orders = new[] { Food.GrilledCheese, Food.EggInAHole, Food.GrilledCheese, Food.EggInAHole },
-            Available = new[] { Food.GrilledCheese, Food.EggInAHole }, Shout = true, Ingredients = new[] { Ingredient.Bread, Ingredient.Cheese, Ingredient.Egg } },
+            Available = new[] { Food.GrilledCheese, Food.EggInAHole }, Shout = true, Conditional = true, Ingredients = new[] { Ingredient.Bread, Ingredient.Cheese, Ingredient.Egg } },
         ["Level5.8"] = new KitchenLevel { Orders = new[] { Food.RandomFood, Food.RandomFood, Food.RandomFood, Food.RandomFood },
-            Available = new[] { Food.Spaghetti, Food.Smoothie, Food.FriedEgg }, Shout = true,
+            Available = new[] { Food.Spaghetti, Food.Smoothie, Food.FriedEgg }, Shout = true, Conditional = true,
             Ingredients = new[] { Ingredient.Spaghetti, Ingredient.IceCream, Ingredient.Egg } },
         ["Level5.9"] = new KitchenLevel { Orders = new[] { Food.RandomFood, Food.RandomFood, Food.RandomFood, Food.RandomFood, Food.RandomFood },
-            Available = new[] { Food.SpaghettiWithSauce, Food.GrilledCheese, Food.Smoothie }, Shout = true,
+            Available = new[] { Food.SpaghettiWithSauce, Food.GrilledCheese, Food.Smoothie }, Shout = true, Conditional = true,
             Ingredients = new[] { Ingredient.Spaghetti, Ingredient.Tomato, Ingredient.Bread, Ingredient.Cheese, Ingredient.IceCream } },
         ["Level5.10"] = new KitchenLevel { Orders = new[] { Food.RandomFood, Food.RandomFood, Food.RandomFood, Food.RandomFood, Food.RandomFood },
-            Available = new[] { Food.SpaghettiWithSauce, Food.EggInAHole, Food.Smoothie }, Shout = true,
+            Available = new[] { Food.SpaghettiWithSauce, Food.EggInAHole, Food.Smoothie }, Shout = true, Conditional = true,
             Ingredients = new[] { Ingredient.Spaghetti, Ingredient.Tomato, Ingredient.Bread, Ingredient.Egg, Ingredient.IceCream } },
     };
 
@@ -121,6 +124,9 @@ public static partial class Scenes
         if (level.Shout)
         {
             row.Events.Add(CSEventType.ShoutEvent);
+        }
+        if (level.Conditional)
+        {
             row.Conditional = true;
             row.ConditionalCategories.Add(CSConditionalCategoryType.ConditionalEat);
             row.Parameters[CSParameterType.ConditionalEat] = Array.ConvertAll(level.Available, f => HearIcons[f]);

@@ -1,0 +1,120 @@
+using System.Linq;
+using Xunit;
+
+/// <summary>The kitchen chapter (5.1 … 5.10): customers, orders, Cook and KitchenThrow, the hear program, dishes, stars.</summary>
+public class KitchenTests
+{
+    const string Editor = "UI Root/CodeEditor/Scroll View/Grid/";
+    const string Tap = Editor + "EventLink(Tap)/CommandSlot";
+    const string Hear = Editor + "EventLink(ShoutEvent)/CommandSlot";
+    const string Library = "\"UI Root/CodeLibrary/Scroll View/Grid/";
+    const string Cook = "click " + Library + "Tile_Cook\"";
+    const string Throw = "click " + Library + "Tile_KitchenThrow\"";
+    const string Chef = "click Scene/FooChef";
+    const string Card = "show UI Root/LevelCleared/PanelBG";
+    const string Choice = "click \"UI Root/CodeEditor/ParameterSelector(Clone)/Grid/ParameterChoice(Clone)#";
+
+    /// <summary>From the map to the mission (5.1 through its comic), its intro dialog shown, then the commands.</summary>
+    static string Play(string mission, params string[] commands)
+    {
+        string data = MapTests.Device("{\"MissionsCompleted\":{\"Chapter_" + mission.Replace('.', '_') + "\":0}}");
+        string[] start = { "click \"" + MapTests.Grid + "Chapter5/Mission" + mission + "\"", "wait 1", "click UI Root/Comic/SkipButton", "wait 1",
+            "show UI Root/KitchenIntroDialog", "show Scene", "click UI Root/KitchenIntroDialog/PlayButton", "wait 0.5" };
+        return MapTests.OnMap(data, start.Concat(commands).ToArray());
+    }
+
+    static string Drag(string tile, string onto)
+    {
+        return "drag " + Library + tile + "\" \"" + onto + "\"";
+    }
+
+    [Fact]
+    public void ACookAndThrowProgramServesEveryCustomerAndWinsThreeStars()
+    {
+        string output = Play("5.1", "wait 4", "show UI Root/TutorialPanel", Cook, "show UI Root/TutorialPanel", Throw, "show " + Tap,
+            Chef, "wait 0.5", "show UI Root/TutorialPanel", "wait 8.5", "show UI Root", Chef, "wait 9", Chef, "wait 14", "show", Card, "prefs");
+        string dialog = HostRun.After(output, "show UI Root/KitchenIntroDialog");
+        Assert.Contains("Customer2\n    Food sprite=kitchen_food_spaghetti", dialog);
+        Assert.DoesNotContain("Customer3", dialog);
+        Assert.Contains("Ingredient0 sprite=button_parameters_kitchen_spaghetti", dialog);
+        Assert.Equal(3, MapTests.Count(HostRun.After(output, "show Scene"), "FooDoctor_"));
+        // The finger shows the cook tile, then the throw tile, then the chef; a tap ends it.
+        Assert.Contains("TutorialFinger", HostRun.After(output, "show UI Root/TutorialPanel"));
+        Assert.Contains("TutorialFinger", HostRun.After(output, "show UI Root/TutorialPanel", 2));
+        Assert.DoesNotContain("TutorialFinger", HostRun.After(output, "show UI Root/TutorialPanel", 3));
+        string row = HostRun.After(output, "show " + Tap);
+        Assert.Contains("Icon sprite=button_command_cook\n      Param sprite=ParamButton\n        ParamIcon sprite=button_parameters_kitchen_spaghetti", row);
+        Assert.True(row.IndexOf("button_command_cook") < row.IndexOf("button_command_throw"));
+        // The first customer is served and takes the ticket along; the others wait with theirs.
+        Assert.Equal(2, MapTests.Count(HostRun.After(output, "show UI Root"), "CustomerOrderTicket(Clone)"));
+        string after = HostRun.After(output, "show");
+        Assert.DoesNotContain("FooDoctor_", after);
+        Assert.DoesNotContain("CustomerOrderTicket", after);
+        Assert.DoesNotContain("FightFxPrefabSmall", after);
+        Assert.Equal(3, MapTests.Count(HostRun.After(output, Card), "sprite=StarFull"));
+        // Three tips, each a coin, then three stars and the next mission.
+        string prefs = HostRun.After(output, "prefs");
+        Assert.Contains("\"StarsCollected\":3,\"CoinsCollected\":3", prefs);
+        Assert.Contains("\"Chapter_5_1\":3,\"Chapter_5_2\":0", prefs);
+    }
+
+    [Fact]
+    public void AWrongDishGoesToThePigAndCostsAStar()
+    {
+        string output = Play("5.1", "wait 4", Cook, Cook, Throw, Chef, "wait 8", "show CookingPot", "wait 4", "show",
+            "drag \"" + Tap + "/Grid/CommandParamTile(Clone)\" \"UI Root/HUD/PlayButton\"", "wait 0.5", Chef, "wait 9", Chef, "wait 14", Card, "prefs");
+        // Two spaghetti in one pot match no recipe: garbage, thrown to the pig, and the customer leaves unfed.
+        Assert.Contains("Garbage(Clone)", HostRun.After(output, "show CookingPot"));
+        string after = HostRun.After(output, "show");
+        Assert.Contains("FightFxPrefabSmall(Clone)", after);
+        Assert.DoesNotContain("Garbage(Clone)", after);
+        Assert.DoesNotContain("PickupCoinFxPrefab", after);
+        Assert.Equal(2, MapTests.Count(HostRun.After(output, Card), "sprite=StarFull"));
+        Assert.Contains("\"StarsCollected\":2,\"CoinsCollected\":2", HostRun.After(output, "prefs"));
+    }
+
+    [Fact]
+    public void TheChefHearsEachOrderAndCooksWhatTheCustomerWants()
+    {
+        // Hear: cook an egg; if the customer wants an egg in a hole, cook bread too; throw.
+        string output = Play("5.6", Drag("Tile_KitchenThrow", Hear), "drag \"UI Root/CodeLibrary/ConditionalBlockTile\" \"" + Hear + "\"",
+            Drag("Tile_Cook", Hear), Drag("Tile_Cook", Hear + "/Grid/ConditionalBlock(Clone)"),
+            "click \"" + Hear + "/Grid/CommandParamTile(Clone)/Param\"", "wait 0.5", Choice + "2\"", "wait 0.5",
+            "click \"" + Hear + "/Grid/ConditionalBlock(Clone)/Param\"", "wait 0.5", Choice + "2\"", "wait 0.5", "show " + Hear,
+            Chef, "wait 58", Card, "prefs");
+        string row = HostRun.After(output, "show " + Hear);
+        Assert.Contains("ParamIcon sprite=button_parameter_kitchen_hear_egg2\n      Category sprite=button_parameter_eat", row);
+        Assert.Contains("ParamIcon sprite=button_parameters_kitchen_egg", row);
+        Assert.Equal(3, MapTests.Count(HostRun.After(output, Card), "sprite=StarFull"));
+        string prefs = HostRun.After(output, "prefs");
+        Assert.Contains("\"CoinsCollected\":3", prefs);
+        Assert.Contains("\"ConditionalAvailable\":true", prefs);
+        Assert.Contains("\"Chapter_5_6\":3,\"Chapter_5_7\":0", prefs);
+    }
+
+    [Fact]
+    public void APotMakesNothingFromPartOfARecipeItsDishFromAllAndGarbageFromTooMuch()
+    {
+        // Cook a tomato (part of spaghetti with sauce), then spaghetti (the whole recipe), then spaghetti again.
+        string output = Play("5.4", Cook, "click \"" + Tap + "/Grid/CommandParamTile(Clone)/Param\"", "wait 0.5", Choice + "2\"", "wait 0.5",
+            Chef, "wait 6", "show CookingPot", "click \"" + Tap + "/Grid/CommandParamTile(Clone)/Param\"", "wait 0.5", Choice + "1\"", "wait 0.5",
+            Chef, "wait 6", "show CookingPot", Chef, "wait 6", "show CookingPot");
+        Assert.DoesNotContain("(Clone)", HostRun.After(output, "show CookingPot"));
+        Assert.Contains("SpaghettiWithSauce(Clone)", HostRun.After(output, "show CookingPot", 2));
+        string third = HostRun.After(output, "show CookingPot", 3);
+        Assert.Contains("Garbage(Clone)", third);
+        Assert.DoesNotContain("SpaghettiWithSauce", third);
+    }
+
+    [Fact]
+    public void TheLastMissionLeadsBackToTheMap()
+    {
+        // Spaghetti for everyone: no order is right, yet the queue is cleared with the one star nobody goes below.
+        string output = Play("5.10", Drag("Tile_KitchenThrow", Hear), Drag("Tile_Cook", Hear), Chef, "wait 70", Card,
+            "click UI Root/LevelCleared/PanelBG/AdvanceButton", "wait 1", "scene", "prefs");
+        Assert.Contains("Customer3\n    Hidden", HostRun.After(output, "show UI Root/KitchenIntroDialog"));
+        Assert.Equal(1, MapTests.Count(HostRun.After(output, Card), "sprite=StarFull"));
+        Assert.Equal("LevelSelection", HostRun.After(output, "scene").Trim());
+        Assert.Contains("\"MissionsCompleted\":{\"Chapter_5_10\":1}", HostRun.After(output, "prefs"));
+    }
+}
