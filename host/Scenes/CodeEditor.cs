@@ -38,6 +38,8 @@ public static partial class Scenes
         { CSCommandType.PlaySound, typeof(CSPlaySoundView) },
         { CSCommandType.WinGame, typeof(CSWinGameView) },
         { CSCommandType.Collect, typeof(CSCollectView) },
+        { CSCommandType.Cook, typeof(CSCookView) },
+        { CSCommandType.KitchenThrow, typeof(CSKitchenThrowView) },
     };
 
     [Prefab("Prefabs/CodeEditor")]
