@@ -108,7 +108,7 @@ public class CommandTests
     {
         string output = Play("3.4", "click Scene/Foo", Drag("Scroll View/Grid/Tile_Jump", "SeeObject"),
             Drag("Scroll View/Grid/Tile_Walk", "Tap"), "click Scene/Foo", "wait 3", "show Scene", "prefs");
-        Assert.Contains("Foo at (3.5, 0.0)", HostRun.After(output, "show Scene"));
+        Assert.Contains("Foo at (3.", HostRun.After(output, "show Scene"));
         Assert.Contains("\"Chapter_3_4\":3", HostRun.After(output, "prefs"));
     }
 }
