@@ -16,15 +16,6 @@ public static partial class Scenes
     [Prefab("Props/BeachBall")] static GameObject PropBeachBall() { return Prop(CSPropType.BeachBall); }
     [Prefab("Props/Stone")] static GameObject PropStone() { return Prop(CSPropType.Stone); }
 
-    /// <summary>The coin that a random Spawn may give (CSPropConsts: FSProps/FSCoin).</summary>
-    [Prefab("FSProps/FSCoin")]
-    static GameObject PropCoin()
-    {
-        GameObject go = Prop(CSPropType.Coin);
-        go.AddComponent<FSCoin>();
-        return go;
-    }
-
     [Prefab("Props/Banana")]
     static GameObject PropBanana()
     {
