@@ -303,7 +303,7 @@ public class CSCodeEditorUI : MonoBehaviour
 				yield return new WaitForSeconds(0.6f);
 				mCenterOnChild.startCenter = centerOnView.gameObject.transform;
 				mCenterOnChild.CenterOn(centerOnView.gameObject.transform);
-				mLastCenteredEventType = startEventType;
+				mLastCenteredEventType = scrollToEventType;
 			}
 		}
 		

@@ -18,6 +18,8 @@ public class KitchenLevel
     public bool Shout;
     /// <summary>The conditional on what the customer wants to eat (5.5 and after).</summary>
     public bool Conditional;
+    /// <summary>The editor opens on the Hear row and scrolls to Tap, which starts the hearing tutorials (5.4, 5.5).</summary>
+    public bool ScrollToTap;
     public bool Cutscene;
     public Ingredient[] Ingredients;
 }
@@ -37,10 +39,11 @@ public static partial class Scenes
             Available = new[] { Food.FriedEgg, Food.Smoothie }, Ingredients = new[] { Ingredient.Spaghetti, Ingredient.IceCream, Ingredient.Egg } },
         // The hearing tutorial: two ingredients in one pot, cooked when a customer shouts.
         ["Level5.4"] = new KitchenLevel { Level = typeof(Level5_4Scene), Orders = new[] { Food.SpaghettiWithSauce, Food.SpaghettiWithSauce, Food.SpaghettiWithSauce },
-            Available = new[] { Food.SpaghettiWithSauce }, Shout = true, Ingredients = new[] { Ingredient.Spaghetti, Ingredient.Tomato } },
+            Available = new[] { Food.SpaghettiWithSauce }, Shout = true, ScrollToTap = true, Ingredients = new[] { Ingredient.Spaghetti, Ingredient.Tomato } },
         // The conditional tutorial: sauce only for the customers who want it.
         ["Level5.5"] = new KitchenLevel { Level = typeof(Level5_5Scene), Orders = new[] { Food.Spaghetti, Food.SpaghettiWithSauce, Food.SpaghettiWithSauce },
-            Available = new[] { Food.Spaghetti, Food.SpaghettiWithSauce }, Shout = true, Conditional = true, Ingredients = new[] { Ingredient.Spaghetti, Ingredient.Tomato } },
+            Available = new[] { Food.Spaghetti, Food.SpaghettiWithSauce }, Shout = true, Conditional = true, ScrollToTap = true,
+            Ingredients = new[] { Ingredient.Spaghetti, Ingredient.Tomato } },
         ["Level5.6"] = new KitchenLevel { Orders = new[] { Food.FriedEgg, Food.EggInAHole, Food.FriedEgg },
             Available = new[] { Food.FriedEgg, Food.EggInAHole }, Shout = true, Conditional = true, Ingredients = new[] { Ingredient.Bread, Ingredient.Egg } },
         ["Level5.7"] = new KitchenLevel { Orders = new[] { Food.GrilledCheese, Food.EggInAHole, Food.GrilledCheese, Food.EggInAHole },
@@ -124,6 +127,11 @@ public static partial class Scenes
         if (level.Shout)
         {
             row.Events.Add(CSEventType.ShoutEvent);
+        }
+        if (level.ScrollToTap)
+        {
+            row.StartOnEvent = CSEventType.ShoutEvent;
+            row.ScrollToEvent = CSEventType.Tap;
         }
         if (level.Conditional)
         {

@@ -13,6 +13,9 @@ public class KitchenTests
     const string Chef = "click Scene/FooChef";
     const string Card = "show UI Root/LevelCleared/PanelBG";
     const string Choice = "click \"UI Root/CodeEditor/ParameterSelector(Clone)/Grid/ParameterChoice(Clone)#";
+    const string Panel = "show UI Root/TutorialPanel";
+    /// <summary>The player scrolls the editor from the Tap row to the Hear row, as the finger shows.</summary>
+    const string ToHear = "drag \"" + Hear + "\" \"" + Tap + "\"";
 
     /// <summary>From the map to the mission (5.1 through its comic), its intro dialog shown, then the commands.</summary>
     static string Play(string mission, params string[] commands)
@@ -96,7 +99,7 @@ public class KitchenTests
     public void APotMakesNothingFromPartOfARecipeItsDishFromAllAndGarbageFromTooMuch()
     {
         // Cook a tomato (part of spaghetti with sauce), then spaghetti (the whole recipe), then spaghetti again.
-        string output = Play("5.4", Cook, "click \"" + Tap + "/Grid/CommandParamTile(Clone)/Param\"", "wait 0.5", Choice + "2\"", "wait 0.5",
+        string output = Play("5.4", "wait 0.5", Cook, "click \"" + Tap + "/Grid/CommandParamTile(Clone)/Param\"", "wait 0.5", Choice + "2\"", "wait 0.5",
             Chef, "wait 6", "show CookingPot", "click \"" + Tap + "/Grid/CommandParamTile(Clone)/Param\"", "wait 0.5", Choice + "1\"", "wait 0.5",
             Chef, "wait 6", "show CookingPot", Chef, "wait 6", "show CookingPot");
         Assert.DoesNotContain("(Clone)", HostRun.After(output, "show CookingPot"));
@@ -116,5 +119,38 @@ public class KitchenTests
         Assert.Equal(1, MapTests.Count(HostRun.After(output, Card), "sprite=StarFull"));
         Assert.Equal("LevelSelection", HostRun.After(output, "scene").Trim());
         Assert.Contains("\"MissionsCompleted\":{\"Chapter_5_10\":1}", HostRun.After(output, "prefs"));
+    }
+
+    [Fact]
+    public void TheHearTutorialScrollsToHearThenShowsTwoCooksTheTomatoAndTheThrow()
+    {
+        // The editor opens on Hear and scrolls to Tap; the finger shows the scroll back to Hear. After
+        // the two cooks the tutorial opens the last one's ingredients itself.
+        string output = Play("5.4", "wait 0.5", Panel, ToHear, "wait 0.5", Cook, Cook, "wait 1", "show UI Root/CodeEditor/ParameterSelector(Clone)",
+            Choice + "2\"", "wait 0.5", Throw, Chef, "wait 0.5", Panel, "show " + Hear, "wait 50", Card);
+        Assert.Contains("TutorialFinger", HostRun.After(output, Panel));
+        Assert.Contains("kitchen_tomato", HostRun.After(output, "show UI Root/CodeEditor/ParameterSelector(Clone)"));
+        Assert.DoesNotContain("TutorialFinger", HostRun.After(output, Panel, 2));
+        string row = HostRun.After(output, "show " + Hear);
+        Assert.True(row.IndexOf("kitchen_spaghetti") < row.IndexOf("kitchen_tomato") && row.IndexOf("kitchen_tomato") < row.IndexOf("button_command_throw"));
+        Assert.Equal(3, MapTests.Count(HostRun.After(output, Card), "sprite=StarFull"));
+    }
+
+    [Fact]
+    public void TheConditionalTutorialPutsTheSauceUnderAnEatConditional()
+    {
+        // The tutorial adds a cook to Hear; the player follows the finger: the conditional, its dish
+        // (picked from the choices the tutorial opens), a cook inside, its tomato, the throw.
+        string output = Play("5.5", "wait 0.5", Panel, ToHear, "wait 0.5", "click \"UI Root/CodeLibrary/ConditionalBlockTile\"", "wait 1",
+            Choice + "2\"", "wait 0.5", Drag("Tile_Cook", Hear + "/Grid/ConditionalBlock(Clone)"), "wait 1", Choice + "2\"", "wait 0.5",
+            Throw, Chef, "wait 0.5", Panel, "show " + Hear, "wait 50", Card);
+        Assert.Contains("TutorialFinger", HostRun.After(output, Panel));
+        Assert.DoesNotContain("TutorialFinger", HostRun.After(output, Panel, 2));
+        Assert.Contains("button_parameters_kitchen_spaghetti\n    ConditionalBlock(Clone) sprite=Tile\n      Icon\n      Param sprite=ParamButton\n"
+            + "        ParamIcon sprite=button_parameter_kitchen_hear_spaghetti2\n      Category sprite=button_parameter_eat\n      Grid\n"
+            + "        CommandParamTile(Clone) sprite=Tile\n          Icon sprite=button_command_cook\n          Param sprite=ParamButton\n"
+            + "            ParamIcon sprite=button_parameters_kitchen_tomato\n    CommandTile(Clone) sprite=Tile\n      Icon sprite=button_command_throw",
+            HostRun.After(output, "show " + Hear));
+        Assert.Equal(3, MapTests.Count(HostRun.After(output, Card), "sprite=StarFull"));
     }
 }
