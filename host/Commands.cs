@@ -276,6 +276,11 @@ public class Commands
                 line.Append(string.Format(CultureInfo.InvariantCulture, " color=({0:0.0}, {1:0.0}, {2:0.0}, {3:0.0})", c.r, c.g, c.b, c.a));
             }
         }
+        CSScriptableModel model = t.GetComponent<CSScriptableModel>();
+        if (model != null && model.Health != model.MaxHealth)
+        {
+            line.Append(" health=" + model.Health + "/" + model.MaxHealth);
+        }
         if (t.localScale != Vector3.one && t.gameObject.layer != LayerMask.NameToLayer("NGUI") && t.gameObject.layer != LayerMask.NameToLayer("NGUIPopup"))
         {
             line.Append(string.Format(CultureInfo.InvariantCulture, " scale={0:0.0}", t.localScale.y));

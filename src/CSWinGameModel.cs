@@ -18,7 +18,7 @@ public class CSWinGameModel : CSCommandModel
 
     public override Type controllerType { get { return typeof(CSWinGameController); } }
     /// <summary>
-    /// The view type is CSDamageView.
+    /// The view type is CSWinGameView.
     /// </summary>
-    public override Type viewType { get { return typeof(CSDamageView); } }
+    public override Type viewType { get { return typeof(CSWinGameView); } }
 }

@@ -40,16 +40,24 @@ public class CommandTests
     [InlineData("1.8", "Foo", "FooSpecificGrid/Tile_Chase", 6, "Foo at (3.0, 0.0)")]
     [InlineData("3.7", "Foo", "FooSpecificGrid/Tile_Unlock", 9, "-TreasureChest")]
     [InlineData("3.8", "Foo", "FooSpecificGrid/Tile_Scale", 3, "Model scale=2.4")]
-    [InlineData("3.8", "Foo", "Scroll View/Grid/Tile_Damage", 3, "Foo at (-0.5, 0.0)")]
+    [InlineData("3.8", "Foo", "Scroll View/Grid/Tile_Damage", 3, "Foo at (-0.5, 0.0) health=4/5")]
     [InlineData("3.8", "Foo", "Scroll View/Grid/Tile_Collect", 2, "-Foo at")]
     [InlineData("3.8", "Astronaut", "FooSpecificGrid/Tile_Move", 3, "Astronaut at (-3.0, 0.0)")]
     [InlineData("3.8", "Astronaut", "FooSpecificGrid/Tile_Push", 3, "Stone at (-2.2, 0.0)")]
     [InlineData("3.8", "Astronaut", "FooSpecificGrid/Tile_Bomb", 3, "-Stone")]
     [InlineData("3.8", "Chef", "FooSpecificGrid/Tile_Spawn", 8, "(Clone) at")]
-    public void ACommandTileRunsItsController(string mission, string who, string tile, int seconds, string expected)
+    [InlineData("1.3", "Foo", "Scroll View/Grid/Tile_Wait+Scroll View/Grid/Tile_Walk", 1.2, "Foo at (0.2, 0.0)")]
+    [InlineData("1.8", "Foo", "Scroll View/Grid/Tile_PlaySound+Scroll View/Grid/Tile_Walk", 2, "Foo at (1.0, 0.0)")]
+    [InlineData("1.8", "Foo", "FooSpecificGrid/Tile_Patrol", 6, "Foo at (-2.0, 0.0)")]
+    [InlineData("3.8", "Foo", "Scroll View/Grid/Tile_Damage+Scroll View/Grid/Tile_Heal", 4, "Foo at (-0.5, 0.0)\n")]
+    [InlineData("3.8", "Foo", "Scroll View/Grid/Tile_Death", 2, "Foo at (0.0, 0.0) health=0/5")]
+    [InlineData("3.8", "Foo", "Scroll View/Grid/Tile_WinGame", 4, "\"Chapter_3_8\":3")]
+    public void ACommandTileRunsItsController(string mission, string who, string tiles, double seconds, string expected)
     {
-        string output = Play(mission, "click Scene/" + who, "click " + Library + tile, "click Scene/" + who, "wait " + seconds, "show Scene");
-        string scene = HostRun.After(output, "show Scene");
+        string[] clicks = tiles.Split('+').Select(tile => "click " + Library + tile).ToArray();
+        string output = Play(mission, new[] { "click Scene/" + who }.Concat(clicks)
+            .Concat(new[] { "click Scene/" + who, System.FormattableString.Invariant($"wait {seconds}"), "show Scene", "prefs" }).ToArray());
+        string scene = output.Substring(output.IndexOf("> show Scene"));
         if (expected.StartsWith("-"))
         {
             Assert.DoesNotContain(expected.Substring(1), scene);
