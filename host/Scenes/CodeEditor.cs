@@ -86,6 +86,12 @@ public static partial class Scenes
         }
         LibraryTile(LoopBlock("LoopBlockTile", go), typeof(CSLoopView));
         LibraryTile(ConditionalBlock("ConditionalBlockTile", go), typeof(CSConditionalView));
+        // Below the editor, as on screen: a tile pulled out of a library that scrolls (more than six
+        // generic tiles) must move up, since a sideways drag scrolls the library instead.
+        foreach (Transform child in go.transform)
+        {
+            child.localPosition = new Vector3(0f, -2000f, 0f);
+        }
         go.AddComponent<CSCodeLibraryUI>();
         return go;
     }

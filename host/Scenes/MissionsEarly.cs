@@ -36,7 +36,11 @@ public static class EarlyMissions
         }
         // Chapter 1: the Police Foo learns to walk, wait and show itself, then meets the Glitch.
         Add("Level1.3", Row(typeof(Level3Scene), "FooPolice", 2.4f, Chapter1, 2));
-        Add("Level1.4", Row(typeof(Level4Scene), "FooPolice", 1.4f, Chapter1, 3));
+        // A park: balloons rise where the player taps, a kite flies.
+        MissionRow park = Row(typeof(Level4Scene), "FooPolice", 1.4f, Chapter1, 3);
+        park.Props.Add(new Placed("Prefabs/BalloonSpawner", "BalloonSpawner", -4f));
+        park.Props.Add(new Placed("Prefabs/Kite", "Kite", -2f, 4f));
+        Add("Level1.4", park);
         Add("Level1.5", Row(typeof(Level5Scene), "FooPolice", 1.4f, Chapter1, 5));
         MissionRow six = Row(typeof(Level6Scene), "FooPolice", -1.4f, Chapter1, 1);
         six.Characters.Add(new Placed("Foos/FooGlitch", "Glitch", 3f));
@@ -67,6 +71,16 @@ public static class EarlyMissions
         {
             MissionRow row = Row(typeof(Chapter2Base), "FooConstruction", 2.4f, Chapter2, 4);
             row.Loop = true;
+            if (n == 3)
+            {
+                // The site's truck drops barrels off the far end of the ground; a tap sounds its horn.
+                row.Props.Add(new Placed("Prefabs/BarrelSpawner", "BarrelSpawner", -15f));
+            }
+            if (n == 4)
+            {
+                row.Props.Add(new Placed("Prefabs/Conveyor", "Conveyor", -8f));
+                row.Props.Add(new Placed("Props/Tire", "Tire", -5f));
+            }
             if (n >= 6)
             {
                 row.Commands.Add(CSCommandType.Bomb);
@@ -91,6 +105,11 @@ public static class EarlyMissions
             row.Events.Remove(CSEventType.Tap);
             row.Events.Insert(0, CSEventType.Tap);
             row.Characters.Add(new Placed("Foos/FooGlitch", "Glitch", 5f));
+            if (n == 7)
+            {
+                // The storm: lightning strikes beyond the Glitch.
+                row.Props.Add(new Placed("Prefabs/LightningSpawner", "LightningSpawner", 8f));
+            }
             if (n >= 7)
             {
                 row.Commands.Add(CSCommandType.Unlock);
@@ -98,9 +117,9 @@ public static class EarlyMissions
             }
             if (n == 8)
             {
-                // The finale: the Bump event, and the Astronaut and the Chef join with their own tiles.
+                // The finale: the Bump event, a shout to hear, and the Astronaut and the Chef join with their own tiles.
                 row.Events.Add(CSEventType.BumpObject);
-                row.Commands.AddRange(new[] { CSCommandType.Move, CSCommandType.Push, CSCommandType.Bomb, CSCommandType.Spawn, CSCommandType.Damage,
+                row.Commands.AddRange(new[] { CSCommandType.Shout, CSCommandType.Move, CSCommandType.Push, CSCommandType.Bomb, CSCommandType.Spawn, CSCommandType.Damage,
                     CSCommandType.Heal, CSCommandType.Death, CSCommandType.WinGame, CSCommandType.Collect });
                 row.Characters.Add(new Placed("Foos/FooAstronaut", "Astronaut", -4f));
                 row.Characters.Add(new Placed("Foos/FooChef", "Chef", -7f));

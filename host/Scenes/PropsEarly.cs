@@ -9,10 +9,40 @@ public static partial class Scenes
     [Prefab("Props/CheeseBurger")] static GameObject PropCheeseBurger() { return Prop(CSPropType.CheeseBurger); }
     [Prefab("Props/Popsicle")] static GameObject PropPopsicle() { return Prop(CSPropType.Popsicle); }
     [Prefab("Props/TrashCan")] static GameObject PropTrashCan() { return Prop(CSPropType.TrashCan); }
-    [Prefab("Props/Barrel")] static GameObject PropBarrel() { return Prop(CSPropType.Barrel); }
     [Prefab("Props/MetalCrate")] static GameObject PropMetalCrate() { return Prop(CSPropType.MetalCrate); }
-    [Prefab("Props/Balloon")] static GameObject PropBalloon() { return Prop(CSPropType.Balloon); }
-    [Prefab("Props/Tire")] static GameObject PropTire() { return Prop(CSPropType.Tire); }
+
+    /// <summary>A barrel that spins as it rolls and is gone after 20 s.</summary>
+    [Prefab("Props/Barrel")]
+    static GameObject PropBarrel()
+    {
+        GameObject go = Prop(CSPropType.Barrel);
+        go.AddComponent<CSBarrel>();
+        return go;
+    }
+
+    /// <summary>A balloon: it floats on the wind, carries the Foo that touches it (a trigger around it) and pops when tapped.</summary>
+    [Prefab("Props/Balloon")]
+    static GameObject PropBalloon()
+    {
+        GameObject go = Prop(CSPropType.Balloon);
+        go.GetComponent<Rigidbody>().useGravity = false;
+        BoxCollider reach = go.AddComponent<BoxCollider>();
+        reach.center = new Vector3(0f, 0.25f, 0f);
+        reach.size = Vector3.one * 0.8f;
+        reach.isTrigger = true;
+        go.AddComponent<CSBalloon>();
+        return go;
+    }
+
+    /// <summary>A tire, whose AudioSource bounces when it lands hard.</summary>
+    [Prefab("Props/Tire")]
+    static GameObject PropTire()
+    {
+        GameObject go = Prop(CSPropType.Tire);
+        go.AddComponent<AudioSource>();
+        go.AddComponent<CSTire>();
+        return go;
+    }
     [Prefab("Props/BeachBall")] static GameObject PropBeachBall() { return Prop(CSPropType.BeachBall); }
     [Prefab("Props/Stone")] static GameObject PropStone() { return Prop(CSPropType.Stone); }
 

@@ -45,13 +45,17 @@ public static partial class Scenes
         groundBox.size = new Vector3(40f, 1f, 4f);
         groundBox.material = Frictionless;
 
-        // The scenery that reacts: comets where a touch falls through, lightning at the far end.
+        // The scenery that reacts: comets where a touch falls through, lightning at the far end,
+        // balloons where the player taps; on the building site, a truck whose barrels fly off the far end.
         GameObject comets = Build.Go("CometSpawner");
         comets.transform.position = new Vector3(-6f, 3f, 0f);
         comets.AddComponent<CSCometSpawner>();
-        GameObject lightning = Build.Go("LightningSpawner");
-        lightning.transform.position = new Vector3(18f, 0f, 0f);
-        lightning.AddComponent<CSLightningSpawner>();
+        Place(new Placed("Prefabs/LightningSpawner", "LightningSpawner", 18f), null);
+        Place(new Placed("Prefabs/BalloonSpawner", "BalloonSpawner", -10f), null);
+        if (Application.loadedLevelName == "ConstructionSite")
+        {
+            Place(new Placed("Prefabs/BarrelSpawner", "BarrelSpawner", -18f), null);
+        }
 
         GameObject fallThrough = Build.Go("FallThrough", ui);
         fallThrough.AddComponent<BoxCollider>();

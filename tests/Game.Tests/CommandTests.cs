@@ -51,7 +51,7 @@ public class CommandTests
     [InlineData("1.8", "Foo", "FooSpecificGrid/Tile_Patrol", 6, "Foo at (-2.0, 0.0)")]
     [InlineData("3.8", "Foo", "Scroll View/Grid/Tile_Damage+Scroll View/Grid/Tile_Heal", 4, "Foo at (-0.5, 0.0)\n")]
     [InlineData("3.8", "Foo", "Scroll View/Grid/Tile_Death", 2, "Foo at (0.0, 0.0) health=0/5")]
-    [InlineData("3.8", "Foo", "Scroll View/Grid/Tile_WinGame", 4, "\"Chapter_3_8\":3")]
+    [InlineData("3.8", "Foo", "Scroll View/Grid/Tile_WinGame", 4, "\"Chapter_3_8\":2,\"Chapter_4_0\":0")]
     public void ACommandTileRunsItsController(string mission, string who, string tiles, double seconds, string expected)
     {
         string[] clicks = tiles.Split('+').Select(tile => "click " + Library + tile).ToArray();
@@ -67,6 +67,33 @@ public class CommandTests
             Assert.Contains(expected, scene);
         }
         Assert.DoesNotContain("Exception", output);
+    }
+
+    /// <summary>Taps the parameter (or category) button at path and picks the nth choice.</summary>
+    static string[] Choose(string path, int n)
+    {
+        return new[] { "click \"" + Editor + path + "\"", "wait 0.5", "click UI Root/CodeEditor/ParameterSelector(Clone)/Grid/ParameterChoice(Clone)#" + n, "wait 0.5" };
+    }
+
+    [Fact]
+    public void TheNinjaHearsItsShoutWalksIntoTheChestAndItsBumpConditionalsTestWhatAndWhichSide()
+    {
+        // Tap: shout. Hear it: walk left into the chest. Bump: if a chest, grow; if bumped on the right, damage; on the left, death.
+        string block = "EventLink(BumpObject)/CommandSlot/Grid/ConditionalBlock(Clone)#";
+        string[] program = new[] { "click Scene/Foo", Drag("Scroll View/Grid/Tile_Shout", "Tap"), Drag("Scroll View/Grid/Tile_Walk", "ShoutEvent") }
+            .Concat(Choose("EventLink(ShoutEvent)/CommandSlot/Grid/CommandParamTile(Clone)/Param", 1))
+            .Concat(Enumerable.Repeat(Drag("ConditionalBlockTile", "BumpObject"), 3))
+            .Concat(new[] { "FooSpecificGrid/Tile_Scale", "Scroll View/Grid/Tile_Damage", "Scroll View/Grid/Tile_Death" }
+                .Select((tile, i) => "drag \"" + Library + tile + "\" \"" + Editor + block + (i + 1) + "\""))
+            .Concat(Choose(block + "1/Param", 4)).Concat(Choose(block + "2/Category", 2)).Concat(Choose(block + "2/Param", 4))
+            .Concat(Choose(block + "3/Category", 2)).ToArray();
+        string output = Play("3.8", program.Concat(new[] { "show " + Editor + "EventLink(BumpObject)", "click Scene/Foo", "wait 10", "show Scene" }).ToArray());
+        string row = HostRun.After(output, "show " + Editor + "EventLink(BumpObject)");
+        Assert.Contains("button_parameter_treasure\n        Category sprite=button_parameter_foo06", row);
+        Assert.Contains("button_parameter_arrow01_bump\n        Category sprite=button_parameter_direction", row);
+        string scene = HostRun.After(output, "show Scene");
+        Assert.Contains("Model scale=2.4", scene);
+        Assert.Contains("health=4/5", scene);
     }
 
     [Fact]
@@ -109,6 +136,22 @@ public class CommandTests
         Assert.Contains("Foo at (0.0, 3.0)", HostRun.After(loop, "show Scene"));
         // The reward of 2.2, the Jump command, is now owned.
         Assert.Contains("\"ownedCommands\":[2,10,16,15,6]", HostRun.After(loop, "prefs"));
+    }
+
+    [Fact]
+    public void Level1_6sIntroEndsWithTheGlitchGoneAndTheWalkTutorialThatWinsIt()
+    {
+        string output = Play("1.6", "show Scene", "show IntroBarrel", "wait 3", "show Scene", "show IntroBarrel", "show UI Root/TutorialPanel",
+            Drag("Scroll View/Grid/Tile_Walk", "Tap"), "wait 1", "show UI Root/CodeEditor/ParameterSelector(Clone)",
+            "click UI Root/CodeEditor/ParameterSelector(Clone)/Grid/ParameterChoice(Clone)#1", "wait 0.5", "click Scene/Foo", "wait 4", "prefs");
+        Assert.Contains("Glitch at (3.0, 0.0)", HostRun.After(output, "show Scene"));
+        Assert.Contains("IntroBarrel at", HostRun.After(output, "show IntroBarrel"));
+        Assert.DoesNotContain("Glitch", HostRun.After(output, "show Scene", 2));
+        Assert.Contains("no object", HostRun.After(output, "show IntroBarrel", 2));
+        Assert.Contains("TutorialFinger", HostRun.After(output, "show UI Root/TutorialPanel"));
+        // The tutorial opened the walk's direction choices itself; the left arrow takes the Foo to the star.
+        Assert.Contains("button_parameter_arrow04", HostRun.After(output, "show UI Root/CodeEditor/ParameterSelector(Clone)"));
+        Assert.Contains("\"Tutorial_1_6\":3", HostRun.After(output, "prefs"));
     }
 
     [Fact]

@@ -117,4 +117,23 @@ public class SandboxTests
         Assert.Contains("Label label=\"5\"", HostRun.After(refused, "show UI Root/HUD/CoinCounter"));
         Assert.Contains("\\\"CoinsCollected\\\":5", Saved(poor));
     }
+
+    [Fact]
+    public void TheBuildingSitesSceneryAnswersTapsAndItsTimers()
+    {
+        // Balloons come one per 1.5 s of program time, so a second tap at once does nothing; a tap
+        // pops one. The truck drops barrels, the other kind once tapped; lightning strikes every 2 s.
+        string output = MapTests.OnMap(PlayedChapter1(), Sandbox(2), "wait 1", "click UI Root/HUD/PlayButton", "wait 2",
+            "click BalloonSpawner", "click BalloonSpawner", "tap 0 3", "show", "click Scene/Balloon(Clone)", "click BarrelSpawner", "wait 8", "show");
+        string before = HostRun.After(output, "show");
+        Assert.Equal(1, MapTests.Count(before, "Balloon(Clone)"));
+        Assert.Contains("Barrel(Clone) at", before);
+        Assert.Contains("CometFxPrefab(Clone)", before);
+        Assert.Contains("LightningFxPrefab(Clone)", before);
+        string after = HostRun.After(output, "show", 2);
+        Assert.DoesNotContain("Balloon(Clone)", after);
+        Assert.Contains("DeleteFxPrefab(Clone)", after);
+        Assert.Contains("AltBarrel(Clone) at", after);
+        Assert.True(MapTests.Count(after, "LightningFxPrefab(Clone)") >= 5);
+    }
 }
