@@ -285,6 +285,17 @@ public class Commands
         {
             line.Append(string.Format(CultureInfo.InvariantCulture, " scale={0:0.0}", t.localScale.y));
         }
+        Animator animator = t.GetComponent<Animator>();
+        if (animator != null)
+        {
+            foreach (AnimatorControllerParameter p in animator.parameters)
+            {
+                if (p.type != AnimatorControllerParameterType.Float && p.type != AnimatorControllerParameterType.Int && animator.GetBool(p.name))
+                {
+                    line.Append(" +" + p.name);
+                }
+            }
+        }
         UIButton button = t.GetComponent<UIButton>();
         if (button != null)
         {

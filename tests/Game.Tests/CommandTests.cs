@@ -155,6 +155,16 @@ public class CommandTests
     }
 
     [Fact]
+    public void AFooLeftIdleForAMinuteOfProgramTimeStretchesButNotTheGlitch()
+    {
+        string output = Play("1.8", "wait 50", "show Scene", "wait 11", "show Scene");
+        Assert.DoesNotContain("+stretch", HostRun.After(output, "show Scene"));
+        string bored = HostRun.After(output, "show Scene", 2);
+        Assert.Contains("Foo at (0.0, 0.0)\n    Model +Grounded +stretch", bored);
+        Assert.Equal(1, MapTests.Count(bored, "+stretch"));
+    }
+
+    [Fact]
     public void SeeingTheGlitchAfterAWalkRunsTheSeeRowAndWinsLevel3_4()
     {
         string output = Play("3.4", "click Scene/Foo", Drag("Scroll View/Grid/Tile_Jump", "SeeObject"),

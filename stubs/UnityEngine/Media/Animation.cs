@@ -11,6 +11,7 @@ namespace UnityEngine
         {
             public string name;
             public float value;
+            public AnimatorControllerParameterType type;
         }
 
         private List<Parameter> mParameters = new List<Parameter>();
@@ -35,9 +36,15 @@ namespace UnityEngine
             return i >= 0 ? mParameters[i].value : 0f;
         }
 
-        private void Set(string name, float value)
+        // The parameters set so far, standing for the controller's own.
+        public AnimatorControllerParameter[] parameters
         {
-            Parameter p = new Parameter { name = name, value = value };
+            get { return mParameters.ConvertAll(p => new AnimatorControllerParameter { name = p.name, type = p.type }).ToArray(); }
+        }
+
+        private void Set(string name, float value, AnimatorControllerParameterType type)
+        {
+            Parameter p = new Parameter { name = name, value = value, type = type };
             int i = IndexOf(name);
             if (i >= 0)
             {
@@ -49,16 +56,24 @@ namespace UnityEngine
             }
         }
 
-        public void SetBool(string name, bool value) { Set(name, value ? 1f : 0f); }
+        public void SetBool(string name, bool value) { Set(name, value ? 1f : 0f, AnimatorControllerParameterType.Bool); }
         public bool GetBool(string name) { return Get(name) != 0f; }
-        public void SetFloat(string name, float value) { Set(name, value); }
+        public void SetFloat(string name, float value) { Set(name, value, AnimatorControllerParameterType.Float); }
         public float GetFloat(string name) { return Get(name); }
-        public void SetInteger(string name, int value) { Set(name, value); }
+        public void SetInteger(string name, int value) { Set(name, value, AnimatorControllerParameterType.Int); }
         public int GetInteger(string name) { return (int)Get(name); }
 
         // No state machine consumes triggers here, so a trigger stays set until ResetTrigger; GetBool reads it.
-        public void SetTrigger(string name) { Set(name, 1f); }
-        public void ResetTrigger(string name) { Set(name, 0f); }
+        public void SetTrigger(string name) { Set(name, 1f, AnimatorControllerParameterType.Trigger); }
+        public void ResetTrigger(string name) { Set(name, 0f, AnimatorControllerParameterType.Trigger); }
+    }
+
+    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+
+    public class AnimatorControllerParameter
+    {
+        public string name { get; set; }
+        public AnimatorControllerParameterType type { get; set; }
     }
 
     [Serializable]
