@@ -30,12 +30,15 @@ public static partial class Scenes
         rigidbody.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
         GameObject rig = Build.Go("Model", go);
         rig.AddComponent<Animator>();
-        rig.AddComponent<SkinnedMeshRenderer>();
+        // The face: its last two materials are the eyes that blink.
+        SkinnedMeshRenderer face = rig.AddComponent<SkinnedMeshRenderer>();
+        face.materials = new[] { new Material(), new Material(), new Material() };
         CSFooModel model = go.AddComponent<CSFooModel>();
         model.fooType = fooType;
         CSFooView view = go.AddComponent<CSFooView>();
         view.model = model;
         view.ShoutPrefab = Resources.Load<GameObject>("Prefabs/Shout");
+        Set(view, "mFaceRenderer", face);
         CSFooController controller = go.AddComponent<CSFooController>();
         controller.model = model;
         go.AddComponent<CSFooStateMachine>();

@@ -17,15 +17,7 @@ public static partial class Scenes
         GameObject ui = Build.UIRoot();
         MissionFacade facade = Facade<MissionFacade>("MissionFacade");
 
-        // The camera: "CameraParent" on the play plane follows the selection, the camera sits back.
-        GameObject cameraParent = Build.Go("CameraParent");
-        cameraParent.transform.position = new Vector3(0f, 1f, 0f);
-        cameraParent.AddComponent<CenterOnSelected>();
-        cameraParent.AddComponent<SpringPosition>().enabled = false;
-        Camera camera = Build.MainCamera(cameraParent);
-        camera.transform.localPosition = new Vector3(0f, 1f, -10f);
-        camera.gameObject.AddComponent<CameraFSM>();
-        camera.gameObject.AddComponent<UICamera>();
+        MissionCamera();
 
         // The scene controller first: the processor, the editor and the scriptables find it started.
         GameObject sceneGo = Build.Go("Scene");
@@ -100,9 +92,28 @@ public static partial class Scenes
         scene.scrollToEvent = row.ScrollToEvent;
     }
 
+    /// <summary>The camera: "CameraParent" on the play plane follows the selection, the camera sits back.</summary>
+    static void MissionCamera()
+    {
+        GameObject cameraParent = Build.Go("CameraParent");
+        cameraParent.transform.position = new Vector3(0f, 1f, 0f);
+        cameraParent.AddComponent<CenterOnSelected>();
+        cameraParent.AddComponent<SpringPosition>().enabled = false;
+        Camera camera = Build.MainCamera(cameraParent);
+        camera.transform.localPosition = new Vector3(0f, 1f, -10f);
+        camera.gameObject.AddComponent<CameraFSM>();
+        camera.gameObject.AddComponent<UICamera>();
+    }
+
+    /// <summary>Sets a serialized field, public or private, as the inspector does.</summary>
     static void Set(object target, string field, object value)
     {
-        typeof(CSSceneController).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        System.Type type = target.GetType();
+        while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly) == null)
+        {
+            type = type.BaseType;
+        }
+        type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly).SetValue(target, value);
     }
 
     /// <summary>A prefab instance under the parent (or at the root), named and placed.</summary>

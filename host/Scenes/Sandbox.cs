@@ -23,14 +23,7 @@ public static partial class Scenes
         GameObject ui = Build.UIRoot();
         CSFacade facade = Facade<CSFacade>("Facade");
 
-        GameObject cameraParent = Build.Go("CameraParent");
-        cameraParent.transform.position = new Vector3(0f, 1f, 0f);
-        cameraParent.AddComponent<CenterOnSelected>();
-        cameraParent.AddComponent<SpringPosition>().enabled = false;
-        Camera camera = Build.MainCamera(cameraParent);
-        camera.transform.localPosition = new Vector3(0f, 1f, -10f);
-        camera.gameObject.AddComponent<CameraFSM>();
-        camera.gameObject.AddComponent<UICamera>();
+        MissionCamera();
 
         // The editor before the scene controller: SandboxBase.Awake finds it and sets its sandbox flags.
         CSEditorController editor = Build.Go("EditorController").AddComponent<CSEditorController>();
