@@ -37,8 +37,7 @@ public class Commands
                 Type(rest);
                 break;
             case "key":
-                EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
-                Settle();
+                Key(rest);
                 break;
             case "wait":
                 EngineHost.Run(float.Parse(rest, CultureInfo.InvariantCulture));
@@ -163,6 +162,24 @@ public class Commands
             EngineHost.Run(seconds);
             UICamera.HostPress(go, false);
         });
+        Settle();
+    }
+
+    /// <summary>"key KEYCODE" presses and releases a key; "key KEYCODE SECONDS" holds it down for that much game time.</summary>
+    void Key(string rest)
+    {
+        string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[0], true);
+        if (words.Length > 1)
+        {
+            EngineHost.SetKey(key, true);
+            EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+            EngineHost.SetKey(key, false);
+        }
+        else
+        {
+            EngineHost.PressKey(key);
+        }
         Settle();
     }
 

@@ -107,13 +107,13 @@ public class PlayerMove : MonoBehaviour
 			return;
 		}
 
-		// Keys and buttons add up; left and right together cancel out.
-		float direction = Input.GetAxis("Horizontal");
-		if (mLeftHeld)
+		// The arrow keys or the buttons; left and right together cancel out.
+		float direction = 0.0f;
+		if (mLeftHeld || Input.GetKey(KeyCode.LeftArrow))
 		{
 			direction -= 1.0f;
 		}
-		if (mRightHeld)
+		if (mRightHeld || Input.GetKey(KeyCode.RightArrow))
 		{
 			direction += 1.0f;
 		}
