@@ -13,7 +13,7 @@ public class CSItemtoPrefabUtility
         {ItemIdStatics.FOO_DOCTOR, "Foos/FooDoctor"},
         {ItemIdStatics.FOO_NINJA, "Foos/FooNinja"},
         {ItemIdStatics.WOOD_CRATE, "FSProps/FSWoodCrate"},
-        {ItemIdStatics.FS_BROWN_BRICK, "FSProps/BrownBrick"},
+        {ItemIdStatics.FS_BROWN_BRICK, "FSProps/FSBrownBrick"},
         {ItemIdStatics.METAL_CRATE, "FSProps/FSMetalCrate"}
     };
 

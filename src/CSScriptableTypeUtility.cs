@@ -51,6 +51,7 @@ public class CSScriptableTypeUtility {
         { CSScriptableType.FSMushroom, "FSProps/FSMushroom" },
         { CSScriptableType.FSPipe, "FSProps/FSPipe" },
         { CSScriptableType.FSBrick, "FSProps/FSBrick" },
+        { CSScriptableType.FSBrownBrick, "FSProps/FSBrownBrick" },
         { CSScriptableType.FSMetalCrate, "FSProps/FSMetalCrate" },
         { CSScriptableType.FSWoodCrate, "FSProps/FSWoodCrate" },
         { CSScriptableType.FSLava, "FSProps/FSLava" },
