@@ -40,9 +40,10 @@ public class StudioTests
 
     /// <summary>
     /// The device's account gets a child from the server's keeper (as in ShopTests) and the device
-    /// remembers it as the last one chosen, so the title's Profiles button logs it in.
+    /// remembers it as the last one chosen, so the title's Profiles button logs it in. A saved inventory (JSON)
+    /// may be seeded on the device, as MapTests.Device does.
     /// </summary>
-    static void Child(string data, string kid, string name, bool subscriber = false, int coins = 0)
+    static void Child(string data, string kid, string name, bool subscriber = false, int coins = 0, string inventory = null)
     {
         if (!File.Exists(Path.Combine(data, "parse", "_User.json")))
         {
@@ -62,6 +63,10 @@ public class StudioTests
         string prefsPath = Path.Combine(data, "playerprefs.json");
         JObject prefs = JObject.Parse(File.ReadAllText(prefsPath));
         prefs["last_logged_in_child_id"] = kid;
+        if (inventory != null)
+        {
+            prefs["BraneLinInventoryModelKeyv0.1"] = inventory;
+        }
         File.WriteAllText(prefsPath, prefs.ToString());
     }
 
@@ -163,5 +168,85 @@ public class StudioTests
         Assert.Contains("No need to save anything", delete);
         Assert.DoesNotContain("FSDraftLevelThumbnail", HostRun.After(delete, "show " + Menu));
         Assert.False(Store(data, "StudioLevel").HasValues);
+    }
+
+    /// <summary>J62 lost: a child who owns SceneStart and Death gives the player a Death at the start; playing ends with no stars.</summary>
+    [Fact]
+    public void APlayerWhoDiesAtTheStartLosesTheLevel()
+    {
+        string data = HostRun.NewData();
+        Child(data, "kid1", "Ann", inventory: "{\"ownedEvents\":[\"SceneStart\"],\"ownedCommands\":[\"Death\"]}");
+        string output = HostRun.Run(data, Script(ToStudio, NewLevel, new[] { "show UI Root", "click Scene/FooPolice(Clone)", "wait 1",
+            "drag \"UI Root/CodeLibrary/Scroll View/Grid/Tile_Death\" \"UI Root/CodeEditor/Scroll View/Grid/EventLink(SceneStart)/CommandSlot\"",
+            "click UI Root/HUD/PlayButton", "wait 4", "show UI Root" }));
+        Assert.DoesNotContain("FSLevelCleared", HostRun.After(output, "show UI Root"));
+        string lost = HostRun.After(output, "show UI Root", 2);
+        Assert.Contains("FSLevelCleared\n    StarPanel\n    PanelBG", lost);
+        Assert.Contains("PlayerHealthIcon(Clone) sprite=FSHeartEmpty", lost);
+    }
+
+    /// <summary>J62 won by walking: the right arrow held runs the player (5 a second) into the star.</summary>
+    [Fact]
+    public void TheRightArrowWalksThePlayerToTheStar()
+    {
+        string data = HostRun.NewData();
+        Child(data, "kid1", "Ann");
+        string output = HostRun.Run(data, Script(ToStudio, NewLevel, new[] { "click UI Root/HUD/PlayButton", "wait 4",
+            "key RightArrow 0.3", "show Scene", "key RightArrow 1", "wait 2", "show UI Root/FSLevelCleared" }));
+        Assert.Contains("FooPolice(Clone) at (1.5, 0.0)", HostRun.After(output, "show Scene"));
+        Assert.Contains("Star2 sprite=StarFull", HostRun.After(output, "show UI Root/FSLevelCleared"));
+    }
+
+    /// <summary>J61: dragging the halo's rotate handle turns the selected star about its middle, and the save keeps the turn.</summary>
+    [Fact]
+    public void TheHaloRotateHandleTurnsTheSelectedStar()
+    {
+        string data = HostRun.NewData();
+        Child(data, "kid1", "Ann");
+        string output = HostRun.Run(data, Script(ToStudio, NewLevel, new[] { "click " + Star, "wait 1",
+            "drag UI Root/SelectionHalo/RotateButton 6 3", "wait 1", "show Scene", "click UI Root/HUD/HomeButton", "wait 2" }));
+        Assert.Contains("FSStar(Clone) at (3.5, 0.4)", HostRun.After(output, "show Scene"));   // (3, 0) turned 80° about (3, 0.5)
+        JToken star = JObject.Parse(LevelData(data, ((JProperty)Store(data, "StudioLevel").First).Value))["scriptables"]
+            .Single(t => (string)t["scriptableType"] == "FSStar");
+        Assert.Equal(80, System.Math.Round((double)star["posHprScale"][5]));
+    }
+
+    /// <summary>J63: "=" while playing a level another account owns only warns; nothing is saved.</summary>
+    [Fact]
+    public void SavingALevelAnotherAccountOwnsOnlyWarns()
+    {
+        string data = HostRun.NewData();
+        Child(data, "kid1", "Ann");
+        HostRun.Run(data, Script(ToStudio, NewLevel));
+        JObject levels = Store(data, "StudioLevel");
+        JToken level = ((JProperty)levels.First).Value;
+        level["parent"] = Pointer("_User", "someoneElse");
+        level["publishStatus"] = 1;
+        Save(data, "StudioLevel", levels);
+        string output = HostRun.Run(data, HostRun.Editor, Script(ToStudio, new[] { "click " + Menu + "EveryoneTab", "wait 1",
+            "click " + Menu + "EveryonePanel/PublishedScrollView/Table/FSPublicLevelThumbnail(Clone)", "wait 1",
+            "click UI Root/FSPublicLevelDetailPopup(Clone)/Panel/PlayButton", "wait 4", "key Equals", "wait 1" }));
+        Assert.Contains("[warning] Tried to save, but this is not your level", HostRun.After(output, "key Equals"));
+        Assert.DoesNotContain("HandleSave", output);
+    }
+
+    /// <summary>J61, J63: a brown brick bought in the shop (it needs chapter 1's trophy) is placed from the drawer and is there again when the level is reopened.</summary>
+    [Fact]
+    public void ABoughtBrownBrickIsPlacedAndComesBackWithTheLevel()
+    {
+        string data = HostRun.NewData();
+        Child(data, "kid1", "Ann", subscriber: true, coins: 100,
+            inventory: "{\"MissionsCompleted\":{" + string.Join(",", Enumerable.Range(1, 8).Select(i => "\"Tutorial_1_" + i + "\":3")) + "}}");
+        const string Shop = "UI Root/ShopPanel(Clone)";
+        const string Block = "UI Root/Inventory/Subcategories/FSInventorySubcategoryUI(Clone)#3/Grid";
+        string output = HostRun.Run(data, Script(new[] { "click UI Root/Title/ProfilesButton", "wait 2", "click UI Root/MainMenu/ShopButton",
+            "click " + Shop + "/ShopFront/ObjectsButton", "click " + Shop + "/ShopCategory[Objects]/ShopTab(Clone)#3",
+            "click " + Shop + "/ShopCategory[Objects]/ShopCategoryPanel(Clone)#3/ScrollView/Grid/ShopOfferPanel(Clone)#3", "wait 1",
+            "click " + Shop + "/TopPanel/CloseButton", "click UI Root/MainMenu/StudioButton", "wait 1" }, NewLevel, new[] {
+            "click UI Root/HUD/DrawButton", "click " + Block + "/FSInventoryIcon(Clone)", "tap 2 0.5", "wait 1", "show Scene",
+            "click UI Root/HUD/HomeButton", "wait 2" }, OpenDraft, new[] { "click " + Card + "EditButton", "wait 3", "show Scene" }));
+        Assert.Contains("Purchase: FSBrownBrick", output);
+        Assert.Contains("FSBrownBrick(Clone) at (2.0, 0.0)", HostRun.After(output, "show Scene"));
+        Assert.Contains("FSBrownBrick(Clone) at (2.0, 0.0)", HostRun.After(output, "show Scene", 2));
     }
 }
