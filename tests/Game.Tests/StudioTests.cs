@@ -144,7 +144,7 @@ public class StudioTests
         Assert.DoesNotContain("FSWoodCrate", HostRun.After(output, "show Scene", 2));
     }
 
-    /// <summary>J65 delete; J70 in the editor: "=" saves one's own level, Space plays; another's level is not saved; the autosave.</summary>
+    /// <summary>J65 delete; J70 in the editor: "=" saves one's own level, Space plays; the autosave.</summary>
     [Fact]
     public void EditorKeysSaveAndPlayOnlyTheOwnersLevelIsSavedAndADeletedLevelIsGone()
     {
