@@ -1,3 +1,4 @@
+using static HostRun;
 using System.IO;
 using Xunit;
 
@@ -26,17 +27,6 @@ public class AccountsTests
             "click " + Create + "ChildProfilePanel/ChangeIconButton", "click " + Create + "CreateButton", "wait 1" };
     }
 
-    static string[] Script(params string[][] parts)
-    {
-        return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(parts, p => p));
-    }
-
-    static string Store(string data, string className)
-    {
-        string path = Path.Combine(data, "parse", className + ".json");
-        return File.Exists(path) ? File.ReadAllText(path) : "";
-    }
-
     /// <summary>The server's keeper gives every user the developer's role (UserRole roleId 10).</summary>
     static void MakeDevelopers(string data)
     {
@@ -59,15 +49,15 @@ public class AccountsTests
         Assert.Contains("DisplayName label=\"Ada\"", HostRun.After(first, "show UI Root"));
         Assert.DoesNotContain("DevCheatsBtn", HostRun.After(first, "show UI Root"));
         Assert.Contains("\"Tutorial_1_1\":3", HostRun.After(first, "prefs"));
-        Assert.Contains("\"isDevice\": false", Store(data, "_User"));
-        Assert.Contains("\"displayName\": \"Ada\"", Store(data, "ChildProfile"));
+        Assert.Contains("\"isDevice\": false", Store(data, "_User").ToString());
+        Assert.Contains("\"displayName\": \"Ada\"", Store(data, "ChildProfile").ToString());
 
         // Choosing Ada again syncs her stars to the store; a developer (the role set in the store) logs out.
         MakeDevelopers(data);
         string second = HostRun.Run(data, "click UI Root/Title/ProfilesButton", "wait 1", "show UI Root",
             "click UI Root/DevCheatsBtn", "click UI Root/DevCheatPanel/LogoutParseUserButton");
         Assert.Contains("DevCheatsBtn [button]", HostRun.After(second, "show UI Root"));
-        Assert.Contains("\"Tutorial_1_1\": 3", Store(data, "ChildProfile"));
+        Assert.Contains("\"Tutorial_1_1\": 3", Store(data, "ChildProfile").ToString());
         Assert.False(File.Exists(Path.Combine(data, "parse", "session.json")));
 
         // Another device: the login rules, then Ada's stars come from the store.
@@ -135,14 +125,14 @@ public class AccountsTests
         Assert.Contains("Icon sprite=FooChef", offline);
         Assert.Contains("DisplayName label=\"Bo\"", offline);
         Assert.Contains("\"objectId\":null,\"displayName\":\"Bo\"", HostRun.After(offline, "prefs"));
-        Assert.Equal("", Store(data, "ChildProfile"));
+        Assert.Empty(Store(data, "ChildProfile"));
 
         // The offline profile cache brings Bo back on the next start; online, a device account takes him up.
         string again = HostRun.Run(data, "offline", "click UI Root/Title/ProfilesButton", "show " + Choose + "Child1",
             "online", "click " + Choose + "CloseButton", "wait 1", "click UI Root/Title/ProfilesButton", "wait 0.5");
         Assert.Contains("NameLabel label=\"Bo\"", HostRun.After(again, "show " + Choose + "Child1"));
-        Assert.Contains("\"isDevice\": true", Store(data, "_User"));
-        Assert.Contains("\"displayName\": \"Bo\"", Store(data, "ChildProfile"));
+        Assert.Contains("\"isDevice\": true", Store(data, "_User").ToString());
+        Assert.Contains("\"displayName\": \"Bo\"", Store(data, "ChildProfile").ToString());
     }
 
     [Fact]
@@ -154,6 +144,6 @@ public class AccountsTests
                 "click " + Choose + "Child2/DeleteButton", "click UI Root/PopupPrefab(Clone)/Panel/AcceptButton", "wait 1", "show " + Choose + "Child2" }));
         Assert.Contains("NameLabel label=\"Cy\"", HostRun.After(output, "show " + Choose + "Child2", 1));
         Assert.Contains("Icon sprite=PlusButton", HostRun.After(output, "show " + Choose + "Child2", 2));
-        Assert.DoesNotContain("Cy", Store(data, "ChildProfile"));
+        Assert.DoesNotContain("Cy", Store(data, "ChildProfile").ToString());
     }
 }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 
 /// <summary>
 /// Runs the program as a player would: the host in its own process, with a script of commands on
@@ -63,5 +65,30 @@ public static class HostRun
         at += command.Length + 3;
         int end = output.IndexOf("\n> ", at - 1, StringComparison.Ordinal);
         return end < 0 ? output.Substring(at) : output.Substring(at, end - at + 1);
+    }
+
+    /// <summary>Parts of a script put together in order.</summary>
+    public static string[] Script(params string[][] parts)
+    {
+        return parts.SelectMany(p => p).ToArray();
+    }
+
+    /// <summary>A class of the Parse stand-in's store, as the server's keeper sees it (empty when it has no file).</summary>
+    public static JObject Store(string data, string className)
+    {
+        string path = Path.Combine(data, "parse", className + ".json");
+        return File.Exists(path) ? JObject.Parse(File.ReadAllText(path)) : new JObject();
+    }
+
+    /// <summary>Writes a class of the store, as the server's keeper would.</summary>
+    public static void Save(string data, string className, JObject objects)
+    {
+        File.WriteAllText(Path.Combine(data, "parse", className + ".json"), objects.ToString());
+    }
+
+    /// <summary>A stored pointer to another object.</summary>
+    public static JObject Pointer(string className, string id)
+    {
+        return new JObject { ["__type"] = "Pointer", ["className"] = className, ["objectId"] = id };
     }
 }

@@ -1,3 +1,4 @@
+using static HostRun;
 using System.IO;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -38,22 +39,6 @@ public class ShopTests
         prefs["last_logged_in_child_id"] = "kid1";
         File.WriteAllText(prefsPath, prefs.ToString());
         return data;
-    }
-
-    static JObject Pointer(string className, string id)
-    {
-        return new JObject { ["__type"] = "Pointer", ["className"] = className, ["objectId"] = id };
-    }
-
-    static JObject Store(string data, string className)
-    {
-        string path = Path.Combine(data, "parse", className + ".json");
-        return File.Exists(path) ? JObject.Parse(File.ReadAllText(path)) : new JObject();
-    }
-
-    static void Save(string data, string className, JObject objects)
-    {
-        File.WriteAllText(Path.Combine(data, "parse", className + ".json"), objects.ToString());
     }
 
     /// <summary>The offers the nth show of the blocks tab printed, in catalogue order.</summary>

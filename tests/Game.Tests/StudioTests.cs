@@ -1,3 +1,4 @@
+using static HostRun;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -16,27 +17,6 @@ public class StudioTests
     static readonly string[] MoveAndProgramStar = { "click " + Star, "wait 1", "drag " + Star + " 0 1",
         "drag \"UI Root/CodeLibrary/Scroll View/Grid/Tile_Walk\" \"UI Root/CodeEditor/Scroll View/Grid/EventLink(Tap)/CommandSlot\"" };
     static readonly string[] OpenDraft = { "click " + Drafts + "FSDraftLevelThumbnail(Clone)", "wait 1" };
-
-    static string[] Script(params string[][] parts)
-    {
-        return parts.SelectMany(p => p).ToArray();
-    }
-
-    static JObject Pointer(string className, string id)
-    {
-        return new JObject { ["__type"] = "Pointer", ["className"] = className, ["objectId"] = id };
-    }
-
-    static JObject Store(string data, string className)
-    {
-        string path = Path.Combine(data, "parse", className + ".json");
-        return File.Exists(path) ? JObject.Parse(File.ReadAllText(path)) : new JObject();
-    }
-
-    static void Save(string data, string className, JObject objects)
-    {
-        File.WriteAllText(Path.Combine(data, "parse", className + ".json"), objects.ToString());
-    }
 
     /// <summary>
     /// The device's account gets a child from the server's keeper (as in ShopTests) and the device
