@@ -69,7 +69,7 @@ namespace UnityEngine
 
         public static string productName
         {
-            get { return "The Foos"; }
+            get { return "Game"; }
         }
 
         public static string version
