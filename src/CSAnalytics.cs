@@ -130,6 +130,7 @@ public static class CSAnalytics
         {
             GameObject obj = new GameObject("CSAnalytics Coroutines");
             GameObject.DontDestroyOnLoad(obj);
+            // Any concrete component runs coroutines; Unity refuses to add MonoBehaviour itself.
             _coroutineObject = obj.AddComponent<FSLevelEditorUI>();
         }
         _coroutineObject.StartCoroutine(coroutine);

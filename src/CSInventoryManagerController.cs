@@ -33,6 +33,7 @@ public class CSInventoryManagerController
             // Kept across scene loads so a sync coroutine started in one scene finishes after the
             // scene changes.
             GameObject.DontDestroyOnLoad(helperObj);
+            // Any concrete component runs coroutines; Unity refuses to add MonoBehaviour itself.
             mCoroutineObject = helperObj.AddComponent<FSLevelEditorUI>();
         }
     }

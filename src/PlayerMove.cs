@@ -64,16 +64,6 @@ public class PlayerMove : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// A paused player forgets held buttons, so it does not run off when play resumes.
-	/// </summary>
-	void OnDisable()
-	{
-		mLeftHeld = false;
-		mRightHeld = false;
-		mJumpRequested = false;
-	}
-
 	void OnLeftPress(GameObject button, bool pressed)
 	{
 		mLeftHeld = pressed;
@@ -117,7 +107,6 @@ public class PlayerMove : MonoBehaviour
 		{
 			direction += 1.0f;
 		}
-		direction = Mathf.Clamp(direction, -1.0f, 1.0f);
 
 		Vector3 velocity = mBody.velocity;
 		velocity.x = direction * moveSpeed;
@@ -130,7 +119,7 @@ public class PlayerMove : MonoBehaviour
 
 		// Landing is touching ground again while not rising, so the step that leaves the ground
 		// after a jump does not count.
-		bool grounded = mController != null && mController.IsGrounded();
+		bool grounded = mController.IsGrounded();
 		if (grounded && !mWasGrounded && velocity.y <= 0.0f && landSound != null)
 		{
 			AudioSource.PlayClipAtPoint(landSound, transform.position);

@@ -68,13 +68,12 @@ public class MapTests
     }
 
     [Fact]
-    public void PickingAMissionLoadsItOnlyWhenItsSceneExists()
+    public void PickingAnOpenMissionLoadsItsOpeningComic()
     {
         string button = Grid + "Chapter1/Mission1.1";
         string output = OnMap(Device(), "show " + button, "click " + button, "wait 1", "scene");
-        bool open = HostRun.After(output, "show " + button).Contains("Mission1.1 [button]");
-        string scene = HostRun.After(output, "scene").Trim();
-        Assert.True(open ? scene != "LevelSelection" : scene == "LevelSelection", scene);
+        Assert.Contains("Mission1.1 [button]", HostRun.After(output, "show " + button));
+        Assert.Equal("Comic", HostRun.After(output, "scene").Trim());
     }
 
     [Fact]
