@@ -93,39 +93,6 @@ public static class NGUITools
         UnityEngine.Object.Destroy(obj);
     }
 
-    // Activating an object whose children are all inactive activates them too, as NGUI does.
-    public static void SetActive(GameObject go, bool state)
-    {
-        if (go == null)
-        {
-            return;
-        }
-        if (state)
-        {
-            Activate(go.transform);
-        }
-        else
-        {
-            go.SetActive(false);
-        }
-    }
-
-    static void Activate(Transform t)
-    {
-        t.gameObject.SetActive(true);
-        for (int i = 0; i < t.childCount; i++)
-        {
-            if (t.GetChild(i).gameObject.activeSelf)
-            {
-                return;
-            }
-        }
-        for (int i = 0; i < t.childCount; i++)
-        {
-            Activate(t.GetChild(i));
-        }
-    }
-
     public static void SetLayer(GameObject go, int layer)
     {
         if (go == null)

@@ -11,10 +11,6 @@ public class UIRect : MonoBehaviour
         public float relative;
         public int absolute;
 
-        public AnchorPoint()
-        {
-        }
-
         public AnchorPoint(float relative)
         {
             this.relative = relative;
@@ -95,12 +91,6 @@ public class UIWidget : UIRect
     {
         get { return mColor.a; }
         set { mColor.a = value; }
-    }
-
-    public Pivot pivot
-    {
-        get { return mPivot; }
-        set { mPivot = value; }
     }
 
     public int width

@@ -32,11 +32,6 @@ namespace Parse
 
         public string MimeType { get; private set; }
 
-        public bool IsDirty
-        {
-            get { return !saved; }
-        }
-
         public Uri Url
         {
             get { return saved ? new Uri(Path.GetFullPath(Path.Combine(ParseStore.FilesDir, Name))) : null; }

@@ -39,16 +39,6 @@ namespace Parse
 
         public DateTime? UpdatedAt { get; internal set; }
 
-        public bool IsDataAvailable
-        {
-            get { return hasData; }
-        }
-
-        public ICollection<string> Keys
-        {
-            get { return data.Keys; }
-        }
-
         private ParseACL acl;
         public ParseACL ACL
         {
@@ -176,16 +166,6 @@ namespace Parse
             Set(FieldName(propertyName), value);
         }
 
-        public T Get<T>(string key)
-        {
-            T result;
-            if (!TryGetValue<T>(key, out result))
-            {
-                throw new KeyNotFoundException("The given key was not present in the dictionary: " + key);
-            }
-            return result;
-        }
-
         public bool TryGetValue<T>(string key, out T result)
         {
             object raw;
@@ -200,20 +180,6 @@ namespace Parse
                 data[key] = result;
             }
             return true;
-        }
-
-        public bool ContainsKey(string key)
-        {
-            return data.ContainsKey(key);
-        }
-
-        public void Add(string key, object value)
-        {
-            if (data.ContainsKey(key))
-            {
-                throw new ArgumentException("Key already exists: " + key);
-            }
-            Set(key, value);
         }
 
         public void Remove(string key)
@@ -358,19 +324,6 @@ namespace Parse
         {
         }
 
-        internal void Fetch()
-        {
-            lock (ParseStore.Gate)
-            {
-                JObject entry = ParseStore.Find(ClassName, ObjectId);
-                if (entry == null)
-                {
-                    throw new ParseException(ParseException.ErrorCode.ObjectNotFound, "Object not found.");
-                }
-                Load(ObjectId, entry);
-            }
-        }
-
         /// <summary>
         /// The server does the work at once, so the store is as it would be, and the task completes
         /// at the start of the next frame, as an answer over the network would.
@@ -432,30 +385,6 @@ namespace Parse
                     }
                     ParseStore.SaveClass(ClassName, objects);
                 }
-            });
-        }
-    }
-
-    public static class ParseExtensions
-    {
-        public static Task<T> FetchAsync<T>(this T obj) where T : ParseObject
-        {
-            return ParseObject.Run(() =>
-            {
-                obj.Fetch();
-                return obj;
-            });
-        }
-
-        public static Task<T> FetchIfNeededAsync<T>(this T obj) where T : ParseObject
-        {
-            return ParseObject.Run(() =>
-            {
-                if (!obj.IsDataAvailable)
-                {
-                    obj.Fetch();
-                }
-                return obj;
             });
         }
     }

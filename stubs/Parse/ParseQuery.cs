@@ -47,31 +47,9 @@ namespace Parse
             return Where(key, stored => Matches(stored, wanted));
         }
 
-        public ParseQuery<T> WhereNotEqualTo(string key, object value)
-        {
-            JToken wanted = ParseStore.Encode(value, false);
-            return Where(key, stored => !Matches(stored, wanted));
-        }
-
-        public ParseQuery<T> WhereContainedIn<TIn>(string key, IEnumerable<TIn> values)
-        {
-            List<JToken> wanted = values.Select(v => ParseStore.Encode(v, false)).ToList();
-            return Where(key, stored => wanted.Any(w => Matches(stored, w)));
-        }
-
-        public ParseQuery<T> OrderBy(string key)
-        {
-            return With(q => { q.orders.Clear(); q.orders.Add(new KeyValuePair<string, bool>(key, false)); });
-        }
-
         public ParseQuery<T> OrderByDescending(string key)
         {
             return With(q => { q.orders.Clear(); q.orders.Add(new KeyValuePair<string, bool>(key, true)); });
-        }
-
-        public ParseQuery<T> Skip(int count)
-        {
-            return With(q => q.skip = count);
         }
 
         public ParseQuery<T> Limit(int count)
@@ -100,16 +78,6 @@ namespace Parse
                 }
                 return first;
             });
-        }
-
-        public Task<T> FirstOrDefaultAsync()
-        {
-            return ParseObject.Run(() => Find(1).FirstOrDefault());
-        }
-
-        public Task<int> CountAsync()
-        {
-            return ParseObject.Run(() => Find(int.MaxValue, false).Count);
         }
 
         public Task<T> GetAsync(string objectId)

@@ -30,11 +30,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void ResetLogHandlers()
-        {
-            logMessageReceived = null;
-        }
-
         public static bool isEditor
         {
             get { return Environment.GetEnvironmentVariable("GAME_EDITOR") == "1"; }
@@ -43,11 +38,6 @@ namespace UnityEngine
         public static bool isPlaying
         {
             get { return true; }
-        }
-
-        public static bool isMobilePlatform
-        {
-            get { return platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.Android; }
         }
 
         public static RuntimePlatform platform
@@ -72,24 +62,7 @@ namespace UnityEngine
             get { return "Game"; }
         }
 
-        public static string version
-        {
-            get { return "1.0"; }
-        }
-
-        public static string persistentDataPath
-        {
-            get { return EngineHost.DataPath; }
-        }
-
-        public static string dataPath
-        {
-            get { return AppContext.BaseDirectory; }
-        }
-
         public static int targetFrameRate { get; set; }
-
-        public static bool runInBackground { get; set; }
 
         public static int loadedLevel
         {
@@ -99,11 +72,6 @@ namespace UnityEngine
         public static string loadedLevelName
         {
             get { return Engine.loadedLevelName; }
-        }
-
-        public static int levelCount
-        {
-            get { return Engine.scenes.Count; }
         }
 
         public static void LoadLevel(string name)
@@ -132,24 +100,9 @@ namespace UnityEngine
             return op;
         }
 
-        public static AsyncOperation LoadLevelAsync(int index)
-        {
-            AsyncOperation op = new AsyncOperation();
-            if (!Engine.RequestLoad(index, op))
-            {
-                Debug.LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
-            }
-            return op;
-        }
-
         public static bool CanStreamedLevelBeLoaded(string levelName)
         {
             return Engine.SceneIndex(levelName) >= 0;
-        }
-
-        public static bool CanStreamedLevelBeLoaded(int levelIndex)
-        {
-            return levelIndex >= 0 && levelIndex < Engine.scenes.Count;
         }
 
         public static float GetStreamProgressForLevel(string levelName)
@@ -157,18 +110,9 @@ namespace UnityEngine
             return CanStreamedLevelBeLoaded(levelName) ? 1f : 0f;
         }
 
-        public static float GetStreamProgressForLevel(int levelIndex)
-        {
-            return CanStreamedLevelBeLoaded(levelIndex) ? 1f : 0f;
-        }
-
         public static void OpenURL(string url)
         {
             Console.WriteLine("[url] " + url);
-        }
-
-        public static void CaptureScreenshot(string filename)
-        {
         }
 
         public static void CaptureScreenshot(string filename, int superSize)
@@ -212,24 +156,9 @@ namespace UnityEngine
             }
         }
 
-        public static bool isDebugBuild
-        {
-            get { return true; }
-        }
-
         public static void Log(object message)
         {
             Write("[log] ", message, LogType.Log);
-        }
-
-        public static void Log(object message, Object context)
-        {
-            Log(message);
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
         }
 
         public static void LogWarning(object message)
@@ -237,29 +166,9 @@ namespace UnityEngine
             Write("[warning] ", message, LogType.Warning);
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            LogWarning(message);
-        }
-
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            LogWarning(string.Format(format, args));
-        }
-
         public static void LogError(object message)
         {
             Write("[error] ", message, LogType.Error);
-        }
-
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            LogError(string.Format(format, args));
         }
 
         public static void LogException(Exception exception)
@@ -284,27 +193,6 @@ namespace UnityEngine
                 raising = false;
             }
         }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
     }
 
     public sealed class Time
@@ -313,28 +201,14 @@ namespace UnityEngine
         internal static double timeD;
         internal static double fixedTimeD;
         internal static double realTimeD;
-        internal static double levelLoadTimeD;
         internal static int frameCountRaw;
         internal static bool inFixedStep;
         static float fixedStep = 0.02f;
-        static float scale = 1f;
-
-        internal static void Reset()
-        {
-            timeD = 0;
-            fixedTimeD = 0;
-            realTimeD = 0;
-            levelLoadTimeD = 0;
-            frameCountRaw = 0;
-            inFixedStep = false;
-            fixedStep = 0.02f;
-            scale = 1f;
-        }
 
         internal static void Advance()
         {
             frameCountRaw++;
-            timeD += FrameStep * scale;
+            timeD += FrameStep;
             realTimeD += FrameStep;
         }
 
@@ -345,12 +219,7 @@ namespace UnityEngine
 
         public static float deltaTime
         {
-            get { return inFixedStep ? fixedStep : (float)(FrameStep * scale); }
-        }
-
-        public static float smoothDeltaTime
-        {
-            get { return deltaTime; }
+            get { return inFixedStep ? fixedStep : (float)FrameStep; }
         }
 
         public static float unscaledDeltaTime
@@ -369,30 +238,9 @@ namespace UnityEngine
             set { fixedStep = value > 0.0001f ? value : 0.0001f; }
         }
 
-        public static float fixedTime
-        {
-            get { return (float)fixedTimeD; }
-        }
-
         public static float realtimeSinceStartup
         {
             get { return (float)realTimeD; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return (float)(timeD - levelLoadTimeD); }
-        }
-
-        public static int frameCount
-        {
-            get { return frameCountRaw; }
-        }
-
-        public static float timeScale
-        {
-            get { return scale; }
-            set { scale = value < 0f ? 0f : value; }
         }
     }
 
@@ -412,10 +260,6 @@ namespace UnityEngine
         {
             get { return 132f; }
         }
-
-        public static bool fullScreen { get; set; }
-
-        public static int sleepTimeout { get; set; }
     }
 
     public sealed class SystemInfo
@@ -433,11 +277,6 @@ namespace UnityEngine
         public static string deviceName
         {
             get { return "stand-in"; }
-        }
-
-        public static string deviceUniqueIdentifier
-        {
-            get { return "00000000-0000-0000-0000-000000000000"; }
         }
 
         public static string operatingSystem

@@ -44,59 +44,14 @@ namespace UnityEngine
             set { gameObjectRef.tag = value; }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return gameObjectRef.CompareTag(tag);
-        }
-
         public T GetComponent<T>()
         {
             return gameObjectRef.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return gameObjectRef.GetComponent(type);
-        }
-
-        public Component GetComponent(string type)
-        {
-            return gameObjectRef.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return gameObjectRef.GetComponents<T>();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            gameObjectRef.GetComponents<T>(results);
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return gameObjectRef.GetComponents(type);
-        }
-
         public T GetComponentInChildren<T>()
         {
             return gameObjectRef.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return gameObjectRef.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return gameObjectRef.GetComponentInChildren(type);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            return gameObjectRef.GetComponentInChildren(type, includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -109,34 +64,9 @@ namespace UnityEngine
             return gameObjectRef.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            gameObjectRef.GetComponentsInChildren<T>(includeInactive, results);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return gameObjectRef.GetComponentsInChildren(type, includeInactive);
-        }
-
         public T GetComponentInParent<T>()
         {
             return gameObjectRef.GetComponentInParent<T>();
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return gameObjectRef.GetComponentInParent(type);
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return gameObjectRef.GetComponentsInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return gameObjectRef.GetComponentsInParent<T>(includeInactive);
         }
 
         public void SendMessage(string methodName)
@@ -178,26 +108,6 @@ namespace UnityEngine
         {
             gameObjectRef.BroadcastMessage(methodName, parameter, options);
         }
-
-        public void SendMessageUpwards(string methodName)
-        {
-            gameObjectRef.SendMessageUpwards(methodName);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            gameObjectRef.SendMessageUpwards(methodName, value);
-        }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            gameObjectRef.SendMessageUpwards(methodName, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            gameObjectRef.SendMessageUpwards(methodName, value, options);
-        }
     }
 
     public class Behaviour : Component
@@ -220,17 +130,10 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return enabledRaw && gameObjectRef != null && gameObjectRef.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null)
@@ -243,28 +146,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            return Coroutines.Start(this, routine, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            IEnumerator routine = MessageCache.Call(this, methodName, value) as IEnumerator;
-            if (routine == null)
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            Coroutine c = StartCoroutine(routine);
-            if (c != null)
-            {
-                c.methodName = methodName;
-            }
-            return c;
+            return Coroutines.Start(this, routine);
         }
 
         public void StopCoroutine(IEnumerator routine)
@@ -277,19 +159,9 @@ namespace UnityEngine
             Coroutines.Stop(this, c => c == routine);
         }
 
-        public void StopCoroutine(string methodName)
-        {
-            Coroutines.Stop(this, c => c.methodName == methodName);
-        }
-
         public void StopAllCoroutines()
         {
             Coroutines.Stop(this, c => true);
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            Coroutines.AddInvoke(this, methodName, time, -1f);
         }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
@@ -297,29 +169,9 @@ namespace UnityEngine
             Coroutines.AddInvoke(this, methodName, time, repeatRate);
         }
 
-        public void CancelInvoke()
-        {
-            Coroutines.CancelInvoke(this, null);
-        }
-
         public void CancelInvoke(string methodName)
         {
             Coroutines.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Coroutines.IsInvoking(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Coroutines.IsInvoking(this, null);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -57,8 +57,6 @@ namespace UnityEngine
 
         public float progress { get; private set; }
 
-        public int priority { get; set; }
-
         public bool allowSceneActivation { get; set; }
 
         internal void Complete()
@@ -72,7 +70,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator root;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal object wait;
@@ -96,19 +93,11 @@ namespace UnityEngine
             internal float rate;
         }
 
-        internal static void Reset()
-        {
-            all.Clear();
-            invokes.Clear();
-            fixedSteps = 0;
-        }
-
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             Coroutine c = new Coroutine();
             c.owner = owner;
             c.root = routine;
-            c.methodName = methodName;
             c.stack.Push(routine);
             all.Add(c);
             Advance(c);
@@ -293,11 +282,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Exists(e => e.owner == (object)owner && (method == null || e.method == method));
         }
 
         static void RunInvokes()

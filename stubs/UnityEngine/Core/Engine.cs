@@ -26,38 +26,6 @@ namespace UnityEngine
         static readonly List<AsyncOperation> pendingLoadOps = new List<AsyncOperation>();
         static readonly List<Action> nextFrame = new List<Action>();
 
-        internal static void Reset()
-        {
-            foreach (GameObject go in objects.ToArray())
-            {
-                go.destroyed = true;
-                foreach (Component c in go.components)
-                {
-                    c.destroyed = true;
-                }
-            }
-            objects.Clear();
-            components.Clear();
-            assetScope = 0;
-            inFrame = false;
-            quitRequested = false;
-            hasQuit = false;
-            deferred = null;
-            pendingStart.Clear();
-            pendingDestroy.Clear();
-            scenes.Clear();
-            loadedLevel = -1;
-            loadedLevelName = "";
-            pendingLoad = -1;
-            pendingLoadOps.Clear();
-            nextFrame.Clear();
-            Coroutines.Reset();
-            Time.Reset();
-            Input.Reset();
-            Resources.Reset();
-            PlayerPrefs.Reset();
-        }
-
         // ---- registry ----
 
         internal static void Register(GameObject go)
@@ -464,7 +432,6 @@ namespace UnityEngine
             components.RemoveAll(c => c.destroyed);
             loadedLevel = index;
             loadedLevelName = scenes[index].Key;
-            Time.levelLoadTimeD = Time.timeD;
             RunDeferred(scenes[index].Value);
             SendToAll("OnLevelWasLoaded", index);
         }
@@ -558,11 +525,6 @@ namespace UnityEngine
             return value != null ? (one ?? zero) : (zero ?? one);
         }
 
-        internal static bool Has(Type type, string name)
-        {
-            return Find(type, name).Length > 0;
-        }
-
         // Calls the method and returns what it returned; null when it is missing.
         internal static object Call(object target, string name, object value)
         {
@@ -615,7 +577,7 @@ namespace UnityEngine
             MonoBehaviour mb = target as MonoBehaviour;
             if (routine != null && mb != null && !mb.destroyed && mb.gameObjectRef.activeInHierarchy)
             {
-                Coroutines.Start(mb, routine, name);
+                Coroutines.Start(mb, routine);
             }
             return true;
         }

@@ -69,14 +69,6 @@ namespace UnityEngine
             Engine.LoadNow(index);
         }
 
-        public static void LoadFirstScene()
-        {
-            if (Engine.scenes.Count > 0)
-            {
-                Start(Engine.scenes[0].Key);
-            }
-        }
-
         public static void Step()
         {
             Engine.Step();
@@ -101,15 +93,6 @@ namespace UnityEngine
         public static bool HasQuit
         {
             get { return Engine.hasQuit; }
-        }
-
-        // Forgets every object, scene, prefab, input, clock and PlayerPrefs cache, as a new process.
-        public static void Reset()
-        {
-            Engine.Reset();
-            Application.ResetLogHandlers();
-            Application.platformOverride = null;
-            dataPath = null;
         }
 
         // ---- looking at the scene ----
@@ -154,19 +137,9 @@ namespace UnityEngine
             Input.autoRelease.Remove(key);
         }
 
-        public static void SetMouseButton(int button, bool down)
-        {
-            SetKey(KeyCode.Mouse0 + button, down);
-        }
-
         public static void SetMousePosition(Vector3 position)
         {
             Input.nextMousePosition = position;
-        }
-
-        public static void SetTouches(params Touch[] touches)
-        {
-            Input.nextTouches = touches ?? new Touch[0];
         }
 
         public static void SetAxis(string axisName, float value)

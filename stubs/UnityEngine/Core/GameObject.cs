@@ -22,20 +22,8 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, true)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
         }
 
         internal GameObject(string name, bool register)
@@ -65,11 +53,6 @@ namespace UnityEngine
         {
             get { return tagValue; }
             set { tagValue = value ?? "Untagged"; }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return tagValue == tag;
         }
 
         internal bool IsLive
@@ -134,12 +117,10 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                Type t = req.m_Type0;
+                if (t != null && !t.IsAbstract && GetComponent(t) == null)
                 {
-                    if (t != null && !t.IsAbstract && GetComponent(t) == null)
-                    {
-                        AddComponent(t);
-                    }
+                    AddComponent(t);
                 }
             }
             Component c = AttachComponent(componentType);
@@ -179,47 +160,9 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && c.GetType().Name == type)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return Cast<T>(Collect(typeof(T), false, true, false));
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return Collect(type, false, true, false).ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return (T)(object)GetComponentInChildren(typeof(T), false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
         }
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -236,17 +179,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             return Cast<T>(Collect(typeof(T), true, includeInactive, false));
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return Collect(type, true, includeInactive, false).ToArray();
         }
 
         public T GetComponentInParent<T>()
@@ -268,24 +200,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<Component> list = new List<Component>();
-            for (Transform t = transformRef; t != null; t = t.parentRef)
-            {
-                if (includeInactive || t.gameObjectRef.activeInHierarchy)
-                {
-                    list.AddRange(t.gameObjectRef.Collect(typeof(T), false, true, false));
-                }
-            }
-            return Cast<T>(list);
         }
 
         internal List<Component> Collect(Type type, bool children, bool includeInactive, bool firstOnly)
@@ -393,34 +307,6 @@ namespace UnityEngine
                 received |= child.gameObjectRef.BroadcastInto(methodName, parameter);
             }
             return received;
-        }
-
-        public void SendMessageUpwards(string methodName)
-        {
-            SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            SendMessageUpwards(methodName, null, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            for (Transform t = transformRef; t != null; t = t.parentRef)
-            {
-                received |= t.gameObjectRef.Deliver(methodName, value);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
         }
 
         // Calls the method on every component of this object (not when inactive); true if one had it.

@@ -1,25 +1,12 @@
-// Stand-in for UnityEngine (Unity 5.x): Input (keys, mouse, touches set by the host), KeyCode and Touch.
+// Stand-in for UnityEngine (Unity 5.x): Input (keys and mouse set by the host; no touches), KeyCode and Touch.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase
-    {
-        Began = 0,
-        Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4
-    }
-
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     public sealed class Input
@@ -30,22 +17,8 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> autoRelease = new HashSet<KeyCode>();
         internal static Vector3 nextMousePosition = new Vector3(0f, 0f, 0f);
         static Vector3 mouse = new Vector3(0f, 0f, 0f);
-        internal static Touch[] nextTouches = new Touch[0];
-        static Touch[] current = new Touch[0];
+        static readonly Touch[] current = new Touch[0];
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-
-        internal static void Reset()
-        {
-            held = new HashSet<KeyCode>();
-            previous = new HashSet<KeyCode>();
-            next.Clear();
-            autoRelease.Clear();
-            nextMousePosition = new Vector3(0f, 0f, 0f);
-            mouse = nextMousePosition;
-            nextTouches = new Touch[0];
-            current = nextTouches;
-            axes.Clear();
-        }
 
         // The host's input for the coming frame takes effect.
         internal static void BeginFrame()
@@ -58,7 +31,6 @@ namespace UnityEngine
             }
             autoRelease.Clear();
             mouse = nextMousePosition;
-            current = nextTouches;
         }
 
         public static bool GetKey(KeyCode key)
@@ -71,54 +43,9 @@ namespace UnityEngine
             return held.Contains(key) && !previous.Contains(key);
         }
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return !held.Contains(key) && previous.Contains(key);
-        }
-
-        public static bool anyKey
-        {
-            get { return held.Count > 0; }
-        }
-
-        public static bool anyKeyDown
-        {
-            get
-            {
-                foreach (KeyCode k in held)
-                {
-                    if (!previous.Contains(k))
-                    {
-                        return true;
-                    }
-                }
-                return false;
-            }
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return GetKey(KeyCode.Mouse0 + button);
-        }
-
-        public static bool GetMouseButtonDown(int button)
-        {
-            return GetKeyDown(KeyCode.Mouse0 + button);
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return GetKeyUp(KeyCode.Mouse0 + button);
-        }
-
         public static Vector3 mousePosition
         {
             get { return mouse; }
-        }
-
-        public static bool mousePresent
-        {
-            get { return true; }
         }
 
         public static float GetAxis(string axisName)
@@ -127,17 +54,10 @@ namespace UnityEngine
             return axes.TryGetValue(axisName, out v) ? v : 0f;
         }
 
-        public static float GetAxisRaw(string axisName)
-        {
-            return GetAxis(axisName);
-        }
-
         public static bool touchSupported
         {
             get { return false; }
         }
-
-        public static bool multiTouchEnabled { get; set; }
 
         public static int touchCount
         {

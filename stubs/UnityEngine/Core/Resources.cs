@@ -11,15 +11,6 @@ namespace UnityEngine
     {
         byte[] data = new byte[0];
 
-        public TextAsset()
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            data = Encoding.UTF8.GetBytes(text ?? "");
-        }
-
         internal TextAsset(string name, byte[] bytes)
         {
             this.name = name;
@@ -35,11 +26,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes
-        {
-            get { return data; }
-        }
-
         public override string ToString()
         {
             return text;
@@ -52,14 +38,6 @@ namespace UnityEngine
         static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
         static readonly Dictionary<string, Object> placeholders = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         internal static string folder;
-
-        internal static void Reset()
-        {
-            prefabBuilders.Clear();
-            prefabs.Clear();
-            placeholders.Clear();
-            folder = null;
-        }
 
         internal static string Folder
         {
@@ -174,12 +152,6 @@ namespace UnityEngine
             return o;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            T one = Load<T>(path);
-            return one == null ? new T[0] : new T[] { one };
-        }
-
         public static void UnloadAsset(Object assetToUnload)
         {
         }
@@ -195,11 +167,6 @@ namespace UnityEngine
     public sealed class PlayerPrefs
     {
         static Dictionary<string, object> values;
-
-        internal static void Reset()
-        {
-            values = null;
-        }
 
         static string FilePath
         {
@@ -259,11 +226,6 @@ namespace UnityEngine
             Set(key, value);
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, value);
-        }
-
         public static void SetString(string key, string value)
         {
             Set(key, value ?? "");
@@ -278,17 +240,6 @@ namespace UnityEngine
         {
             object v;
             return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            object v;
-            return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
         }
 
         public static string GetString(string key)
@@ -352,21 +303,6 @@ namespace UnityEngine
 
         public string error { get; private set; }
 
-        public bool isDone
-        {
-            get { return true; }
-        }
-
-        public float progress
-        {
-            get { return 1f; }
-        }
-
-        public byte[] bytes
-        {
-            get { return data ?? new byte[0]; }
-        }
-
         public string text
         {
             get
@@ -392,11 +328,6 @@ namespace UnityEngine
         public static string EscapeURL(string s)
         {
             return System.Net.WebUtility.UrlEncode(s);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return System.Net.WebUtility.UrlDecode(s);
         }
     }
 }

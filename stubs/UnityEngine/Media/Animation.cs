@@ -59,9 +59,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { Set(name, value ? 1f : 0f, AnimatorControllerParameterType.Bool); }
         public bool GetBool(string name) { return Get(name) != 0f; }
         public void SetFloat(string name, float value) { Set(name, value, AnimatorControllerParameterType.Float); }
-        public float GetFloat(string name) { return Get(name); }
-        public void SetInteger(string name, int value) { Set(name, value, AnimatorControllerParameterType.Int); }
-        public int GetInteger(string name) { return (int)Get(name); }
 
         // No state machine consumes triggers here, so a trigger stays set until ResetTrigger; GetBool reads it.
         public void SetTrigger(string name) { Set(name, 1f, AnimatorControllerParameterType.Trigger); }
@@ -89,9 +86,6 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         private List<AnimationState> mStates = new List<AnimationState>();
-        private bool mPlaying;
-
-        public bool isPlaying { get { return mPlaying; } }
 
         // A state is made on first use, since no clips are loaded here.
         public AnimationState this[string name]
@@ -118,24 +112,7 @@ namespace UnityEngine
             {
                 mStates[0].enabled = true;
             }
-            mPlaying = true;
             return true;
-        }
-
-        public bool Play(string animation)
-        {
-            this[animation].enabled = true;
-            mPlaying = true;
-            return true;
-        }
-
-        public void Stop()
-        {
-            foreach (AnimationState state in mStates)
-            {
-                state.enabled = false;
-            }
-            mPlaying = false;
         }
     }
 }

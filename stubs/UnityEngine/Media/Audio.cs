@@ -15,7 +15,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public float volume { get; set; } = 1f;
 
         public bool isPlaying
         {
@@ -48,24 +47,11 @@ namespace UnityEngine
             mPlaying = false;
         }
 
-        public void Pause()
-        {
-            mPlaying = false;
-        }
-
         public void PlayOneShot(AudioClip clip)
         {
         }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-        }
-
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
-        {
-        }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
         {
         }
     }
@@ -73,6 +59,5 @@ namespace UnityEngine
     public class AudioListener : Behaviour
     {
         public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

@@ -3,20 +3,14 @@ namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
-        private bool mPlaying;
-
         public bool enableEmission { get; set; } = true;
-        public bool isPlaying { get { return mPlaying; } }
-        public bool isStopped { get { return !mPlaying; } }
 
         public void Play()
         {
-            mPlaying = true;
         }
 
         public void Stop()
         {
-            mPlaying = false;
         }
     }
 

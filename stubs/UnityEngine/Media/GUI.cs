@@ -25,8 +25,6 @@ namespace UnityEngine
 
     public sealed class Gizmos
     {
-        public static Color color { get; set; } = Color.white;
-
         public static void DrawSphere(Vector3 center, float radius)
         {
         }

@@ -10,12 +10,6 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
 
-        public Material sharedMaterial
-        {
-            get { return mMaterials.Length > 0 ? mMaterials[0] : null; }
-            set { SetFirst(value); }
-        }
-
         public Material[] sharedMaterials
         {
             get { return (Material[])mMaterials.Clone(); }
@@ -95,12 +89,6 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        public static Shader Find(string name)
-        {
-            Shader shader = new Shader();
-            shader.name = name;
-            return shader;
-        }
     }
 
     public class Material : Object
@@ -115,11 +103,6 @@ namespace UnityEngine
         {
         }
 
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
         public Material(Material source)
         {
             name = source.name;
@@ -130,7 +113,6 @@ namespace UnityEngine
         }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
         public Color GetColor(string propertyName)
@@ -142,17 +124,6 @@ namespace UnityEngine
         public void SetColor(string propertyName, Color color)
         {
             mColors[propertyName] = color;
-        }
-
-        public Texture GetTexture(string propertyName)
-        {
-            Texture t;
-            return mTextures.TryGetValue(propertyName, out t) ? t : null;
-        }
-
-        public void SetTexture(string propertyName, Texture texture)
-        {
-            mTextures[propertyName] = texture;
         }
 
         public Vector2 GetTextureOffset(string propertyName)

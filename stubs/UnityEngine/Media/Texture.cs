@@ -18,11 +18,6 @@ namespace UnityEngine
 
         public TextureFormat format = TextureFormat.RGBA32;
 
-        public Texture2D()
-            : this(2, 2)
-        {
-        }
-
         public Texture2D(int width, int height)
             : this(width, height, TextureFormat.RGBA32, true)
         {
@@ -47,13 +42,6 @@ namespace UnityEngine
             }
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, mWidth - 1);
-            y = Mathf.Clamp(y, 0, mHeight - 1);
-            return mPixels[y * mWidth + x];
-        }
-
         public void Apply()
         {
         }
@@ -71,17 +59,6 @@ namespace UnityEngine
                     SetPixel(destX + x, destY + y, clear);
                 }
             }
-        }
-
-        // Not a real image codec: a small header and the raw RGBA bytes, enough to store and compare.
-        public byte[] EncodeToPNG()
-        {
-            return Encode("PNG");
-        }
-
-        public byte[] EncodeToJPG()
-        {
-            return Encode("JPG");
         }
 
         public byte[] EncodeToJPG(int quality)
@@ -119,24 +96,11 @@ namespace UnityEngine
 
         public int depth;
 
-        public RenderTexture()
-        {
-        }
-
         public RenderTexture(int width, int height, int depth)
         {
             mWidth = width;
             mHeight = height;
             this.depth = depth;
-        }
-
-        public bool Create()
-        {
-            return true;
-        }
-
-        public void Release()
-        {
         }
     }
 }

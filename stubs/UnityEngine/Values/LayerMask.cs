@@ -25,8 +25,6 @@ namespace UnityEngine
 
         private int mMask;
 
-        public int value { get { return mMask; } set { mMask = value; } }
-
         public static implicit operator int(LayerMask mask)
         {
             return mask.mMask;
@@ -49,29 +47,6 @@ namespace UnityEngine
                 }
             }
             return -1;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer >= sNames.Length)
-            {
-                return "";
-            }
-            return sNames[layer] ?? "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string name in layerNames)
-            {
-                int layer = NameToLayer(name);
-                if (layer != -1)
-                {
-                    mask |= 1 << layer;
-                }
-            }
-            return mask;
         }
     }
 }

@@ -5,12 +5,6 @@ namespace UnityEngine
     {
         private static System.Random sRandom = new System.Random(0);
 
-        // Restarts the sequence (the host or tests may call it for a repeatable run).
-        public static void InitState(int seed)
-        {
-            sRandom = new System.Random(seed);
-        }
-
         public static float value { get { return (float)sRandom.NextDouble(); } }
 
         public static float Range(float min, float max)
@@ -35,36 +29,6 @@ namespace UnityEngine
                     if (sq > 1E-06f && sq <= 1f)
                     {
                         return v / Mathf.Sqrt(sq);
-                    }
-                }
-            }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-                    if (v.sqrMagnitude <= 1f)
-                    {
-                        return v;
-                    }
-                }
-            }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                    if (v.sqrMagnitude <= 1f)
-                    {
-                        return v;
                     }
                 }
             }
