@@ -141,10 +141,5 @@ namespace UnityEngine
         {
             Input.nextMousePosition = position;
         }
-
-        public static void SetAxis(string axisName, float value)
-        {
-            Input.axes[axisName] = value;
-        }
     }
 }

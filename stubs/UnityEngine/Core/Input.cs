@@ -17,8 +17,8 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> autoRelease = new HashSet<KeyCode>();
         internal static Vector3 nextMousePosition = new Vector3(0f, 0f, 0f);
         static Vector3 mouse = new Vector3(0f, 0f, 0f);
+        static Vector3 previousMouse = new Vector3(0f, 0f, 0f);
         static readonly Touch[] current = new Touch[0];
-        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         // The host's input for the coming frame takes effect.
         internal static void BeginFrame()
@@ -30,6 +30,7 @@ namespace UnityEngine
                 next.Remove(k);
             }
             autoRelease.Clear();
+            previousMouse = mouse;
             mouse = nextMousePosition;
         }
 
@@ -48,10 +49,29 @@ namespace UnityEngine
             get { return mouse; }
         }
 
+        // Unity's default input settings: Horizontal and Vertical follow the arrow keys and A/D, W/S
+        // (-1, 0 or 1, without the smoothing); Mouse X and Y, the mouse's move since the last frame
+        // in pixels times the default sensitivity 0.1.
         public static float GetAxis(string axisName)
         {
-            float v;
-            return axes.TryGetValue(axisName, out v) ? v : 0f;
+            switch (axisName)
+            {
+                case "Horizontal":
+                    return Held(KeyCode.RightArrow, KeyCode.D) - Held(KeyCode.LeftArrow, KeyCode.A);
+                case "Vertical":
+                    return Held(KeyCode.UpArrow, KeyCode.W) - Held(KeyCode.DownArrow, KeyCode.S);
+                case "Mouse X":
+                    return (mouse.x - previousMouse.x) * 0.1f;
+                case "Mouse Y":
+                    return (mouse.y - previousMouse.y) * 0.1f;
+                default:
+                    return 0f;
+            }
+        }
+
+        static float Held(KeyCode key, KeyCode other)
+        {
+            return held.Contains(key) || held.Contains(other) ? 1f : 0f;
         }
 
         public static bool touchSupported
