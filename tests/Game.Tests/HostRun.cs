@@ -86,6 +86,39 @@ public static class HostRun
         File.WriteAllText(Path.Combine(data, "parse", className + ".json"), objects.ToString());
     }
 
+    /// <summary>
+    /// A device that logged in before: the title's Profiles button makes the device account (on the
+    /// first call), then the server's keeper gives it a child (and, when asked, a subscription and
+    /// coins), and the device remembers the child as the last one chosen, so the next Profiles tap
+    /// logs the child in. A saved inventory (JSON) may be seeded on the device, as MapTests.Device does.
+    /// </summary>
+    public static void Child(string data, string kid, string name, bool subscriber = false, int coins = 0, string inventory = null)
+    {
+        if (!File.Exists(Path.Combine(data, "parse", "_User.json")))
+        {
+            Run(data, "click UI Root/Title/ProfilesButton", "wait 1");
+        }
+        JObject users = Store(data, "_User");
+        string user = ((JProperty)users.First).Name;
+        if (subscriber)
+        {
+            users[user]["subscriptionData"] = Pointer("SubscriptionData", "sub1");
+            Save(data, "_User", users);
+            Save(data, "SubscriptionData", new JObject { ["sub1"] = new JObject { ["objectId"] = "sub1", ["user"] = Pointer("_User", user), ["isSubscriber"] = true } });
+        }
+        JObject children = Store(data, "ChildProfile");
+        children[kid] = new JObject { ["objectId"] = kid, ["parent"] = Pointer("_User", user), ["displayName"] = name, ["slot"] = children.Count, ["coins"] = coins };
+        Save(data, "ChildProfile", children);
+        string prefsPath = Path.Combine(data, "playerprefs.json");
+        JObject prefs = JObject.Parse(File.ReadAllText(prefsPath));
+        prefs["last_logged_in_child_id"] = kid;
+        if (inventory != null)
+        {
+            prefs["BraneLinInventoryModelKeyv0.1"] = inventory;
+        }
+        File.WriteAllText(prefsPath, prefs.ToString());
+    }
+
     /// <summary>A stored pointer to another object.</summary>
     public static JObject Pointer(string className, string id)
     {

@@ -16,31 +16,6 @@ public class ShopTests
         "click " + Shop + "/ShopFront/ObjectsButton", "click " + Shop + "/ShopCategory[Objects]/ShopTab(Clone)#3", "show " + Blocks
     };
 
-    /// <summary>
-    /// A device that logged in before: the title's Profiles button makes the device account, then the
-    /// server's keeper gives it a child (and, when asked, a subscription) and the device remembers
-    /// the child as the last one chosen, so the next Profiles tap logs the child in.
-    /// </summary>
-    static string ChildWithCoins(int coins, bool subscriber)
-    {
-        string data = HostRun.NewData();
-        HostRun.Run(data, "click UI Root/Title/ProfilesButton", "wait 1");
-        JObject users = Store(data, "_User");
-        string user = ((JProperty)users.First).Name;
-        if (subscriber)
-        {
-            users[user]["subscriptionData"] = Pointer("SubscriptionData", "sub1");
-            Save(data, "_User", users);
-            Save(data, "SubscriptionData", new JObject { ["sub1"] = new JObject { ["objectId"] = "sub1", ["user"] = Pointer("_User", user), ["isSubscriber"] = true } });
-        }
-        Save(data, "ChildProfile", new JObject { ["kid1"] = new JObject { ["objectId"] = "kid1", ["parent"] = Pointer("_User", user), ["displayName"] = "Ann", ["slot"] = 0, ["coins"] = coins } });
-        string prefsPath = Path.Combine(data, "playerprefs.json");
-        JObject prefs = JObject.Parse(File.ReadAllText(prefsPath));
-        prefs["last_logged_in_child_id"] = "kid1";
-        File.WriteAllText(prefsPath, prefs.ToString());
-        return data;
-    }
-
     /// <summary>The offers the nth show of the blocks tab printed, in catalogue order.</summary>
     static string[] Offers(string output, int nth = 1)
     {
@@ -71,7 +46,8 @@ public class ShopTests
     [Fact]
     public void StoreShowsTheCatalogueAndANonSubscriberBuysNothing()
     {
-        string data = ChildWithCoins(120, false);
+        string data = NewData();
+        Child(data, "kid1", "Ann", coins: 120);
         string output = HostRun.Run(data, With("click " + Offer + "1", "show UI Root/PopupPrefab(Clone)"));
         string[] offers = Offers(output);
         Assert.Contains("label=\"50\"", offers[0]);
@@ -84,7 +60,8 @@ public class ShopTests
     [Fact]
     public void SubscriberSeesEachOfferStateAndBuysWithCoins()
     {
-        string data = ChildWithCoins(0, true);
+        string data = NewData();
+        Child(data, "kid1", "Ann", subscriber: true);
         string[] poor = Offers(HostRun.Run(data, OpenBlocks));
         Assert.Contains("Coin", poor[0]);                       // TooExpensive: the price, not tappable
         Assert.Contains("[button off]", poor[0]);

@@ -18,38 +18,6 @@ public class StudioTests
         "drag \"UI Root/CodeLibrary/Scroll View/Grid/Tile_Walk\" \"UI Root/CodeEditor/Scroll View/Grid/EventLink(Tap)/CommandSlot\"" };
     static readonly string[] OpenDraft = { "click " + Drafts + "FSDraftLevelThumbnail(Clone)", "wait 1" };
 
-    /// <summary>
-    /// The device's account gets a child from the server's keeper (as in ShopTests) and the device
-    /// remembers it as the last one chosen, so the title's Profiles button logs it in. A saved inventory (JSON)
-    /// may be seeded on the device, as MapTests.Device does.
-    /// </summary>
-    static void Child(string data, string kid, string name, bool subscriber = false, int coins = 0, string inventory = null)
-    {
-        if (!File.Exists(Path.Combine(data, "parse", "_User.json")))
-        {
-            HostRun.Run(data, "click UI Root/Title/ProfilesButton", "wait 1");
-        }
-        JObject users = Store(data, "_User");
-        string user = ((JProperty)users.First).Name;
-        if (subscriber)
-        {
-            users[user]["subscriptionData"] = Pointer("SubscriptionData", "sub1");
-            Save(data, "_User", users);
-            Save(data, "SubscriptionData", new JObject { ["sub1"] = new JObject { ["objectId"] = "sub1", ["user"] = Pointer("_User", user), ["isSubscriber"] = true } });
-        }
-        JObject children = Store(data, "ChildProfile");
-        children[kid] = new JObject { ["objectId"] = kid, ["parent"] = Pointer("_User", user), ["displayName"] = name, ["slot"] = children.Count, ["coins"] = coins };
-        Save(data, "ChildProfile", children);
-        string prefsPath = Path.Combine(data, "playerprefs.json");
-        JObject prefs = JObject.Parse(File.ReadAllText(prefsPath));
-        prefs["last_logged_in_child_id"] = kid;
-        if (inventory != null)
-        {
-            prefs["BraneLinInventoryModelKeyv0.1"] = inventory;
-        }
-        File.WriteAllText(prefsPath, prefs.ToString());
-    }
-
     static string LevelData(string data, JToken level)
     {
         return File.ReadAllText(Path.Combine(data, "parse", "files", (string)level["dataFile"]["name"]));
