@@ -112,12 +112,12 @@ public static class Build
     }
 
     /// <summary>A popup prefab's base: the object, its AudioSource and its "Panel" child.</summary>
-    public static GameObject Popup<T>(string name, out T popup) where T : Component
+    public static GameObject Popup<T>(string name, out T popup, out GameObject panel) where T : Component
     {
         GameObject go = Go(name);
         go.AddComponent<AudioSource>();
         popup = go.AddComponent<T>();
-        Go("Panel", go);
+        panel = Go("Panel", go);
         return go;
     }
 }

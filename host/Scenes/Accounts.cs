@@ -17,8 +17,7 @@ public static partial class Scenes
     static GameObject LoginPrefab()
     {
         CSLoginPopup popup;
-        GameObject go = Build.Popup("LoginPrefab", out popup);
-        GameObject panel = go.transform.Find("Panel").gameObject;
+        GameObject go = Build.Popup("LoginPrefab", out popup, out GameObject panel);
         Build.Input(panel, "UsernameInput");
         Build.Input(panel, "PasswordInput");
         Build.Label(panel, "ErrorLabel");
@@ -34,8 +33,7 @@ public static partial class Scenes
     static GameObject RegisterPrefab()
     {
         CSRegisterPopup popup;
-        GameObject go = Build.Popup("RegisterPrefab", out popup);
-        GameObject panel = go.transform.Find("Panel").gameObject;
+        GameObject go = Build.Popup("RegisterPrefab", out popup, out GameObject panel);
         Build.Input(panel, "UsernameInput");
         Build.Input(panel, "PasswordInput");
         Build.Input(panel, "EmailInput");
@@ -50,8 +48,7 @@ public static partial class Scenes
     static GameObject ResetPasswordPrefab()
     {
         CSResetPasswordPopup popup;
-        GameObject go = Build.Popup("ResetPasswordPrefab", out popup);
-        GameObject panel = go.transform.Find("Panel").gameObject;
+        GameObject go = Build.Popup("ResetPasswordPrefab", out popup, out GameObject panel);
         Build.Input(panel, "EmailInput");
         Build.Label(panel, "ErrorLabel");
         Build.Button(panel, "ResetButton", popup, "ResetPasswordCallback", "Reset");
@@ -64,8 +61,7 @@ public static partial class Scenes
     static GameObject ChooseChildPrefab()
     {
         CSChooseChildPopup popup;
-        GameObject go = Build.Popup("ChooseChildPrefab", out popup);
-        GameObject panel = go.transform.Find("Panel").gameObject;
+        GameObject go = Build.Popup("ChooseChildPrefab", out popup, out GameObject panel);
         for (int i = 0; i < LoginController.NUM_CHILDREN; i++)
         {
             UIButton slot = Build.Button(panel, "Child" + i);
@@ -84,8 +80,7 @@ public static partial class Scenes
     static GameObject CreateChildPrefab()
     {
         CSCreateChildPopup popup;
-        GameObject go = Build.Popup("CreateChildPrefab", out popup);
-        GameObject panel = go.transform.Find("Panel").gameObject;
+        GameObject go = Build.Popup("CreateChildPrefab", out popup, out GameObject panel);
         Build.Input(panel, "DisplayNameInput");
         GameObject icon = Build.Go("ChildProfilePanel", panel);
         Build.Sprite(icon, "Icon");

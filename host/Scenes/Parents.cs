@@ -21,8 +21,7 @@ public static partial class Scenes
     static GameObject ParentGate()
     {
         CSParentalGate gate;
-        GameObject go = Build.Popup("ParentGate", out gate);
-        GameObject panel = go.transform.Find("Panel").gameObject;
+        GameObject go = Build.Popup("ParentGate", out gate, out GameObject panel);
         gate.QuestionLabel = Build.Label(panel, "QuestionLabel");
         gate.AnswerButtons = new GameObject[5];
         for (int i = 0; i < gate.AnswerButtons.Length; i++)

@@ -66,8 +66,8 @@ public static partial class Scenes
     static GameObject WaitingPrefab()
     {
         CSWaitingPopup popup;
-        GameObject go = Build.Popup("WaitingPrefab", out popup);
-        Build.Label(go.transform.Find("Panel").gameObject, "Label");
+        GameObject go = Build.Popup("WaitingPrefab", out popup, out GameObject panel);
+        Build.Label(panel, "Label");
         return go;
     }
 
@@ -75,8 +75,7 @@ public static partial class Scenes
     static GameObject PopupPrefab()
     {
         CSGenericPopup popup;
-        GameObject go = Build.Popup("PopupPrefab", out popup);
-        GameObject panel = go.transform.Find("Panel").gameObject;
+        GameObject go = Build.Popup("PopupPrefab", out popup, out GameObject panel);
         Build.Label(panel, "TitleLabel");
         Build.Label(panel, "DescriptionLabel");
         Build.Button(panel, "AcceptButton", popup, "AcceptButtonCallback", "OK");

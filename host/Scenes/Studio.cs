@@ -82,8 +82,7 @@ public static partial class Scenes
 
     static GameObject DetailCard<T>(string name, out T popup) where T : FSLevelDetailPopupBase
     {
-        GameObject go = Build.Popup(name, out popup);
-        GameObject panel = go.transform.Find("Panel").gameObject;
+        GameObject go = Build.Popup(name, out popup, out GameObject panel);
         Build.Label(panel, "LevelName");
         Build.Label(panel, "StatsLabel");
         Build.Add<UITexture>(panel, "Icon");
@@ -98,8 +97,7 @@ public static partial class Scenes
     static GameObject FSGameFeedbackPopup()
     {
         FSGameFeedbackPopup popup;
-        GameObject go = Build.Popup("FSGameFeedbackPopup", out popup);
-        GameObject panel = go.transform.Find("Panel").gameObject;
+        GameObject go = Build.Popup("FSGameFeedbackPopup", out popup, out GameObject panel);
         Build.Label(panel, "LevelName");
         Build.Add<UITexture>(panel, "Icon");
         foreach (string b in new[] { "Home", "Replay", "Remix", "ThumbsUp", "ThumbsDown", "Report", "Share" })
