@@ -8,6 +8,7 @@ using Newtonsoft.Json.Linq;
 public class CSFooAvailability {
 
 	public CSFooType fooType;
+	[JsonProperty("own")]
 	private int _own;
 
 	/// <summary>
@@ -27,6 +28,7 @@ public class CSFooAvailability {
 		}
 	}
 
+	[JsonIgnore]
 	public int own
 	{		
 		//set the value of own to the maxFooAvailable

@@ -94,6 +94,16 @@ public class SandboxTests
     }
 
     [Fact]
+    public void TheFreePoliceSavedWhileLockedIsThereOnceStarsUnlockIt()
+    {
+        string data = MapTests.Device();
+        HostRun.Run(data, "quit");
+        string prefs = Path.Combine(data, "playerprefs.json");
+        File.WriteAllText(prefs, Saved(data).Replace("\\\"StarsCollected\\\":0", "\\\"StarsCollected\\\":24"));
+        Assert.Contains("Template2 sprite=FooPolice\n", HostRun.After(InMainStreet(data, "show " + Panel + "Grid"), "show " + Panel + "Grid"));
+    }
+
+    [Fact]
     public void BuyingAFooSpendsItsPriceAndIsRefusedWhenShortOrAtTheMaximum()
     {
         string data = PlayedChapter1();
