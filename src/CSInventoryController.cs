@@ -243,7 +243,9 @@ public class CSInventoryController {
 
 		//Unlock all missions
 		foreach (CSMissionId missionId in Enum.GetValues(typeof(CSMissionId))) {
-			SetMissionCompleted(missionId, 3);
+			if (missionId != CSMissionId.None) {
+				SetMissionCompleted(missionId, 3);
+			}
 		}
 	}
 

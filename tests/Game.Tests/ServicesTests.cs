@@ -93,6 +93,7 @@ public class ServicesTests
         Assert.Contains("\"CoinsCollected\":1000", prefs);
         Assert.Contains("\"ConditionalAvailable\":true", prefs);
         Assert.Contains("\"Chapter_5_10\":3", prefs);
+        Assert.DoesNotContain("\"None\":", prefs);
     }
 
     [Fact]
@@ -105,7 +106,7 @@ public class ServicesTests
         Assert.Equal("Level1.1", HostRun.After(editor, "scene").Trim());
         Assert.Equal("Level1.1", HostRun.After(player, "scene").Trim());
         // U: every mission at 3 stars on top of 1000 stars, and 1000 coins; then S and C add one each.
-        Assert.Contains("label=\"1139\"", HostRun.After(editor, "show UI Root/StarCounter"));
+        Assert.Contains("label=\"1136\"", HostRun.After(editor, "show UI Root/StarCounter"));
         Assert.Contains("label=\"1001\"", HostRun.After(editor, "show UI Root/CoinCounter"));
         Assert.Contains("label=\"0\"", HostRun.After(player, "show UI Root/StarCounter"));
         Assert.Contains("label=\"0\"", HostRun.After(player, "show UI Root/CoinCounter"));
