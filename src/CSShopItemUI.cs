@@ -79,7 +79,7 @@ public class CSShopItemUI : MonoBehaviour
 			SetState(ShopOfferState.LockedByTrophies);
 		else if (mOffer.unlockStars > CSFacade.inventoryController.StarsCollected)
 			SetState(ShopOfferState.LockedByStars);
-		else if (mOffer.finalCost > ChildProfile.CurrentChild.coins)
+		else if (ChildProfile.CurrentChild != null && mOffer.finalCost > ChildProfile.CurrentChild.coins)
 			SetState(ShopOfferState.TooExpensive);
 		else
 			SetState(ShopOfferState.Available);
@@ -198,8 +198,9 @@ public class CSShopItemUI : MonoBehaviour
 		Debug.Log("Purchase: " + mOffer.item.itemId);
 		CSFacade.Global.PlayOneShot(CSFacade.Global.fxSpawner.StarAwardClip);
 		
-		// Only subscribers may buy. Others get an error popup and the state does not change.
-		if (CSParseUser.CurrentUser.isSubscriber)
+		// Only subscribers may buy. Others, and a player with no account, get an error popup and the
+		// state does not change.
+		if (CSParseUser.CurrentUser != null && CSParseUser.CurrentUser.isSubscriber)
 		{
 			var rewardeffect = CFX_SpawnSystem.GetNextObject(CSFacade.Global.fxSpawner.RewardStarFxPrefab, true);					
 			

@@ -38,6 +38,11 @@ public class CSShopPanel : MonoBehaviour {
 		Messenger.AddListener(CSFacade.CoinUpdatedNotification, UpdateCoinLabel);
 	}
 
+	protected void OnDestroy()
+	{
+		Messenger.RemoveListener(CSFacade.CoinUpdatedNotification, UpdateCoinLabel);
+	}
+
 	private void UpdateCoinLabel()
 	{
 		if (ChildProfile.CurrentChild != null)

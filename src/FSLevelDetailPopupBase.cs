@@ -44,12 +44,12 @@ public class FSLevelDetailPopupBase : CSPopupBase {
     }
 
 	/// <summary>
-	/// Guests go straight to the platformer without a remix copy.
+	/// Guests, and a player with no chosen child, go straight to the platformer without a remix copy.
 	/// </summary>
 	public void RemixCallback()
 	{
 
-		if (ChildProfile.CurrentChild.isGuest) 
+		if (ChildProfile.CurrentChild == null || ChildProfile.CurrentChild.isGuest) 
 		{
 			mGameState.LoadFSPlatformer();
 

@@ -105,8 +105,9 @@ public class FSMainMenu : MonoBehaviour {
 	}
 	
 	void RefreshUserLevels() {
-		// Guests have no stored levels, so the lists are neither cleared nor requested.
-		if (ChildProfile.CurrentChild.isGuest) {
+		// Guests, and a player with no chosen child, have no stored levels, so the lists are neither
+		// cleared nor requested.
+		if (ChildProfile.CurrentChild == null || ChildProfile.CurrentChild.isGuest) {
 			return;
 		}
 		ClearUserLevels();
@@ -250,10 +251,10 @@ public class FSMainMenu : MonoBehaviour {
 
 
 	/// <summary>
-	/// Guests go straight to the editor without a saved level.
+	/// Guests, and a player with no chosen child, go straight to the editor without a saved level.
 	/// </summary>
 	void NewDraftLevelCallback() {
-		if (ChildProfile.CurrentChild.isGuest) {
+		if (ChildProfile.CurrentChild == null || ChildProfile.CurrentChild.isGuest) {
 			mGameState.LoadFSPlatformer();
 			return;
 		}

@@ -88,12 +88,13 @@ public class ItemController : MonoBehaviour
         
         foreach (ItemModel item in result)
         {
-            // Category, atlas and prefab come from local definitions keyed by itemId; an itemId
+            // Category, atlas, icon and prefab come from local definitions keyed by itemId; an itemId
             // with no local definition makes data null here.
             ItemData data = ItemDefinitions.GetObjectDefinition(item.itemId);          
             item.category = data.category;
             item.subCategory = data.subcategory;
             item.atlas = data.atlasId;
+            item.icon = data.icon;
             item.prefabPath = data.prefabPath;
 
             Debug.Log("  adding item: " + item);

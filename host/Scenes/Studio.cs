@@ -24,6 +24,8 @@ public static partial class Scenes
         Build.Button(go, "EveryoneTab", menu, "EveryoneTabCallback", "Everyone");
         Build.Button(go, "HomeButton", menu, "HomeButtonCallback", "Home");
         menu.DraftNewLevelThumbnailPrefab = Resources.Load<GameObject>("Prefabs/FSDraftLevelNew");
+        // The scene's own new-level tile, which a guest keeps; a child's list is cleared and refilled.
+        NGUITools.AddChild(go.transform.Find("UserPanel/DraftScrollView/Table").gameObject, menu.DraftNewLevelThumbnailPrefab);
         menu.DraftLevelThumbnailPrefab = Resources.Load<GameObject>("Prefabs/FSDraftLevelThumbnail");
         menu.PublishedLevelThumbnailPrefab = Resources.Load<GameObject>("Prefabs/FSPublishedLevelThumbnail");
         menu.PublicLevelThumbnailPrefab = Resources.Load<GameObject>("Prefabs/FSPublicLevelThumbnail");

@@ -1,5 +1,6 @@
 using static HostRun;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -52,9 +53,35 @@ public class ShopTests
         string[] offers = Offers(output);
         Assert.Contains("label=\"50\"", offers[0]);
         Assert.Contains("[button]", offers[0]);
+        Assert.Contains("Icon sprite=FSWoodCrate", offers[0]);
         Assert.Contains("You must be a subscriber to purchase items.", HostRun.After(output, "show UI Root/PopupPrefab(Clone)"));
         Assert.Equal(120, (int)Store(data, "ChildProfile")["kid1"]["coins"]);
         Assert.False(Store(data, "InventoryItem").HasValues);
+    }
+
+    [Fact]
+    public void APlayerWithNoChildBrowsesTheStoreAndIsToldToSubscribe()
+    {
+        string output = HostRun.Run(NewData(), new[] { "wait 1" }.Concat(OpenBlocks.Skip(2)).Concat(new[] { "click " + Offer + "1", "show UI Root/PopupPrefab(Clone)" }).ToArray());
+        Assert.DoesNotContain("Exception", output);
+        Assert.Contains("[button]", Offers(output)[0]);
+        Assert.Contains("You must be a subscriber to purchase items.", HostRun.After(output, "show UI Root/PopupPrefab(Clone)"));
+    }
+
+    /// <summary>A closed store no longer hears coin updates, so the next child's sync merges and saves its missions.</summary>
+    [Fact]
+    public void AfterTheStoreClosesAnotherChildsMissionsAreSynced()
+    {
+        string data = NewData();
+        Child(data, "kid1", "Ann");
+        Child(data, "kid2", "Ben");
+        JObject children = Store(data, "ChildProfile");
+        children["kid1"]["missionsCompleted"] = new JObject { ["Tutorial_1_1"] = 3 };
+        Save(data, "ChildProfile", children);
+        string output = HostRun.Run(data, "click UI Root/Title/ProfilesButton", "wait 2", "click UI Root/MainMenu/ShopButton", "click " + Shop + "/TopPanel/CloseButton",
+            "click UI Root/ChildProfilePanel/SwitchProfileButton", "click UI Root/ChooseChildPrefab(Clone)/Panel/Child0", "wait 1");
+        Assert.DoesNotContain("Exception", output);
+        Assert.Contains("\\\"Tutorial_1_1\\\":3", File.ReadAllText(Path.Combine(data, "playerprefs.json")));
     }
 
     [Fact]

@@ -118,6 +118,18 @@ public class StudioTests
         Assert.False(Store(data, "StudioLevel").HasValues);
     }
 
+    /// <summary>A player with no chosen child is a guest here: no stored levels, and the new-level tile opens the editor unsaved.</summary>
+    [Fact]
+    public void APlayerWithNoChildSeesTheNewLevelTileAndEditsUnsaved()
+    {
+        string data = HostRun.NewData();
+        string output = HostRun.Run(data, Script(new[] { "click UI Root/MainMenu/StudioButton", "wait 1", "show " + Menu }, NewLevel, new[] { "scene" }));
+        Assert.DoesNotContain("Exception", output);
+        Assert.Contains("FSDraftLevelNew(Clone) [button]", HostRun.After(output, "show " + Menu));
+        Assert.Equal("Platformer", HostRun.After(output, "scene").Trim());
+        Assert.False(Store(data, "StudioLevel").HasValues);
+    }
+
     /// <summary>J62 lost: a child who owns SceneStart and Death gives the player a Death at the start; playing ends with no stars.</summary>
     [Fact]
     public void APlayerWhoDiesAtTheStartLosesTheLevel()
