@@ -79,6 +79,15 @@ public class MissionTests
     }
 
     [Fact]
+    public void ALibraryTileTappedThenDraggedIsAddedAndRuns()
+    {
+        string output = Run(HostRun.NewData(), ToMission, new[] { Foo, "click UI Root/CodeLibrary/Scroll View/Grid/Tile_Walk", DropWalk,
+            "show " + Row, Foo, "wait 5", "show Scene" });
+        Assert.Equal(2, Count(HostRun.After(output, "show " + Row), "CommandParamTile"));
+        Assert.Contains("Foo at (2.0, 0.0)", HostRun.After(output, "show Scene"));
+    }
+
+    [Fact]
     public void ADeletedTileIsGoneFromTheProgram()
     {
         string output = Run(HostRun.NewData(), ToMission, new[] { Foo, DropWalk,

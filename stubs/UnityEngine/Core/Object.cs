@@ -264,8 +264,9 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    // Unity does not serialize a dictionary: the copy keeps the one its own constructor made.
-                    if (!(f.GetValue(src) is IDictionary))
+                    // A script's copy gets only what Unity serializes (public fields not [NonSerialized], and
+                    // [SerializeField] ones), and never a dictionary: it keeps what its own constructor made.
+                    if (!(f.GetValue(src) is IDictionary) && (!(src is MonoBehaviour) || (f.IsPublic ? !f.IsNotSerialized : f.IsDefined(typeof(SerializeField)))))
                     {
                         f.SetValue(dst, CloneValue(f.GetValue(src), map));
                     }
