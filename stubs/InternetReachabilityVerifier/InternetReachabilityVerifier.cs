@@ -12,7 +12,7 @@ public class InternetReachabilityVerifier : MonoBehaviour
 
     static readonly List<InternetReachabilityVerifier> sLive = new List<InternetReachabilityVerifier>();
     static InternetReachabilityVerifier sInstance;
-    static bool sOffline;
+    internal static bool sOffline;
 
     public static InternetReachabilityVerifier Instance
     {

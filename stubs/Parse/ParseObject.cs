@@ -326,7 +326,8 @@ namespace Parse
 
         /// <summary>
         /// The server does the work at once, so the store is as it would be, and the task completes
-        /// at the start of the next frame, as an answer over the network would.
+        /// at the start of the next frame, as an answer over the network would. While the host is
+        /// offline the server is not reached: the task fails as the SDK's does.
         /// </summary>
         internal static Task Run(Action action)
         {
@@ -342,6 +343,10 @@ namespace Parse
             var answer = new TaskCompletionSource<T>();
             try
             {
+                if (InternetReachabilityVerifier.sOffline)
+                {
+                    throw new ParseException(ParseException.ErrorCode.ConnectionFailed, "The connection to the Parse servers failed.");
+                }
                 T result = function();
                 UnityEngine.Engine.AtNextFrame(() => answer.SetResult(result));
             }

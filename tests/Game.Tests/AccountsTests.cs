@@ -117,6 +117,17 @@ public class AccountsTests
     }
 
     [Fact]
+    public void OfflineTheServerIsNotReachedSoARightPasswordFails()
+    {
+        string data = HostRun.NewData();
+        HostRun.Run(data, Register("parent4", "secret4", "p4@example.org"));
+        File.Delete(Path.Combine(data, "parse", "session.json"));
+        string output = HostRun.Run(data, Script(new[] { "offline", "click UI Root/Title/LoginButton" }, Login("parent4", "secret4"), new[] { "show " + Log + "ErrorLabel" }));
+        Assert.Contains("Login failed. Please check your username and password.", HostRun.After(output, "show " + Log + "ErrorLabel"));
+        Assert.False(File.Exists(Path.Combine(data, "parse", "session.json")));
+    }
+
+    [Fact]
     public void OfflineGuestGetsALocalChildThatGoesToTheStoreOnceOnline()
     {
         string data = HostRun.NewData();
