@@ -59,6 +59,10 @@ public class Commands
                 InternetReachabilityVerifier.SetOffline(verb == "offline");
                 EngineHost.Step();
                 break;
+            case "pause":
+            case "resume":
+                EngineHost.Pause(verb == "pause");
+                break;
             case "quit":
                 EngineHost.Quit();
                 break;

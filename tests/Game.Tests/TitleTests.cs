@@ -74,6 +74,15 @@ public class TitleTests
     }
 
     [Fact]
+    public void PauseAndResumeSendTheirEventsAndThePlayGoesOn()
+    {
+        string output = HostRun.Run(HostRun.NewData(), "pause", "resume", Play, "wait 1", "scene");
+        Assert.Contains("[analytics] AppPause", HostRun.After(output, "pause"));
+        Assert.Contains("[analytics] AppResume", HostRun.After(output, "resume"));
+        Assert.Equal("GenderAgeMenu", HostRun.After(output, "scene").Trim());
+    }
+
+    [Fact]
     public void OfflineShowsTheIndicatorAndDisablesTheOnlineButtons()
     {
         string output = HostRun.Run(HostRun.NewData(), "offline", "show UI Root", "online", "show UI Root/MainMenu");

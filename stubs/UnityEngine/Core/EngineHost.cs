@@ -84,6 +84,12 @@ namespace UnityEngine
             }
         }
 
+        // OnApplicationPause to every live object, as when the app goes to the background (true) and comes back (false).
+        public static void Pause(bool paused)
+        {
+            Engine.SendToAll("OnApplicationPause", paused);
+        }
+
         // OnApplicationPause(true) then OnApplicationQuit to every live object, as on exit.
         public static void Quit()
         {
