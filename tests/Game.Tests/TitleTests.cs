@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
@@ -101,5 +102,13 @@ public class TitleTests
         string output = HostRun.Run(HostRun.NewData(), "scene");
         Assert.Contains("ReplacementAtlas: UIAtlasSD", output);
         Assert.Contains("Setting font to SD", output);
+    }
+
+    [Fact]
+    public void HighDensityScreenTakesTheHDArt()
+    {
+        string output = HostRun.Run(HostRun.NewData(), new Dictionary<string, string> { { "GAME_DPI", "326" } }, "scene");
+        Assert.Contains("ReplacementAtlas: UIAtlasHD", output);
+        Assert.Contains("Setting font to HD", output);
     }
 }

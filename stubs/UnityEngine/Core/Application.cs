@@ -256,9 +256,10 @@ namespace UnityEngine
             get { return 768; }
         }
 
+        // The device's dpi from GAME_DPI, 132 when it is not set.
         public static float dpi
         {
-            get { return 132f; }
+            get { return float.Parse(Environment.GetEnvironmentVariable("GAME_DPI") ?? "132", System.Globalization.CultureInfo.InvariantCulture); }
         }
     }
 
