@@ -1,4 +1,5 @@
 using static HostRun;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -143,6 +144,20 @@ public class StudioTests
             "key RightArrow 0.3", "show Scene", "key RightArrow 1", "wait 2", "show UI Root/FSLevelCleared" }));
         Assert.Contains("FooPolice(Clone) at (1.5, 0.0)", HostRun.After(output, "show Scene"));
         Assert.Contains("Star2 sprite=StarFull", HostRun.After(output, "show UI Root/FSLevelCleared"));
+    }
+
+    /// <summary>J62 on a phone: test-play shows the on-screen controls; a hold on the right button runs the player, on jump it jumps.</summary>
+    [Fact]
+    public void OnAPhoneTheOnScreenButtonsWalkAndJumpThePlayer()
+    {
+        string data = HostRun.NewData();
+        Child(data, "kid1", "Ann");
+        string output = HostRun.Run(data, new Dictionary<string, string> { { "GAME_PLATFORM", "IPhonePlayer" } },
+            Script(ToStudio, NewLevel, new[] { "click UI Root/HUD/PlayButton", "wait 4", "show UI Root",
+            "hold UI Root/PlayerControls/MoveRightButton 0.3", "show Scene", "hold UI Root/PlayerControls/JumpButton 0.1", "show Scene" }));
+        Assert.Contains("PlayerControls\n    MoveLeftButton [button]", HostRun.After(output, "show UI Root"));
+        Assert.Contains("FooPolice(Clone) at (1.5, 0.0)", HostRun.After(output, "show Scene"));
+        Assert.Contains("FooPolice(Clone) at (1.5, 0.9)", HostRun.After(output, "show Scene", 2));
     }
 
     /// <summary>J61: dragging the halo's rotate handle turns the selected star about its middle, and the save keeps the turn.</summary>

@@ -74,9 +74,10 @@ namespace UnityEngine
             return held.Contains(key) || held.Contains(other) ? 1f : 0f;
         }
 
+        // A phone has a touch screen (the host sets no touches, though).
         public static bool touchSupported
         {
-            get { return false; }
+            get { return Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android; }
         }
 
         public static int touchCount
