@@ -87,6 +87,7 @@ namespace UnityEngine
             return slash < 0 ? path : path.Substring(slash + 1);
         }
 
+        // A prefab, a text asset, or else art, which is missing: the blank texture a typed load gives.
         public static Object Load(string path)
         {
             GameObject go = Prefab(path);
@@ -94,7 +95,7 @@ namespace UnityEngine
             {
                 return go;
             }
-            return LoadText(path);
+            return (Object)LoadText(path) ?? Load(path, typeof(Texture));
         }
 
         public static T Load<T>(string path) where T : Object
