@@ -20,6 +20,8 @@ public static partial class Scenes
             view.AddComponent<UIScrollView>();
             Build.Add<UITable>(view, "Table");
         }
+        // The drafts' table sorts by the menu's onCustomSort: the new-level tile first, then the newest.
+        go.transform.Find("UserPanel/DraftScrollView/Table").GetComponent<UITable>().sorting = UITable.Sorting.Custom;
         Build.Button(go, "UserTab", menu, "UserTabCallback", "My Levels");
         Build.Button(go, "EveryoneTab", menu, "EveryoneTabCallback", "Everyone");
         Build.Button(go, "HomeButton", menu, "HomeButtonCallback", "Home");
