@@ -27,7 +27,8 @@ public class TitleTests
         Assert.Contains("LoginButton [button]", title);
         Assert.Contains("RegisterButton [button]", title);
         Assert.Contains("PlayButton [button]", title);
-        Assert.DoesNotContain("Downloading", title);
+        // The stand-in can always load the map, so the download label has removed itself.
+        Assert.DoesNotContain("DownloadLabel", title);
     }
 
     [Fact]
