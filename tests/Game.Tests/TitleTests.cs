@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
@@ -26,7 +27,8 @@ public class TitleTests
         Assert.Contains("LoginButton [button]", title);
         Assert.Contains("RegisterButton [button]", title);
         Assert.Contains("PlayButton [button]", title);
-        Assert.DoesNotContain("Downloading", title);
+        // The stand-in can always load the map, so the download label has removed itself.
+        Assert.DoesNotContain("DownloadLabel", title);
     }
 
     [Fact]
@@ -74,6 +76,15 @@ public class TitleTests
     }
 
     [Fact]
+    public void PauseAndResumeSendTheirEventsAndThePlayGoesOn()
+    {
+        string output = HostRun.Run(HostRun.NewData(), "pause", "resume", Play, "wait 1", "scene");
+        Assert.Contains("[analytics] AppPause", HostRun.After(output, "pause"));
+        Assert.Contains("[analytics] AppResume", HostRun.After(output, "resume"));
+        Assert.Equal("GenderAgeMenu", HostRun.After(output, "scene").Trim());
+    }
+
+    [Fact]
     public void OfflineShowsTheIndicatorAndDisablesTheOnlineButtons()
     {
         string output = HostRun.Run(HostRun.NewData(), "offline", "show UI Root", "online", "show UI Root/MainMenu");
@@ -92,5 +103,13 @@ public class TitleTests
         string output = HostRun.Run(HostRun.NewData(), "scene");
         Assert.Contains("ReplacementAtlas: UIAtlasSD", output);
         Assert.Contains("Setting font to SD", output);
+    }
+
+    [Fact]
+    public void HighDensityScreenTakesTheHDArt()
+    {
+        string output = HostRun.Run(HostRun.NewData(), new Dictionary<string, string> { { "GAME_DPI", "326" } }, "scene");
+        Assert.Contains("ReplacementAtlas: UIAtlasHD", output);
+        Assert.Contains("Setting font to HD", output);
     }
 }
