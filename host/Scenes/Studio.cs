@@ -21,13 +21,14 @@ public static partial class Scenes
             Build.Add<UITable>(view, "Table");
         }
         // The drafts' table sorts by the menu's onCustomSort: the new-level tile first, then the newest.
-        go.transform.Find("UserPanel/DraftScrollView/Table").GetComponent<UITable>().sorting = UITable.Sorting.Custom;
+        GameObject drafts = go.transform.Find("UserPanel/DraftScrollView/Table").gameObject;
+        drafts.GetComponent<UITable>().sorting = UITable.Sorting.Custom;
         Build.Button(go, "UserTab", menu, "UserTabCallback", "My Levels");
         Build.Button(go, "EveryoneTab", menu, "EveryoneTabCallback", "Everyone");
         Build.Button(go, "HomeButton", menu, "HomeButtonCallback", "Home");
         menu.DraftNewLevelThumbnailPrefab = Resources.Load<GameObject>("Prefabs/FSDraftLevelNew");
         // The scene's own new-level tile, which a guest keeps; a child's list is cleared and refilled.
-        NGUITools.AddChild(go.transform.Find("UserPanel/DraftScrollView/Table").gameObject, menu.DraftNewLevelThumbnailPrefab);
+        NGUITools.AddChild(drafts, menu.DraftNewLevelThumbnailPrefab);
         menu.DraftLevelThumbnailPrefab = Resources.Load<GameObject>("Prefabs/FSDraftLevelThumbnail");
         menu.PublishedLevelThumbnailPrefab = Resources.Load<GameObject>("Prefabs/FSPublishedLevelThumbnail");
         menu.PublicLevelThumbnailPrefab = Resources.Load<GameObject>("Prefabs/FSPublicLevelThumbnail");
