@@ -121,8 +121,8 @@ public class CSGameTitle : MonoBehaviour
   
   void OnGetChildProfilesSuccess()
   {
-    // Selects the child used last time if the service still lists it; the chooser is shown either
-    // way.
+    // Selects the child used last time if the service still lists it; otherwise the chooser is
+    // shown.
     IEnumerator<ChildProfile> childProfiles = LoginController.GetChildProfiles().GetEnumerator();
     while (childProfiles.MoveNext())
     {
@@ -131,11 +131,9 @@ public class CSGameTitle : MonoBehaviour
       {
         LoginController.SetChildProfile(childProfile);
         mGameStateController.HideWaiting();
-        break;
+        return;
       }
     }
-    // This HideWaiting also runs after the one in the loop; the ref count floors at 0, so the
-    // popup is already gone.
     mGameStateController.HideWaiting();
     Messenger.Broadcast("RequestChooseChild");
   }
@@ -159,6 +157,7 @@ public class CSGameTitle : MonoBehaviour
   
   void OnGetChildProfilesError()
   {
+    mGameStateController.HideWaiting();
     OfflineChildProfileFlow();
   }
   

@@ -159,14 +159,14 @@ public class CSLoginPopup : CSPopupBase {
 	}
 
 	private void OnGetChildProfilesSuccess () {
-		// When the last used child is found it is selected, but the choose child request below
-		// still runs as well.
+		// When the last used child is found it is selected, and the choose child request below
+		// is skipped.
 		foreach (var childProfile in LoginController.GetChildProfiles()) {
 			if (LoginController.LastChildId == childProfile.ObjectId) {
 				Debug.Log ("Found last logged in child: " + childProfile.ObjectId);
 				LoginController.SetChildProfile (childProfile);
 				Destroy (gameObject);
-				break;
+				return;
 			}
 		}
 

@@ -77,6 +77,22 @@ public class AccountsTests
         Assert.Contains("\"displayName\":\"Ada\"", prefs);
     }
 
+    /// <summary>A device that remembers its child picks that child at once, from the login and from Profiles: no chooser opens.</summary>
+    [Fact]
+    public void TheRememberedChildIsPickedWithoutTheChooser()
+    {
+        string data = HostRun.NewData();
+        HostRun.Run(data, Script(Register("parent5", "secret5", "p5@example.org"), CreateChild(0, "Di")));
+        File.Delete(Path.Combine(data, "parse", "session.json"));
+        string login = HostRun.Run(data, Script(new[] { "click UI Root/Title/LoginButton" }, Login("parent5", "secret5"),
+            new[] { "show UI Root", "wait 1", "show UI Root/ChildProfilePanel" }));
+        Assert.DoesNotContain("ChooseChildPrefab(Clone)", HostRun.After(login, "show UI Root"));
+        Assert.Contains("DisplayName label=\"Di\"", HostRun.After(login, "show UI Root/ChildProfilePanel"));
+        string profiles = HostRun.Run(data, "click UI Root/Title/ProfilesButton", "show UI Root");
+        Assert.DoesNotContain("ChooseChildPrefab(Clone)", HostRun.After(profiles, "show UI Root"));
+        Assert.DoesNotContain("WaitingPrefab", HostRun.After(profiles, "show UI Root"));
+    }
+
     [Fact]
     public void RegisterRefusesBadInputAndATakenName()
     {
