@@ -78,7 +78,7 @@ public class ShopController : MonoBehaviour
 
 		FindObjectOfType<CSGameStateController>().ShowWaiting("Loading Shop Items...");
 
-		// A failed query leaves IsComplete false and the waiting indicator still shown.
+		// A failed query leaves IsComplete false and hides the waiting indicator.
 		IsComplete = false;
 		ParseQuery<ShopOfferModel> query = new ParseQuery<ShopOfferModel>();
 		Task<IEnumerable<ShopOfferModel>> task = query.FindAsync();
@@ -90,6 +90,7 @@ public class ShopController : MonoBehaviour
 		if(task.IsFaulted || task.IsCanceled)
 		{
 			Debug.LogError("QueryShopOffers failed.");
+			FindObjectOfType<CSGameStateController>().HideWaiting();
 			yield break;
 		}
 
@@ -164,11 +165,18 @@ public class ShopController : MonoBehaviour
 				ParseException error = (ParseException)cloudTask.Exception.InnerExceptions[0];
 				Debug.LogWarning(error.Message);
 
-				// The cloud function's error message is expected to be JSON that holds a
-				// localization key and an error code.
-				ErrorCodeVO errorVO = JsonConvert.DeserializeObject<ErrorCodeVO>(error.Message);
-				string localizedString = Localization.Get(errorVO.messageKey);
-				string formattedString = string.Format(localizedString, errorVO.errorCode.ToString());
+				// The cloud function's error message is JSON that holds a localization key and an
+				// error code; any other message (no network, say) is shown as it is.
+				string formattedString = error.Message;
+				try
+				{
+					ErrorCodeVO errorVO = JsonConvert.DeserializeObject<ErrorCodeVO>(error.Message);
+					string localizedString = Localization.Get(errorVO.messageKey);
+					formattedString = string.Format(localizedString, errorVO.errorCode.ToString());
+				}
+				catch (JsonException)
+				{
+				}
 				CSFacade.Global.gameStateController.ShowPopup("Purchase Error", formattedString, null);
 			}
 			failureCallback();

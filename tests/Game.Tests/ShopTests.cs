@@ -84,6 +84,18 @@ public class ShopTests
         Assert.Contains("\\\"Tutorial_1_1\\\":3", File.ReadAllText(Path.Combine(data, "playerprefs.json")));
     }
 
+    /// <summary>A purchase that cannot reach the server says why and gives the offer back.</summary>
+    [Fact]
+    public void APurchaseWithNoNetworkFailsAndTheOfferComesBack()
+    {
+        string data = NewData();
+        Child(data, "kid1", "Ann", subscriber: true, coins: 120);
+        string output = HostRun.Run(data, With("offline", "click " + Offer + "1", "wait 0.2", "show UI Root/PopupPrefab(Clone)", "show " + Blocks));
+        Assert.Contains("Purchase Error", HostRun.After(output, "show UI Root/PopupPrefab(Clone)"));
+        Assert.Contains("[button]", Offers(output, 2)[0]);
+        Assert.Equal(120, (int)Store(data, "ChildProfile")["kid1"]["coins"]);
+    }
+
     [Fact]
     public void SubscriberSeesEachOfferStateAndBuysWithCoins()
     {
