@@ -319,33 +319,33 @@ public static class CSAnalytics
             SegmentSuperProperties.Add("appVersion", BUNDLE_VERSION);
         }
 
-        SegmentContext.Add("anonymousId", SegmentUserId);
+        SegmentContext["anonymousId"] = SegmentUserId;
             
-        SegmentContext.Add("locale", Application.systemLanguage.ToString());
+        SegmentContext["locale"] = Application.systemLanguage.ToString();
 
-        SegmentContext.Add("direct", true);
+        SegmentContext["direct"] = true;
 
-        SegmentContext.Add("device", new Dictionary<string, object>() { 
+        SegmentContext["device"] = new Dictionary<string, object>() { 
             { "model", SystemInfo.deviceModel }, 
             { "name", SystemInfo.deviceName },
             { "type", SystemInfo.deviceType }
-        });
+        };
             
-        SegmentContext.Add("os", new Dictionary<string, object>() { 
+        SegmentContext["os"] = new Dictionary<string, object>() { 
             { "name", SystemInfo.operatingSystem }
-        });
+        };
             
-        SegmentContext.Add("app", new Dictionary<string, object>() { 
+        SegmentContext["app"] = new Dictionary<string, object>() { 
             { "name", Application.productName }, 
             { "version", BUNDLE_VERSION },
             { "build", BUNDLE_VERSION }
-        });
+        };
             
-        SegmentContext.Add("screen", new Dictionary<string, object>() { 
+        SegmentContext["screen"] = new Dictionary<string, object>() { 
             { "density", Screen.dpi }, 
             { "height", Screen.height }, 
             { "width", Screen.width }
-        });
+        };
 
         Segment.Model.Traits traits = new Segment.Model.Traits();
         if (mGender != string.Empty)
