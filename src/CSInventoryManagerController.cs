@@ -111,8 +111,7 @@ public class CSInventoryManagerController
             foreach(var error in task.Exception.InnerExceptions)
             {
                 // Only the first inner exception is logged.
-                var pe = error as ParseException;
-                Debug.Log(pe.Message);
+                Debug.Log(error.Message);
                 break;
             }
         }
@@ -179,8 +178,7 @@ public class CSInventoryManagerController
                 Debug.Log("task faulted");
                 foreach (var error in task.Exception.InnerExceptions)
                 {
-                    var pe = error as ParseException;
-                    Debug.Log(pe.Message);
+                    Debug.Log(error.Message);
                     break;
                 }
             }
@@ -225,8 +223,7 @@ public class CSInventoryManagerController
                 Debug.Log("task faulted");
                 foreach (var error in task.Exception.InnerExceptions)
                 {
-                    var pe = error as ParseException;
-                    Debug.Log(pe.Message);
+                    Debug.Log(error.Message);
                     break;
                 }
             }
