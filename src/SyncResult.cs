@@ -5,6 +5,7 @@ using Parse;
 /// <summary>
 /// Counters sent with a sync; missionsCompleted is kept as a single string.
 /// </summary>
+[ParseClassName("SyncResult")]
 public class SyncResult : ParseObject {
 
 	[ParseFieldName("coinsTotal")]
