@@ -25,8 +25,8 @@ public class TestParse : MonoBehaviour
 
 
 		// TestSubclass returns before its login finishes, so this reads whichever user is current
-		// at startup.
-		Debug.Log("Current user: " + CSParseUser.CurrentUser.Username);
+		// at startup, if any.
+		Debug.Log("Current user: " + (CSParseUser.CurrentUser != null ? CSParseUser.CurrentUser.Username : null));
 	}
 	
 	void Update(){
@@ -69,6 +69,10 @@ public class TestParse : MonoBehaviour
 		ParseObject.RegisterSubclass<TestLevel>();
 		
 		ParseUser.LogInAsync ("asdasd", "PASSWORD_PLACEHOLDER").ContinueWith (t => {
+				if (t.IsFaulted || t.IsCanceled){
+					Debug.LogError ("Bad login");
+					return;
+				}
 
 				ChildProfile profile = new ChildProfile();
 
@@ -86,7 +90,10 @@ public class TestParse : MonoBehaviour
 					Debug.Log (tl.IsFaulted);
 
 					Debug.Log("After save ObjectId="+profile.ObjectId);
-					// Runs only once the profile save task has settled, so the list refers to the
+					if (tl.IsFaulted || tl.IsCanceled){
+						return;
+					}
+					// Runs only once the profile save task has succeeded, so the list refers to the
 					// saved profile.
 					CSParseUser.CurrentUser.AddToList("childProfiles", profile);
 					CSParseUser.CurrentUser.SaveAsync();
@@ -104,9 +111,13 @@ public class TestParse : MonoBehaviour
 		// Registration has to precede the typed query below.
 		ParseObject.RegisterSubclass<TestLevel>();
 		ParseUser.LogInAsync ("Joe2", "PASSWORD_PLACEHOLDER").ContinueWith (t => {
-			var levelQuery = new ParseQuery<TestLevel>().WhereEqualTo("Creator", "cFwLWZDjoL");
+			var levelQuery = new ParseQuery<TestLevel>().WhereEqualTo("Creator", new CSParseUser() { ObjectId = "cFwLWZDjoL" });
 			
 			levelQuery.FindAsync().ContinueWith ( tq => {
+				if (tq.IsFaulted || tq.IsCanceled){
+					Debug.LogError ("Level query failed");
+					return;
+				}
 				
 				IEnumerable<TestLevel> levels = tq.Result;
 				
