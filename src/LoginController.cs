@@ -434,12 +434,14 @@ public class LoginController : MonoBehaviour {
 		if(task.IsFaulted || task.IsCanceled)
 		{
 			Debug.Log("Register failed.");
-			// Only ParseException is expected here; any other exception type throws on the cast.
-			foreach (var e in task.Exception.InnerExceptions) {
-				ParseException error = (ParseException)e;
-				Debug.Log("Error message " + error.Message);
-				Debug.Log("Error code: " + error.Code);
-			}
+			// Only ParseException is expected here; any other exception type throws on the cast. A
+			// cancelled task has no exception.
+			if(task.IsFaulted)
+				foreach (var e in task.Exception.InnerExceptions) {
+					ParseException error = (ParseException)e;
+					Debug.Log("Error message " + error.Message);
+					Debug.Log("Error code: " + error.Code);
+				}
 
 			failureCallback();
 		}
@@ -543,11 +545,12 @@ public class LoginController : MonoBehaviour {
 		if(task.IsFaulted || task.IsCanceled)
 		{
 			Debug.Log("Upgrade failed.");
-			foreach (var e in task.Exception.InnerExceptions) {
-				ParseException error = (ParseException)e;
-				Debug.Log("Error message " + error.Message);
-				Debug.Log("Error code: " + error.Code);
-			}
+			if(task.IsFaulted)
+				foreach (var e in task.Exception.InnerExceptions) {
+					ParseException error = (ParseException)e;
+					Debug.Log("Error message " + error.Message);
+					Debug.Log("Error code: " + error.Code);
+				}
 
 			failureCallback();
 		}
