@@ -222,8 +222,8 @@ public class FSSceneController : CSSceneController {
 		//wait for VectorLine to update
 		yield return new WaitForEndOfFrame();
 
-		// Marked clean before the upload finishes, so a failed save does not mark the level dirty
-		// again.
+		// Marked clean before the upload finishes, so edits made during it mark the level dirty
+		// again; a failed save marks it dirty again too.
 		CSFacade.Global.processor.scene.IsDirty = false;
 
 		mLevel.SaveThumbnail(CaptureThumbnail());
@@ -239,6 +239,7 @@ public class FSSceneController : CSSceneController {
 
 		if (task.IsFaulted || task.IsCanceled) {
 			Debug.LogError("HandleSave failed.");
+			CSFacade.Global.processor.scene.IsDirty = true;
 
 			foreach (var e in task.Exception.InnerExceptions) {
 				ParseException error = (ParseException)e;

@@ -119,6 +119,19 @@ public class StudioTests
         Assert.False(Store(data, "StudioLevel").HasValues);
     }
 
+    /// <summary>J63: a save that fails while offline leaves the level to save, so "=" once online uploads the edit.</summary>
+    [Fact]
+    public void ASaveThatFailsOfflineIsMadeOnceOnline()
+    {
+        string data = HostRun.NewData();
+        Child(data, "kid1", "Ann");
+        string output = HostRun.Run(data, HostRun.Editor, Script(ToStudio, NewLevel, new[] { "offline" }, MoveAndProgramStar,
+            new[] { "key Equals", "wait 1", "online", "key Equals", "wait 1" }));
+        Assert.Contains("HandleSave failed", HostRun.After(output, "key Equals"));
+        Assert.Contains("HandleSave complete", HostRun.After(output, "key Equals", 2));
+        Assert.Contains("CSWalkByModel", LevelData(data, ((JProperty)Store(data, "StudioLevel").First).Value));
+    }
+
     /// <summary>A player with no chosen child is a guest here: no stored levels, and the new-level tile opens the editor unsaved.</summary>
     [Fact]
     public void APlayerWithNoChildSeesTheNewLevelTileAndEditsUnsaved()
