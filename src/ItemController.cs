@@ -89,13 +89,16 @@ public class ItemController : MonoBehaviour
         foreach (ItemModel item in result)
         {
             // Category, atlas, icon and prefab come from local definitions keyed by itemId; an itemId
-            // with no local definition makes data null here.
+            // with no local definition (a character, say) makes data null and keeps the defaults.
             ItemData data = ItemDefinitions.GetObjectDefinition(item.itemId);          
-            item.category = data.category;
-            item.subCategory = data.subcategory;
-            item.atlas = data.atlasId;
-            item.icon = data.icon;
-            item.prefabPath = data.prefabPath;
+            if (data != null)
+            {
+                item.category = data.category;
+                item.subCategory = data.subcategory;
+                item.atlas = data.atlasId;
+                item.icon = data.icon;
+                item.prefabPath = data.prefabPath;
+            }
 
             Debug.Log("  adding item: " + item);
             

@@ -44,6 +44,20 @@ public class ShopTests
         Assert.Contains("FSBrownBrick", File.ReadAllText(Path.Combine(data, "parse", "Item.json")));
     }
 
+    /// <summary>An item the game has no object definition for (a character) is loaded with the rest, and the inventory loads after it.</summary>
+    [Fact]
+    public void ACharacterItemInTheCatalogueDoesNotStopLoading()
+    {
+        string data = HostRun.NewData();
+        HostRun.Run(data, "wait 0.1");
+        JObject items = Store(data, "Item");
+        items["itemDoctor"] = new JObject { ["objectId"] = "itemDoctor", ["itemId"] = "Doctor" };
+        Save(data, "Item", items);
+        string output = HostRun.Run(data, "wait 0.1");
+        Assert.Contains("QueryItems complete: found 4 items.", output);
+        Assert.Contains("QueryInventory complete", output);
+    }
+
     [Fact]
     public void StoreShowsTheCatalogueAndANonSubscriberBuysNothing()
     {
