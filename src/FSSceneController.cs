@@ -121,8 +121,8 @@ public class FSSceneController : CSSceneController {
 
 
 	/// <summary>
-	/// With no cached data, the scene is filled asynchronously, so the checkpoint below and mLevel
-	/// are set before that data arrives.
+	/// With no cached data, the scene is filled asynchronously, so mLevel is set before that data
+	/// arrives, and the reset checkpoint is stored again once it is in place.
 	/// </summary>
 	public void LoadLevel(StudioLevel level) {
 		Clear();
@@ -136,6 +136,7 @@ public class FSSceneController : CSSceneController {
 				level.RequestData(
 					delegate(string json) {
 						DeserializeScene(json);
+						StoreResetCheckpoint();
 
 						CSFacade.Global.gameStateController.HideWaiting();
 					}
@@ -198,8 +199,7 @@ public class FSSceneController : CSSceneController {
 		Camera.main.targetTexture = null;
 		RenderTexture.active = tmp;
 
-		// Reads a Screen-sized rect, not IconTextureWidth by IconTextureHeight.
-		thumbnailImage.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+		thumbnailImage.ReadPixels(new Rect(0, 0, IconTextureWidth, IconTextureHeight), 0, 0);
 
 		//clean up
 		Camera.main.targetTexture = null;
@@ -211,6 +211,7 @@ public class FSSceneController : CSSceneController {
 
 		//encode
 		byte[] jpg = thumbnailImage.EncodeToJPG(JPEGQuality);
+		Destroy(thumbnailImage);
 
 		return jpg;
 	}
