@@ -48,7 +48,11 @@ public class FSPlayerInventorySubcategoryUI : MonoBehaviour
 
 	public void SetItems(List<InventoryItemModel> items)
 	{
-		// Old icon objects are not destroyed here; the list is only replaced.
+		// Old icon objects are destroyed before the list is replaced.
+		foreach (GameObject oldIcon in mIconSprites)
+		{
+			NGUITools.Destroy(oldIcon);
+		}
 		mIconSprites = new List<GameObject>();
 		
 		if (items != null)
