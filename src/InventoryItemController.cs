@@ -172,8 +172,7 @@ public class InventoryItemController : MonoBehaviour
         Debug.Log("QueryInventory start.");
         FindObjectOfType<CSGameStateController>().ShowWaiting("Loading Inventory...");        
 
-        // Stays false after a failed query, and the waiting indicator is left showing on that
-        // path.
+        // Stays false after a failed query; the waiting indicator is hidden on that path too.
         IsComplete = false;
 
         // Query the inventory
@@ -189,6 +188,7 @@ public class InventoryItemController : MonoBehaviour
         if (task.IsFaulted || task.IsCanceled)
         {
             Debug.LogError("QueryInventory failed.");
+            FindObjectOfType<CSGameStateController>().HideWaiting();
             yield break;    
         }
         

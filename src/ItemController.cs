@@ -77,10 +77,11 @@ public class ItemController : MonoBehaviour
             yield return null;    
         }
         
-        // On failure the waiting indicator stays up and no completion event is sent.
+        // On failure the waiting indicator is hidden and no completion event is sent.
         if (task.IsFaulted || task.IsCanceled)
         {
             Debug.LogError("QueryItems failed.");
+            FindObjectOfType<CSGameStateController>().HideWaiting();
             yield break;    
         }
 
