@@ -61,9 +61,7 @@ public class FSSelectionHaloRotateUI : MonoBehaviour
 			Quaternion selectedRot = CSFacade.Global.editorController.Selected.transform.rotation;
 			CSScriptableView selected = CSFacade.Global.editorController.Selected;
 			selected.transform.RotateAround(selected.GetComponent<Collider>().bounds.center, Vector3.forward, diff);
-			// The halo rotation is set from quaternion components passed in as if they were Euler
-			// angles.
-			selectionHaloUI.transform.rotation = Quaternion.Euler(selectedRot.x, selectedRot.y, angle);
+			selectionHaloUI.transform.rotation = Quaternion.Euler(selectedRot.eulerAngles.x, selectedRot.eulerAngles.y, angle);
 			mStartAngle = angle;
 		}
 	}
