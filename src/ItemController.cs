@@ -77,10 +77,11 @@ public class ItemController : MonoBehaviour
             yield return null;    
         }
         
-        // On failure the waiting indicator stays up and no completion event is sent.
+        // On failure the waiting indicator is hidden and no completion event is sent.
         if (task.IsFaulted || task.IsCanceled)
         {
             Debug.LogError("QueryItems failed.");
+            FindObjectOfType<CSGameStateController>().HideWaiting();
             yield break;    
         }
 
@@ -89,13 +90,16 @@ public class ItemController : MonoBehaviour
         foreach (ItemModel item in result)
         {
             // Category, atlas, icon and prefab come from local definitions keyed by itemId; an itemId
-            // with no local definition makes data null here.
+            // with no local definition (a character, say) makes data null and keeps the defaults.
             ItemData data = ItemDefinitions.GetObjectDefinition(item.itemId);          
-            item.category = data.category;
-            item.subCategory = data.subcategory;
-            item.atlas = data.atlasId;
-            item.icon = data.icon;
-            item.prefabPath = data.prefabPath;
+            if (data != null)
+            {
+                item.category = data.category;
+                item.subCategory = data.subcategory;
+                item.atlas = data.atlasId;
+                item.icon = data.icon;
+                item.prefabPath = data.prefabPath;
+            }
 
             Debug.Log("  adding item: " + item);
             
