@@ -29,8 +29,8 @@ public class CSLevelClearedUI : MonoBehaviour
 	private Vector3 mAdvanceButtonScale;
 
 	/// <summary>
-	/// Stars already shown on the card; new stars fill the slots after them, so numStars plus this
-	/// must not exceed 3.
+	/// The mission's stars before this clear; the card shows this clear's numStars from its first
+	/// slot.
 	/// </summary>
 	public int oldStarsEarned = 0; // Number of newly earned stars
 
@@ -45,6 +45,7 @@ public class CSLevelClearedUI : MonoBehaviour
 	void Start ()
 	{
 		mAdvanceButton = transform.Find("PanelBG/AdvanceButton");
+		mAdvanceButtonScale = mAdvanceButton.localScale;
 
 	}
 
@@ -202,10 +203,9 @@ public class CSLevelClearedUI : MonoBehaviour
 			const float kDelayTime = 0.25f;
 
 			// For each star, move a gold "coin" to the score card
-			int starOffset = 3 - oldStarsEarned;
 			for (i = 0; i < numStars; ++i)
 			{
-				Stars[i+starOffset].SetActive(true);
+				Stars[i].SetActive(true);
 				GameObject coin = Coins[i];
 				coin.SetActive(true);
 

@@ -4,9 +4,8 @@ using UnityEngine;
 public static partial class Scenes
 {
     /// <summary>
-    /// The card: six star slots (new stars fill from slot 3 - the stars already earned, so up to
-    /// slot 5), three coins that fly to the coin target, the reward tile prefabs, and its buttons
-    /// under "PanelBG" wired to the card's callbacks.
+    /// The card: three star slots, three coins that fly to the coin target, the reward tile
+    /// prefabs, and its buttons under "PanelBG" wired to the card's callbacks.
     /// </summary>
     [Prefab("Prefabs/LevelCleared")]
     static GameObject LevelCleared()
@@ -14,7 +13,7 @@ public static partial class Scenes
         GameObject go = UIGo("LevelCleared", null);
         CSLevelClearedUI card = go.AddComponent<CSLevelClearedUI>();
         GameObject panel = UIGo("PanelBG", go);
-        card.Stars = new GameObject[6];
+        card.Stars = new GameObject[3];
         for (int i = 0; i < card.Stars.Length; i++)
         {
             card.Stars[i] = UIGo("Star" + i, panel);

@@ -134,6 +134,18 @@ public class MissionTests
     }
 
     [Fact]
+    public void ABetterScoreLaterShowsAllItsStarsAndPaysACoinForEach()
+    {
+        // Two stars on the first clear (a second tap), then three: the card's three slots show each clear's stars.
+        string data = HostRun.NewData();
+        string output = Run(data, ToMission, new[] { Foo, DropWalk, Foo, Foo, "wait 5", Card, "click UI Root/LevelCleared/PanelBG/RestartButton",
+            "wait 1" }, Clear, new[] { Card });
+        Assert.Equal(2, Count(HostRun.After(output, Card), "sprite=StarFull"));
+        Assert.Equal(3, Count(HostRun.After(output, Card, 2), "sprite=StarFull"));
+        Assert.Contains("CoinsCollected\\\":50", System.IO.File.ReadAllText(System.IO.Path.Combine(data, "playerprefs.json")));
+    }
+
+    [Fact]
     public void ResetPutsTheFooBackAndPausesUntilPlay()
     {
         string output = Run(HostRun.NewData(), ToMission, new[] { Foo, DropWalk, Foo, "wait 0.3", "click UI Root/HUD/ResetButton",
