@@ -124,9 +124,8 @@ public class Chapter5Base : MissionSceneController
             numStars -= 1;
         }
 
-        // Never below one star, so the LevelFailed branch in RemoveCustomer, which checks for
-        // zero, cannot run from this value.
-        numStars = System.Math.Max(1, numStars);
+        // Never below zero; zero stars sends RemoveCustomer to the LevelFailed branch.
+        numStars = System.Math.Max(0, numStars);
 
         return numStars;
     }
@@ -573,6 +572,7 @@ public class Chapter5Base : MissionSceneController
                     StartCoroutine(CustomerLeaveRoom(mCustomersQueue[0], false));
                     NGUITools.Destroy(customerOrderTickets[0].gameObject);
                     customerOrderTickets.RemoveAt(0);
+                    customerOrdersThisRound.RemoveAt(0);
                     mCustomersQueue.RemoveAt(0);
                 }
             }

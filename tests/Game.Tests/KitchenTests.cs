@@ -110,15 +110,28 @@ public class KitchenTests
     }
 
     [Fact]
-    public void TheLastMissionLeadsBackToTheMap()
+    public void NoRightOrderFailsTheLastMissionAndPlaysItAgain()
     {
-        // Spaghetti for everyone: no order is right, yet the queue is cleared with the one star nobody goes below.
-        string output = Play("5.10", Drag("Tile_KitchenThrow", Hear), Drag("Tile_Cook", Hear), Chef, "wait 70", Card,
-            "click UI Root/LevelCleared/PanelBG/AdvanceButton", "wait 1", "scene", "prefs");
+        // Spaghetti for everyone: no order is right, so no star: the chef is confused and the level loads again.
+        string output = Play("5.10", Drag("Tile_KitchenThrow", Hear), Drag("Tile_Cook", Hear), Chef, "wait 70", Card, "scene", "prefs");
         Assert.Contains("Customer3\n    Hidden", HostRun.After(output, "show UI Root/KitchenIntroDialog"));
+        Assert.Equal(0, MapTests.Count(HostRun.After(output, Card), "sprite=StarFull"));
+        Assert.Contains("[analytics] MissionReload", output);
+        Assert.Equal("Level5.10", HostRun.After(output, "scene").Trim());
+        Assert.Contains("\"MissionsCompleted\":{\"Chapter_5_10\":0}", HostRun.After(output, "prefs"));
+    }
+
+    [Fact]
+    public void AnEggThrownWhileTheNextCustomerWaitsBackTakesItsOrderAlong()
+    {
+        // Tap: cook an egg, throw, again. The second egg flies while the next customer (egg in a hole) waits a
+        // place back; that customer leaves unfed, and the third (fried egg) is judged on its own order.
+        string[] egg = { "wait 0.5", Choice + "2\"", "wait 0.5" };
+        string output = Play("5.6", new[] { Cook, Throw, Cook, Throw, "click \"" + Tap + "/Grid/CommandParamTile(Clone)#1/Param\"" }
+            .Concat(egg).Concat(new[] { "click \"" + Tap + "/Grid/CommandParamTile(Clone)#2/Param\"" }).Concat(egg)
+            .Concat(new[] { Chef, "wait 30", Chef, "wait 30", Card, "prefs" }).ToArray());
         Assert.Equal(1, MapTests.Count(HostRun.After(output, Card), "sprite=StarFull"));
-        Assert.Equal("LevelSelection", HostRun.After(output, "scene").Trim());
-        Assert.Contains("\"MissionsCompleted\":{\"Chapter_5_10\":1}", HostRun.After(output, "prefs"));
+        Assert.Contains("\"CoinsCollected\":2", HostRun.After(output, "prefs"));
     }
 
     [Fact]
