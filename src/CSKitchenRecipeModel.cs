@@ -25,9 +25,9 @@ public class CSKitchenRecipeModel : MonoBehaviour
         return false;
     }
     /// <summary>
-    /// Matches on equal count and no recipe ingredient missing from the input. Order is ignored,
-    /// but duplicates are not compared one to one: with recipe [A,B] and input [A,A], B is missing,
-    /// so it does not match. Returns null when nothing matches.
+    /// Matches on equal count and nothing left of the input once each recipe ingredient has taken
+    /// one of its own: order is ignored, duplicates are compared one to one (recipe [A,A] does not
+    /// match input [A,B]). Returns null when nothing matches.
     /// </summary>
     public CSRecipeType GetMatchingRecipe(List<CSKitchenIngredientType> ingredients, CSKitchenApplianceType applianceType)
     {
@@ -36,7 +36,8 @@ public class CSKitchenRecipeModel : MonoBehaviour
             List<CSKitchenIngredientType> recipeIngredients = recipe.ingredients;
             if (recipeIngredients.Count == ingredients.Count)
             {
-                List<CSKitchenIngredientType> uniqueIngredients = recipeIngredients.Except(ingredients).ToList();
+                List<CSKitchenIngredientType> uniqueIngredients = ingredients.ToList();
+                recipeIngredients.ForEach(ingredient => uniqueIngredients.Remove(ingredient));
                 if (uniqueIngredients.Count == 0 && recipe.applianceRequired == applianceType)
                 {
                     return recipe;
