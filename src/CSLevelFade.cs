@@ -108,11 +108,13 @@ public class CSLevelFade : MonoBehaviour {
 	{
 		alpha = 0.0f;
 		fadeDir = 1;
+		enabled = true;
 	}
 	
 	public void fadeIn() 
 	{
 		alpha = 1.0f;
         fadeDir = -1;
+		enabled = true;
 	}
 }
