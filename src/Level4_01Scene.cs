@@ -14,10 +14,9 @@ public class Level4_01Scene : Chapter4Base
 		
 		base.Start();
 		
-		Messenger.AddListener("TileDroppedEvent", DroppedTile);
-		
 		if (!hasProgram)
 		{
+			Messenger.AddListener("TileDroppedEvent", DroppedTile);
 			DragMoveTutorial();
 		}
 	}

@@ -13,10 +13,9 @@ public class Level4_0Scene : Chapter4Base
 		
 		base.Start();
 		
-		Messenger.AddListener("TileDroppedEvent", DroppedTile);
-		
 		if (!hasProgram)
 		{
+			Messenger.AddListener("TileDroppedEvent", DroppedTile);
 			DragMoveTutorial();
 		}
 	}
