@@ -74,6 +74,9 @@ public class MissionOpeningComic : MonoBehaviour
 
 	private void DoneCallback()
 	{
+		// Done once: no more key checks, and the timer stops.
+		enabled = false;
+		StopAllCoroutines();
 		Messenger.Broadcast(ComicComplete);
 		CSGameStateController gm = FindObjectOfType<CSGameStateController>();
 		gm.LoadMission(NextMissionId, false);
@@ -81,7 +84,7 @@ public class MissionOpeningComic : MonoBehaviour
 
 	void OnDestroy()
 	{
-		DOTween.Kill(mUITexture);
+		DOTween.Kill(mUITexture.transform);
         // Releases the texture that Start loaded from Resources.
         Resources.UnloadAsset(mComicTexture);
 	}
