@@ -20,8 +20,11 @@ public class CSBarrelSpawner : MonoBehaviour {
     private void Start() {
         // start coroutine
         StartCoroutine(SpawnAndWaitLoop());
-        // The listener is never removed, so a destroyed spawner could still be called back.
         Messenger.AddListener(CSFacade.MissionCompleteNotification, MissionCompleteCallback);
+    }
+
+    private void OnDestroy() {
+        Messenger.RemoveListener(CSFacade.MissionCompleteNotification, MissionCompleteCallback);
     }
 
     private void MissionCompleteCallback() {

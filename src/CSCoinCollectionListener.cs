@@ -19,6 +19,10 @@ public class CSCoinCollectionListener : MonoBehaviour {
         Messenger.AddListener (CSFacade.CoinUpdatedNotification, UpdateLabel);
 	}
 
+	void OnDestroy(){
+        Messenger.RemoveListener (CSFacade.CoinUpdatedNotification, UpdateLabel);
+	}
+
 	void UpdateLabel(){
         string toLabel = CSFacade.inventoryController.CoinsCollected.ToString ();
         // Comparing the rendered text skips the punch when the notification fires without a real

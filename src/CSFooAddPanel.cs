@@ -39,6 +39,11 @@ public class CSFooAddPanel : MonoBehaviour
         CSFacade.Global.PlayOneShot( CSFacade.Global.fxSpawner.PopupOpen );
     }
 
+    void OnDestroy()
+    {
+        Messenger.RemoveListener( CSFacade.CoinUpdatedNotification, RefreshUI );
+    }
+
     public void RefreshUI()
     {
         if( fooAvail == null ) return;

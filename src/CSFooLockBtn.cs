@@ -21,6 +21,12 @@ public class CSFooLockBtn : MonoBehaviour
         Messenger.AddListener( CSFacade.FooPanelOpenNotification, RefreshGUI );
     }
 
+    void OnDestroy()
+    {
+        Messenger.RemoveListener( CSFacade.FooPanelOpenNotification, RefreshGUI );
+        Messenger.RemoveListener( CSFacade.StarUpdatedNotification, RefreshGUI );
+    }
+
     public void RefreshGUI()
     {
         StarsToUnlockLabel.text = fooTemplateUI.fooAvail.fooData.starsToUnlock.ToString();
