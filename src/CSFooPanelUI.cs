@@ -29,9 +29,8 @@ public class CSFooPanelUI : MonoBehaviour
     {
         // Stops any running slide first, so it cannot carry on and overwrite the snapped position.
         iTween.Stop( gameObject );
-        Vector3 pos = transform.position;
+        Vector3 pos = transform.localPosition;
         pos.y = mCloseY;
-        // Copies the world position but writes it back as the local position.
         transform.localPosition = pos;
         mClosed = true;
         gameObject.SetActive( true );
