@@ -13,7 +13,7 @@ public class CSKitchenIntroDialogUI : MonoBehaviour
 	public CSKitchenDialogFoodIcon[] foodOrders;
 
 	/// <summary>
-	/// Maps how many distinct foods are shown (1 to 3) to the local positions of their icons, so
+	/// Maps how many distinct foods are shown (0 to 3) to the local positions of their icons, so
 	/// each count is centered vertically in the dialog.
 	/// </summary>
 	private Dictionary<int, Vector3[]> iconPositions;
@@ -21,6 +21,7 @@ public class CSKitchenIntroDialogUI : MonoBehaviour
 	private void Awake()
 	{
 		iconPositions = new Dictionary<int, Vector3[]>();
+		iconPositions.Add(0, new Vector3[0]);
 		iconPositions.Add(1, new Vector3[] { new Vector3(148,125,0f) });
 		iconPositions.Add(2, new Vector3[] { new Vector3(148,158,0f), new Vector3(148,59,0f) });
 		iconPositions.Add(3, new Vector3[] { new Vector3(148,191,0f), new Vector3(148,110,0f), new Vector3(148,26,0f) });
@@ -41,8 +42,8 @@ public class CSKitchenIntroDialogUI : MonoBehaviour
 		HashSet<CSRecipeType> filteredFoods = new HashSet<CSRecipeType>(orders);
 		
 		int displayedFoodOrders = 0;
-		// This count is capped at the number of icon slots, but iconPositions only has keys 1 to
-		// 3, so zero distinct foods, or more than three slots, finds no entry here.
+		// This count is capped at the number of icon slots, but iconPositions only has keys 0 to
+		// 3, so more than three slots finds no entry here.
 		int numFoodsToDisplay = Math.Min(filteredFoods.Count, foodOrders.Length);
 		Vector3[] iconPositionsToUse = iconPositions[numFoodsToDisplay];
 		foreach (CSRecipeType orderFood in filteredFoods)
