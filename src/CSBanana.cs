@@ -78,8 +78,9 @@ public class CSBanana : MonoBehaviour {
 
         glitch.FSMEntity.ChangeState(CSFooStateMachine.EmotionalState.Immobilized);
 
-        // Reads thrower, which by now may have been destroyed.
-        glitch.view.transform.LookAt(thrower.transform);
+        // The thrower may have been destroyed by now; then the glitch keeps its heading.
+        if (thrower != null)
+            glitch.view.transform.LookAt(thrower.transform);
 
         glitch.view.animator.SetTrigger("slip");
         glitch.view.animator.SetBool("slipDazed", true);

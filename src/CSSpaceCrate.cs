@@ -8,10 +8,7 @@ public class CSSpaceCrate : MonoBehaviour
 	private static Vector3 mBumpForce = new Vector3(0f,0f,10f);
 
 	private Transform geom;
-	/// <summary>
-	/// Static, so every crate shares the rest position set by the crate that ran Awake last.
-	/// </summary>
-	private static Vector3 mOrigPos;
+	private Vector3 mOrigPos;
 	private float mOffset;
 	/// <summary>
 	/// A reused vector avoids allocating each frame; only y changes.

@@ -11,6 +11,7 @@ public class CSThrobButton : MonoBehaviour {
 
     private void Start() {
         baseScale = transform.localScale.x;
+        mAdvanceButtonScale = transform.localScale;
     }
 
    private void Update() {
