@@ -52,10 +52,10 @@ public class CSCollectController : CSCommandController
     }
 
     /// <summary>
-    /// Returns the inverse of mIsDone.
+    /// Returns mIsDone, which is true once StartExecution has run.
     /// </summary>
     public override bool IsDone()
     {
-        return mIsDone == false;
+        return mIsDone;
     }
 }

@@ -41,8 +41,8 @@ public class CSWinGameController : CSCommandController
 	
 	public override bool IsDone ()
 	{
-		// IsDone returns the inverse of mIsDone, which is true once StartExecution has run.
-		return !mIsDone;
+		// mIsDone is true once StartExecution has run.
+		return mIsDone;
 	}
 	
 }

@@ -75,6 +75,16 @@ public class CommandTests
         return new[] { "click \"" + Editor + path + "\"", "wait 0.5", "click UI Root/CodeEditor/ParameterSelector(Clone)/Grid/ParameterChoice(Clone)#" + n, "wait 0.5" };
     }
 
+    [Theory]
+    [InlineData("Scroll View/Grid/Tile_Collect")]
+    [InlineData("Scroll View/Grid/Tile_WinGame")]
+    public void TheCollectAndWinTilesFinishWhenTheyHaveRun(string tile)
+    {
+        string row = "show " + Editor + "EventLink(Tap)";
+        string output = Play("3.8", "click Scene/Foo", "click " + Library + tile, "click Scene/Foo", "wait 0.5", row);
+        Assert.Contains("CommandTile(Clone) sprite=Tile\n", HostRun.After(output, row));
+    }
+
     [Fact]
     public void TheNinjaHearsItsShoutWalksIntoTheChestAndItsBumpConditionalsTestWhatAndWhichSide()
     {
