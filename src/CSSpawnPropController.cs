@@ -102,7 +102,10 @@ public class CSSpawnPropController : CSCommandController
         eventLinkController.context.spawnedProp = prop.GetComponent<CSPropController>();
 		CSFacade.Global.processor.scene.AddProp(prop);
 		yield return new WaitForSeconds(0.5f);
-		mSpawnProping = false;
+		// When cooking, Cook ends the command once the cooking is over.
+		if (!mScriptableView.animator) {
+			mSpawnProping = false;
+		}
 	}
 
 	IEnumerator Cook()

@@ -86,6 +86,16 @@ public class CommandTests
     }
 
     [Fact]
+    public void TheChefsSpawnEndsWhenTheCookingDoesAndNotBefore()
+    {
+        // Spawn, then walk: the Chef cooks for six seconds, throws, and cooks on for four more.
+        string output = Play("3.8", "click Scene/Chef", "click " + Library + "FooSpecificGrid/Tile_Spawn", "click " + Library + "Scroll View/Grid/Tile_Walk",
+            "click Scene/Chef", "wait 8.5", "show Scene", "wait 3", "show Scene");
+        Assert.Contains("Chef at (-7.0, 0.0)", HostRun.After(output, "show Scene"));
+        Assert.Contains("Chef at (-6.0, 0.0)", HostRun.After(output, "show Scene", 2));
+    }
+
+    [Fact]
     public void TheNinjaHearsItsShoutWalksIntoTheChestAndItsBumpConditionalsTestWhatAndWhichSide()
     {
         // Tap: shout. Hear it: walk left into the chest. Bump: if a chest, grow; if bumped on the right, damage; on the left, death.
