@@ -125,7 +125,10 @@ public class CSSequenceController : CSBlockController
 				mExecutables.Insert(index, ec);
 
 				// Update the count for mIndex
-				if(idx >= mIndex && index <= mIndex) {
+				if(idx == mIndex) {
+					mIndex = index;
+				}
+				else if(idx > mIndex && index <= mIndex) {
 					mIndex++;
 				}
 				else if(idx < mIndex && index >= mIndex) {

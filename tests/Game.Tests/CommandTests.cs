@@ -96,6 +96,16 @@ public class CommandTests
     }
 
     [Fact]
+    public void MovingTheRunningTileKeepsItRunningAndTheNextWaits()
+    {
+        // Walk, wait a second, walk; the running wait is dropped on the first walk.
+        string tile = "\"" + Editor + "EventLink(Tap)/CommandSlot/Grid/CommandParamTile(Clone)#";
+        string output = Play("1.3", "click Scene/Foo", "click " + Library + "Scroll View/Grid/Tile_Walk", "click " + Library + "Scroll View/Grid/Tile_Wait",
+            "click " + Library + "Scroll View/Grid/Tile_Walk", "click Scene/Foo", "wait 0.8", "drag " + tile + "2\" " + tile + "1\"", "wait 0.3", "show Scene");
+        Assert.Contains("Foo at (1.0, 0.0)", HostRun.After(output, "show Scene"));
+    }
+
+    [Fact]
     public void TheNinjaHearsItsShoutWalksIntoTheChestAndItsBumpConditionalsTestWhatAndWhichSide()
     {
         // Tap: shout. Hear it: walk left into the chest. Bump: if a chest, grow; if bumped on the right, damage; on the left, death.
