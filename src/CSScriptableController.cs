@@ -463,6 +463,9 @@ public class CSScriptableController : MonoBehaviour {
 
     public void Stop()
     {
+		// A push or pop still waiting out its delay would act on the cleared stack.
+		StopAllCoroutines();
+		mEventTransitioning = false;
 		// Only the top entry's executables are stopped; entries below it are dropped from the
 		// stack without being stopped.
 		if( mCallStack.Count > 0 ) {

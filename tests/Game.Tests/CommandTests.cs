@@ -106,6 +106,15 @@ public class CommandTests
     }
 
     [Fact]
+    public void PlayingAgainDropsAnEventStillWaitingToInterrupt()
+    {
+        // Tap: shout; hear it: walk. Play again before the heard shout's row has taken over.
+        string output = Play("3.8", "click Scene/Foo", Drag("Scroll View/Grid/Tile_Shout", "Tap"), Drag("Scroll View/Grid/Tile_Walk", "ShoutEvent"),
+            "click Scene/Foo", "wait 0.5", "click UI Root/HUD/PlayButton", "wait 4", "show Scene");
+        Assert.Contains("Foo at (0.0, 0.0)", HostRun.After(output, "show Scene"));
+    }
+
+    [Fact]
     public void TheNinjaHearsItsShoutWalksIntoTheChestAndItsBumpConditionalsTestWhatAndWhichSide()
     {
         // Tap: shout. Hear it: walk left into the chest. Bump: if a chest, grow; if bumped on the right, damage; on the left, death.
