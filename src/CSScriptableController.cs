@@ -876,7 +876,7 @@ public class CSScriptableController : MonoBehaviour {
 	// Manage player
 	public void StopBeingPlayer()
 	{
-		gameObject.tag = "";
+		gameObject.tag = "Untagged";
         CharacterMotor cm = gameObject.GetComponent<CharacterMotor>();
         if (cm != null)
         {
