@@ -10,6 +10,7 @@ public class CSArrestController : CSCommandController
     CSArrestModel mModel;
     bool mArresting;
     bool ArrestSuccess;
+    CSScriptableController mSuspect;
     /// <summary>
     /// 140 frames at 30 fps, about 4.67 s; used only for progress, while IsDone follows mArresting.
     /// </summary>
@@ -73,25 +74,24 @@ public class CSArrestController : CSCommandController
         }
 
         ArrestSuccess = true;
+        mSuspect = suspect;
         CSScriptableView suspectView = suspect.GetComponent<CSScriptableView>();
 
         // immobilize the suspect to stop him from moving toward guard
         suspect.FSMEntity.ChangeState(CSFooStateMachine.EmotionalState.Immobilized);
         
-        // The suspect's own y is kept and z is zeroed so it turns toward the guard without
-        // tilting.
-        Vector3 look = new Vector3(mScriptableView.transform.position.x, suspectView.transform.position.y, 0);
+        // The suspect's own y is kept so it turns toward the guard without tilting.
+        Vector3 look = new Vector3(mScriptableView.transform.position.x, suspectView.transform.position.y, mScriptableView.transform.position.z);
         suspectView.transform.LookAt(look);
 
-        look = new Vector3(suspectView.transform.position.x, mScriptableView.transform.position.y, 0);
+        look = new Vector3(suspectView.transform.position.x, mScriptableView.transform.position.y, suspectView.transform.position.z);
         mScriptableView.transform.LookAt(look);
 
         suspectView.animator.speed = mSpeed;
         suspectView.animator.SetTrigger("glitchArrestStart");
         suspectView.animator.SetBool("glitchArrested", true);
-        // Runs on the suspect's view, not as a managed coroutine, so StopManagedCoroutines in
-        // Reset does not stop it.
-        suspectView.StartCoroutine(ShowBarrel(suspectView.transform));
+        // A managed coroutine, so Reset stops it before it can end a later run.
+        StartManagedCoroutine(ShowBarrel(suspectView.transform));
 
         mScriptableView.animator.speed = mSpeed;
         mScriptableView.animator.SetTrigger("arrested");
@@ -153,9 +153,9 @@ public class CSArrestController : CSCommandController
         mArresting = false;
         ArrestSuccess = false;
 
-        // Looks the suspect up again the same way as StartExecution, so it finds the same one only
-        // if the model, context and positions are unchanged.
-        CSScriptableController suspect = findSuspect();
+        // The suspect that StartExecution arrested, if any.
+        CSScriptableController suspect = mSuspect;
+        mSuspect = null;
         if (suspect)
         {
             CSScriptableView suspectView = suspect.GetComponent<CSScriptableView>();

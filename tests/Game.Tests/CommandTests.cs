@@ -115,6 +115,16 @@ public class CommandTests
     }
 
     [Fact]
+    public void AnArrestStoppedByPlayingAgainDoesNotEndTheNextOneEarly()
+    {
+        // Arrest, then walk; the new arrest takes its own 4.7 seconds before the walk.
+        string output = Play("1.8", "click Scene/Foo", "click " + Library + "FooSpecificGrid/Tile_Arrest", "click " + Library + "Scroll View/Grid/Tile_Walk",
+            "click Scene/Foo", "wait 2", "click UI Root/HUD/PlayButton", "click Scene/Foo", "click Scene/Foo", "wait 3", "show Scene", "wait 4", "show Scene");
+        Assert.Contains("Foo at (0.0, 0.0)", HostRun.After(output, "show Scene"));
+        Assert.Contains("Foo at (1.0, 0.0)", HostRun.After(output, "show Scene", 2));
+    }
+
+    [Fact]
     public void TheNinjaHearsItsShoutWalksIntoTheChestAndItsBumpConditionalsTestWhatAndWhichSide()
     {
         // Tap: shout. Hear it: walk left into the chest. Bump: if a chest, grow; if bumped on the right, damage; on the left, death.
