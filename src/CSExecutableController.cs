@@ -108,10 +108,13 @@ public abstract class CSExecutableController {
 	}
 
 	/// <summary>
-	/// Removes the registry entry so the static dictionary no longer holds this controller.
+	/// Removes the registry entry so the static dictionary no longer holds this controller; an
+	/// entry that a later controller for the same id replaced it with stays.
 	/// </summary>
 	public virtual void Destroy() {
-		controllers.Remove(model.id);
+		CSExecutableController registered;
+		if (controllers.TryGetValue(model.id, out registered) && registered == this)
+			controllers.Remove(model.id);
 		parent = null;
 
 		StopManagedCoroutines();
