@@ -35,9 +35,9 @@ public abstract class CSWalkBaseController : CSCommandController {
 		Vector3 distThisStep = position - mLastPosition;
 		mLastPosition = position;
 		// Only motion along the walk vector counts, so being pushed sideways or falling does not
-		// add to the distance.
+		// add to the distance, and being pushed back takes from it.
 		distThisStep = Vector3.Project(distThisStep, mWalkVector);
-		mDistanceTraveled += distThisStep.magnitude;
+		mDistanceTraveled += Vector3.Dot(distThisStep, mWalkVector) < 0 ? -distThisStep.magnitude : distThisStep.magnitude;
 		
 		// Chase the moving target.
 		// distanceRatio = fraction of distance to destination left
