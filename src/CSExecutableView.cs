@@ -225,7 +225,7 @@ public abstract class CSExecutableView : UIDragDropItem
             float angle = Mathf.Rad2Deg * Mathf.Atan2(currentDelta.y, currentDelta.x);
 
             // Within 15 degrees of horizontal either way counts as a scroll gesture, not a drag.
-            if (angle > 165 || angle < 15) // ...is being dragged horizontally, it isn't dragging now
+            if (Mathf.Abs(angle) > 165 || Mathf.Abs(angle) < 15) // ...is being dragged horizontally, it isn't dragging now
                 return; 
         }
 
