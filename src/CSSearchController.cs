@@ -45,7 +45,7 @@ public class CSSearchController : CSCommandController
 		
 		mSearching = true;
 		
-		mScriptableView.StartCoroutine(WaitMinimumTime());
+		StartManagedCoroutine(WaitMinimumTime());
 		
 		Debug.Log("Search Animation");
 		
@@ -65,8 +65,8 @@ public class CSSearchController : CSCommandController
 	{
 		base.Reset();
 		
-		// Clearing the flag makes IsDone true right after a reset, even if WaitMinimumTime is
-		// still pending.
+		// The base reset stops WaitMinimumTime; clearing the flag makes IsDone true right after a
+		// reset.
 		mSearching = false;
 	}
 
