@@ -75,6 +75,55 @@ public class CommandTests
         return new[] { "click \"" + Editor + path + "\"", "wait 0.5", "click UI Root/CodeEditor/ParameterSelector(Clone)/Grid/ParameterChoice(Clone)#" + n, "wait 0.5" };
     }
 
+    [Theory]
+    [InlineData("Scroll View/Grid/Tile_Collect")]
+    [InlineData("Scroll View/Grid/Tile_WinGame")]
+    public void TheCollectAndWinTilesFinishWhenTheyHaveRun(string tile)
+    {
+        string row = "show " + Editor + "EventLink(Tap)";
+        string output = Play("3.8", "click Scene/Foo", "click " + Library + tile, "click Scene/Foo", "wait 0.5", row);
+        Assert.Contains("CommandTile(Clone) sprite=Tile\n", HostRun.After(output, row));
+    }
+
+    [Fact]
+    public void TheChefsSpawnEndsWhenTheCookingDoesAndNotBefore()
+    {
+        // Spawn, then walk: the Chef cooks for six seconds, throws, and cooks on for four more.
+        string output = Play("3.8", "click Scene/Chef", "click " + Library + "FooSpecificGrid/Tile_Spawn", "click " + Library + "Scroll View/Grid/Tile_Walk",
+            "click Scene/Chef", "wait 8.5", "show Scene", "wait 3", "show Scene");
+        Assert.Contains("Chef at (-7.0, 0.0)", HostRun.After(output, "show Scene"));
+        Assert.Contains("Chef at (-6.0, 0.0)", HostRun.After(output, "show Scene", 2));
+    }
+
+    [Fact]
+    public void MovingTheRunningTileKeepsItRunningAndTheNextWaits()
+    {
+        // Walk, wait a second, walk; the running wait is dropped on the first walk.
+        string tile = "\"" + Editor + "EventLink(Tap)/CommandSlot/Grid/CommandParamTile(Clone)#";
+        string output = Play("1.3", "click Scene/Foo", "click " + Library + "Scroll View/Grid/Tile_Walk", "click " + Library + "Scroll View/Grid/Tile_Wait",
+            "click " + Library + "Scroll View/Grid/Tile_Walk", "click Scene/Foo", "wait 0.8", "drag " + tile + "2\" " + tile + "1\"", "wait 0.3", "show Scene");
+        Assert.Contains("Foo at (1.0, 0.0)", HostRun.After(output, "show Scene"));
+    }
+
+    [Fact]
+    public void PlayingAgainDropsAnEventStillWaitingToInterrupt()
+    {
+        // Tap: shout; hear it: walk. Play again before the heard shout's row has taken over.
+        string output = Play("3.8", "click Scene/Foo", Drag("Scroll View/Grid/Tile_Shout", "Tap"), Drag("Scroll View/Grid/Tile_Walk", "ShoutEvent"),
+            "click Scene/Foo", "wait 0.5", "click UI Root/HUD/PlayButton", "wait 4", "show Scene");
+        Assert.Contains("Foo at (0.0, 0.0)", HostRun.After(output, "show Scene"));
+    }
+
+    [Fact]
+    public void AnArrestStoppedByPlayingAgainDoesNotEndTheNextOneEarly()
+    {
+        // Arrest, then walk; the new arrest takes its own 4.7 seconds before the walk.
+        string output = Play("1.8", "click Scene/Foo", "click " + Library + "FooSpecificGrid/Tile_Arrest", "click " + Library + "Scroll View/Grid/Tile_Walk",
+            "click Scene/Foo", "wait 2", "click UI Root/HUD/PlayButton", "click Scene/Foo", "click Scene/Foo", "wait 3", "show Scene", "wait 4", "show Scene");
+        Assert.Contains("Foo at (0.0, 0.0)", HostRun.After(output, "show Scene"));
+        Assert.Contains("Foo at (1.0, 0.0)", HostRun.After(output, "show Scene", 2));
+    }
+
     [Fact]
     public void TheNinjaHearsItsShoutWalksIntoTheChestAndItsBumpConditionalsTestWhatAndWhichSide()
     {
