@@ -122,6 +122,27 @@ public class KitchenTests
     }
 
     [Fact]
+    public void TheLastMissionLeadsBackToTheMap()
+    {
+        // Hear: if the customer wants an egg in a hole, cook egg and bread; if spaghetti with sauce, spaghetti and
+        // tomato; throw. The two smoothie customers (the 2nd and 4th of this run's orders) get theirs from a Tap
+        // program added while the game runs, which costs a star: two stars, and 5.10 has no next mission.
+        string egg = Hear + "/Grid/ConditionalBlock(Clone)#1", sauce = Hear + "/Grid/ConditionalBlock(Clone)#2";
+        string conditional = "drag \"UI Root/CodeLibrary/ConditionalBlockTile\" \"" + Hear + "\"";
+        string[] Pick(string tile, int choice) => new[] { "click \"" + tile + "/Param\"", "wait 0.5", Choice + choice + "\"", "wait 0.5" };
+        string[] hear = { conditional, Drag("Tile_Cook", egg), Drag("Tile_Cook", egg), conditional, Drag("Tile_Cook", sauce),
+            Drag("Tile_Cook", sauce), Drag("Tile_KitchenThrow", Hear) };
+        string[] tap = { Drag("Tile_Cook", Tap), Drag("Tile_KitchenThrow", Tap) };
+        string output = Play("5.10", HostRun.Script(hear, Pick(egg, 3), Pick(egg + "/Grid/CommandParamTile(Clone)#1", 5),
+            Pick(egg + "/Grid/CommandParamTile(Clone)#2", 3), Pick(sauce + "/Grid/CommandParamTile(Clone)#2", 2),
+            new[] { Chef, "wait 28" }, tap, Pick(Tap + "/Grid/CommandParamTile(Clone)", 4), new[] { Chef, "wait 45", Chef, "wait 50", Card,
+            "click UI Root/LevelCleared/PanelBG/AdvanceButton", "wait 1", "scene", "prefs" }));
+        Assert.Equal(2, MapTests.Count(HostRun.After(output, Card), "sprite=StarFull"));
+        Assert.Equal("LevelSelection", HostRun.After(output, "scene").Trim());
+        Assert.Contains("\"MissionsCompleted\":{\"Chapter_5_10\":2}", HostRun.After(output, "prefs"));
+    }
+
+    [Fact]
     public void AnEggThrownWhileTheNextCustomerWaitsBackTakesItsOrderAlong()
     {
         // Tap: cook an egg, throw, again. The second egg flies while the next customer (egg in a hole) waits a
