@@ -4,9 +4,9 @@ using System.Collections.Generic;
 public class CSItemtoPrefabUtility
 {
     /// <summary>
-    /// Caches the loaded asset per item id, not a scene instance, despite the name.
+    /// Caches the loaded asset per item id, not a scene instance.
     /// </summary>
-    public static Dictionary<string, GameObject> InstantiatedPrefabs = new Dictionary<string, GameObject>();
+    public static Dictionary<string, GameObject> LoadedPrefabs = new Dictionary<string, GameObject>();
 
     public static Dictionary<string, string> ItemsToPrefabs = new Dictionary<string, string>()
     {
@@ -22,20 +22,20 @@ public class CSItemtoPrefabUtility
     /// </summary>
     public static GameObject GetPrefab(string itemId)
     {
-        string prefabStr;
-        if (ItemsToPrefabs.TryGetValue(itemId, out prefabStr))
+        string prefabPath;
+        if (ItemsToPrefabs.TryGetValue(itemId, out prefabPath))
         {
-            GameObject go;
-            if(InstantiatedPrefabs.TryGetValue(itemId, out go))
+            GameObject prefab;
+            if(LoadedPrefabs.TryGetValue(itemId, out prefab))
             {
                 Debug.Log("already instantiated.");
             }
             else 
             {   
-                go = Resources.Load<GameObject>(prefabStr);
-                InstantiatedPrefabs.Add(itemId, go);
+                prefab = Resources.Load<GameObject>(prefabPath);
+                LoadedPrefabs.Add(itemId, prefab);
             }
-            return go;
+            return prefab;
         }
         return null;
     }
