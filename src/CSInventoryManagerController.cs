@@ -128,8 +128,8 @@ public class CSInventoryManagerController
             var missionsCompleted = (string)ret["missionsCompleted"];
             // Mission counts arrive as a JSON string mapping enum names to count strings, both of
             // which must parse or this throws.
-            var dict2 = JsonConvert.DeserializeObject<Dictionary<string, string>>(missionsCompleted);
-            foreach (KeyValuePair<string, string> keyPair in dict2)
+            var missionCounts = JsonConvert.DeserializeObject<Dictionary<string, string>>(missionsCompleted);
+            foreach (KeyValuePair<string, string> keyPair in missionCounts)
             {
                 var missionIdStr = keyPair.Key;
                 var missionId = (CSMissionId)Enum.Parse(typeof(CSMissionId), missionIdStr);

@@ -243,13 +243,13 @@ public class CSParentPopup : MonoBehaviour {
     }
 
     // Select Tab
-    private void SelectTab(ParentTab subcategoryType) {
+    private void SelectTab(ParentTab selectedTab) {
         foreach (var keyValuePair in mTabs) {
             var tab = keyValuePair.Value;
             var spr = tab.GetComponent<UISprite>();
             var btn = tab.GetComponent<UIButton>();
             var icon = tab.transform.Find("Icon").GetComponent<UIBasicSprite>();
-            var selected = (subcategoryType == keyValuePair.Key);
+            var selected = (selectedTab == keyValuePair.Key);
             var depth = selected ? TabDepthSelected : TabDepthDeselected;
             spr.depth = depth;
             
@@ -263,7 +263,7 @@ public class CSParentPopup : MonoBehaviour {
         
         // Exactly one panel stays active: the one whose key matches the selected tab.
         foreach (var keyValuePair in mTabPanels) {
-            var selected = (subcategoryType == keyValuePair.Key);
+            var selected = (selectedTab == keyValuePair.Key);
             GameObject panel = keyValuePair.Value;
             panel.SetActive(selected);
         }

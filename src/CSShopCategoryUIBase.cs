@@ -74,7 +74,7 @@ public class CSShopCategoryUIBase : MonoBehaviour
 				AddTab(categoryType, subcatType);
 
 				GameObject tabPanel = mTabPanels[subcatType];
-				GameObject offerPanels = tabPanel.GetComponentInChildren<UIGrid>().gameObject;
+				GameObject offerGrid = tabPanel.GetComponentInChildren<UIGrid>().gameObject;
 				List<ShopOfferModel> offers = ShopController.GetSubcategoryOffers(subcatType);
 				if (offers != null)
 				{
@@ -89,7 +89,7 @@ public class CSShopCategoryUIBase : MonoBehaviour
 						// The list is registered only when at least one offer is available, so
 						// subcategories with none have no mOfferPanels entry.
 						mOfferPanels[subcatType] = offerPanelList;
-						AddOffer(offer, offerPanelList, offerPanels);
+						AddOffer(offer, offerPanelList, offerGrid);
 					}
 				}
 			}

@@ -8,7 +8,7 @@ public class CheatsMigratedNoticeButton : MonoBehaviour
 	/// <summary>
 	/// Blocks further long presses while the popup is open; reset by the popup callback.
 	/// </summary>
-	bool iSPromptOpen = false;
+	bool isPromptOpen = false;
 
 	 
 	private void OnPress( bool pressed ) 
@@ -23,7 +23,7 @@ public class CheatsMigratedNoticeButton : MonoBehaviour
 	private void Update() 
 	{
 		// Held presses are ignored while the prompt is open.
-		if (Pressing && Time.realtimeSinceStartup - _lastPress > _longClickDuration && !iSPromptOpen) 
+		if (Pressing && Time.realtimeSinceStartup - _lastPress > _longClickDuration && !isPromptOpen) 
 		{			
 			Pressing = false;
 			OnLongPress();		
@@ -32,7 +32,7 @@ public class CheatsMigratedNoticeButton : MonoBehaviour
 
 	private void OnConfirm()
 	{
-		iSPromptOpen = false;
+		isPromptOpen = false;
 	}
 
 	private void OnLongPress() 
@@ -42,6 +42,6 @@ public class CheatsMigratedNoticeButton : MonoBehaviour
 		                     "To unlock levels, please login and choose a profile, then choose 'Missions' and press and hold in the lower-right corner of the chapter you want to unlock.",
 		                      new Callback(OnConfirm));
 		// Set after ShowPopup, so a callback that fires synchronously would leave this true.
-		iSPromptOpen = true;
+		isPromptOpen = true;
 	}
 }

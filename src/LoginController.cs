@@ -322,10 +322,10 @@ public class LoginController : MonoBehaviour {
 	public void StartUpgrade()
 	{
 		GameObject registerPopup = NGUITools.AddChild(uiRoot, RegisterPrefab);
-		CSRegisterPopup ppop = registerPopup.GetComponent<CSRegisterPopup>();
+		CSRegisterPopup popup = registerPopup.GetComponent<CSRegisterPopup>();
 		// The register popup is reused for upgrades; the flag makes it upgrade the current device
 		// user instead of signing up.
-		ppop.isUpgrade = true;
+		popup.isUpgrade = true;
 	}
 
 	public void StartResetPassword()

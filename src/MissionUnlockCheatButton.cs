@@ -8,7 +8,7 @@ public class MissionUnlockCheatButton : MonoBehaviour
 	float _longClickDuration = 1.5f;
 	float _lastPress = -1;
 	bool Pressing = false;
-	bool iSPromptOpen = false;
+	bool isPromptOpen = false;
 
 	 
 	private void OnPress( bool pressed ) 
@@ -22,7 +22,7 @@ public class MissionUnlockCheatButton : MonoBehaviour
 
 	private void Update() 
 	{
-		if (Pressing && Time.realtimeSinceStartup - _lastPress > _longClickDuration && !iSPromptOpen) 
+		if (Pressing && Time.realtimeSinceStartup - _lastPress > _longClickDuration && !isPromptOpen) 
 		{			
 			Pressing = false;
 			OnLongPress();		
@@ -31,13 +31,13 @@ public class MissionUnlockCheatButton : MonoBehaviour
 
 	private void OnPromptClose()
 	{
-		iSPromptOpen = false;
+		isPromptOpen = false;
 	}
 
 	private void OnLongPress() 
 	{
 		// Set first so no second unlock fires before the popup closes.
-		iSPromptOpen = true;
+		isPromptOpen = true;
 		var controller = CSFacade.Global.gameStateController;
 		controller.UnlockChapterAndSync(chapterId);
 		// Reconfigured after the unlock so the chapter view shows the new state at once.

@@ -97,16 +97,16 @@ public class ShopController : MonoBehaviour
 		IEnumerable<ShopOfferModel> result = task.Result;
 
 		// Offers are appended without clearing, so running the query again adds duplicates.
-		foreach(ShopOfferModel sModel in result)
+		foreach(ShopOfferModel offer in result)
 		{
-			ShopOffers.Add(sModel);
+			ShopOffers.Add(offer);
 
-			ItemModel item = ItemController.GetItemByObjectId(sModel.item.ObjectId);
+			ItemModel item = ItemController.GetItemByObjectId(offer.item.ObjectId);
 			// Offers whose item is not loaded stay in ShopOffers but never appear in a
 			// subcategory.
 			if(item != null)
 			{
-				sModel.item = item;
+				offer.item = item;
 
 				ItemSubcategoryType subCatType = item.subCategory;
 
@@ -117,11 +117,11 @@ public class ShopController : MonoBehaviour
 					ShopOffersBySubCategory.Add(subCatType, subcategoryList);
 				}
 
-				subcategoryList.Add(sModel);
+				subcategoryList.Add(offer);
 			}
 			else
 			{
-				Debug.LogWarning("Found offer but item does not exist: " + sModel.item.ObjectId);
+				Debug.LogWarning("Found offer but item does not exist: " + offer.item.ObjectId);
 			}
 		}
 

@@ -83,14 +83,14 @@ public class TestParse : MonoBehaviour
 				profile.ACL = new ParseACL (CSParseUser.CurrentUser) 
 												 { PublicReadAccess = true, PublicWriteAccess = false };
  
-				profile.SaveAsync().ContinueWith(tl => {
-					Debug.Log(tl.Exception);
+				profile.SaveAsync().ContinueWith(saveTask => {
+					Debug.Log(saveTask.Exception);
 
-					Debug.Log (tl.IsCompleted);
-					Debug.Log (tl.IsFaulted);
+					Debug.Log (saveTask.IsCompleted);
+					Debug.Log (saveTask.IsFaulted);
 
 					Debug.Log("After save ObjectId="+profile.ObjectId);
-					if (tl.IsFaulted || tl.IsCanceled){
+					if (saveTask.IsFaulted || saveTask.IsCanceled){
 						return;
 					}
 					// Runs only once the profile save task has succeeded, so the list refers to the
@@ -113,16 +113,16 @@ public class TestParse : MonoBehaviour
 		ParseUser.LogInAsync ("Joe2", "PASSWORD_PLACEHOLDER").ContinueWith (t => {
 			var levelQuery = new ParseQuery<TestLevel>().WhereEqualTo("Creator", new CSParseUser() { ObjectId = "cFwLWZDjoL" });
 			
-			levelQuery.FindAsync().ContinueWith ( tq => {
-				if (tq.IsFaulted || tq.IsCanceled){
+			levelQuery.FindAsync().ContinueWith ( queryTask => {
+				if (queryTask.IsFaulted || queryTask.IsCanceled){
 					Debug.LogError ("Level query failed");
 					return;
 				}
 				
-				IEnumerable<TestLevel> levels = tq.Result;
+				IEnumerable<TestLevel> levels = queryTask.Result;
 				
-				foreach (TestLevel l in levels ){
-					Debug.Log("Found level: "+l.LevelName);
+				foreach (TestLevel level in levels ){
+					Debug.Log("Found level: "+level.LevelName);
 				}
 			});
 			 
