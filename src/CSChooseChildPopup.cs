@@ -19,7 +19,7 @@ public class CSChooseChildPopup : CSPopupBase
     public void DisplayChildProfiles()
     {
         // Assumes at least three child panels exist; fewer throws on indexing.
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < LoginController.NUM_CHILDREN; ++i)
         {
             var panel = mChildPanels[i];
             var childProfile = LoginController.GetProfileInSlot(i);
