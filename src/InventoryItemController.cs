@@ -222,12 +222,11 @@ public class InventoryItemController : MonoBehaviour
     /// </summary>
     private void AddToSubcategory(ItemSubcategoryType subcategory, InventoryItemModel inventoryItem)
     {           
-        ItemSubcategoryType type = subcategory;
         List<InventoryItemModel> items;
-        if (ItemsBySubCategory.TryGetValue(type, out items) == false)
+        if (ItemsBySubCategory.TryGetValue(subcategory, out items) == false)
         {
             items = new List<InventoryItemModel>();
-            ItemsBySubCategory.Add(type, items);
+            ItemsBySubCategory.Add(subcategory, items);
         }            
         items.Add(inventoryItem);        
     }
