@@ -10,17 +10,17 @@ using Parse;
 /// </summary>
 public class CSDevCheatUI : MonoBehaviour {
 
-    UIInput textInput;
+    UIInput coinsInput;
 	
 	void Start() {
 		Messenger.AddListener (CSFacade.CoinUpdatedNotification, onCoinsUpdated);
 
         // The coin field is found by scene object name, so renaming that object breaks this
         // lookup.
-        textInput = GameObject.Find("CoinsPanelBg").GetComponent<UIInput>();
+        coinsInput = GameObject.Find("CoinsPanelBg").GetComponent<UIInput>();
 
         if (ChildProfile.CurrentChild != null) {
-            textInput.value = ChildProfile.CurrentChild.coins.ToString();
+            coinsInput.value = ChildProfile.CurrentChild.coins.ToString();
         }
 
         CSFacade.Global.devCheatPanel = this;
@@ -37,7 +37,7 @@ public class CSDevCheatUI : MonoBehaviour {
 
     void onCoinsUpdated(){
         // Assumes a current child exists once coins change.
-        textInput.value = ChildProfile.CurrentChild.coins.ToString();
+        coinsInput.value = ChildProfile.CurrentChild.coins.ToString();
     }
 
     public void Close(){
@@ -50,7 +50,7 @@ public class CSDevCheatUI : MonoBehaviour {
 
     public void GiveCoins(){
         // Int32.Parse throws on empty or non-numeric input and on values beyond int range.
-        int coins = Int32.Parse (textInput.value);
+        int coins = Int32.Parse (coinsInput.value);
         CSFacade.inventoryManagerController.GiveCoinsCheat (coins); 
     }
 
