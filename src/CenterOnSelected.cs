@@ -28,7 +28,7 @@ public class CenterOnSelected : MonoBehaviour
     /// </summary>
     private CSScriptableController GetClosestScriptable(float threshold)
     {
-        CSScriptableController closestView = null;
+        CSScriptableController closestScriptable = null;
 
 		float bestDist = Mathf.Infinity;
 		
@@ -50,24 +50,24 @@ public class CenterOnSelected : MonoBehaviour
 				
 				if (dist < threshold && dist < bestDist)
 				{
-					closestView = scriptable;
+					closestScriptable = scriptable;
 					bestDist = dist;
 				}
 			}		
 		}
 
-        return closestView;
+        return closestScriptable;
     }
 
     private void DisplayClosestScriptable()
     {        
 		CSEditorController editController = CSFacade.Global.editorController;
 
-        CSScriptableController closestView = GetClosestScriptable(mCenterThreshold);
+        CSScriptableController closestScriptable = GetClosestScriptable(mCenterThreshold);
 
-        if (closestView != null)
+        if (closestScriptable != null)
         {
-			editController.EditScriptable(closestView.view);
+			editController.EditScriptable(closestScriptable.view);
         }
         else if (CSFacade.Global.editorController.Selected != null)
         {

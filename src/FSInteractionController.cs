@@ -305,10 +305,10 @@ public class FSInteractionController : MonoBehaviour
 		// The depth is the camera's distance to the z = 0 plane, where props are placed.
 		Vector3 v = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, -Camera.main.transform.position.z));
 		// x is rounded to the nearest cell and y is floored, e.g. (2.6, 3.9) gives cell (3, 3).
-		var _x = Mathf.FloorToInt(v.x + .5f);
-		var _y = Mathf.FloorToInt(v.y);
+		var x = Mathf.FloorToInt(v.x + .5f);
+		var y = Mathf.FloorToInt(v.y);
 
-		return new GridPoint(_x, _y);
+		return new GridPoint(x, y);
 	}
 	
 	static public bool InGridBounds(GridPoint point)
@@ -379,15 +379,15 @@ public class FSInteractionController : MonoBehaviour
 			return;
 		}
 		
-		StudioEditorController s = CSFacade.Global.editorController as StudioEditorController;
-		if (s.paintModeSelectedGameObject == null)
+		StudioEditorController studioEditor = CSFacade.Global.editorController as StudioEditorController;
+		if (studioEditor.paintModeSelectedGameObject == null)
 		{
 			return;
 		}
 
 		Vector3 pos = new Vector3(point.x, point.y, 0);
-		CSScriptableController originalPropController = s.paintModeSelectedGameObject.GetComponent<CSScriptableController>();
-		GameObject go = (GameObject) Instantiate(s.paintModeSelectedGameObject);
+		CSScriptableController originalPropController = studioEditor.paintModeSelectedGameObject.GetComponent<CSScriptableController>();
+		GameObject go = (GameObject) Instantiate(studioEditor.paintModeSelectedGameObject);
 		go.transform.position = pos;
 		go.transform.parent = CSFacade.Global.processor.scene.transform;
 

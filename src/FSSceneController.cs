@@ -186,7 +186,7 @@ public class FSSceneController : CSSceneController {
 	/// </summary>
 	private byte[] CaptureThumbnail() {
 
-		RenderTexture tmp = new RenderTexture(IconTextureWidth, IconTextureHeight, 24);
+		RenderTexture renderTexture = new RenderTexture(IconTextureWidth, IconTextureHeight, 24);
 		Texture2D thumbnailImage = new Texture2D(IconTextureWidth, IconTextureHeight, TextureFormat.RGB24, false);
 
 		//NOTE: disable debris if it's around
@@ -194,17 +194,17 @@ public class FSSceneController : CSSceneController {
 		VectorLine.canvas3D.gameObject.SetActive(false);
 
 		//capture image data in main camera's view
-		Camera.main.targetTexture = tmp;
+		Camera.main.targetTexture = renderTexture;
 		Camera.main.Render();
 		Camera.main.targetTexture = null;
-		RenderTexture.active = tmp;
+		RenderTexture.active = renderTexture;
 
 		thumbnailImage.ReadPixels(new Rect(0, 0, IconTextureWidth, IconTextureHeight), 0, 0);
 
 		//clean up
 		Camera.main.targetTexture = null;
 		RenderTexture.active = null;
-		Destroy(tmp);
+		Destroy(renderTexture);
 
 		//restore state
 		VectorLine.canvas3D.gameObject.SetActive(restoreDebris);

@@ -25,12 +25,12 @@ public class Grid3D : MonoBehaviour
         mVectorLine.color = mLineColor;
 
         // Loop through and draw grid. Y-up lines
-        for (float currentMapX = minBounds.y; currentMapX <= maxBounds.y; currentMapX += mGridSize)
+        for (float currentMapY = minBounds.y; currentMapY <= maxBounds.y; currentMapY += mGridSize)
         {
             // Points are added in pairs, each pair drawn as one segment. E.g. y bounds 0..3 become
             // 0..4, giving 5 lines and 10 points.
-            mVectorLine.points3.Add(new Vector3(minBounds.x, currentMapX, minBounds.z));
-            mVectorLine.points3.Add(new Vector3(maxBounds.x, currentMapX, maxBounds.z));
+            mVectorLine.points3.Add(new Vector3(minBounds.x, currentMapY, minBounds.z));
+            mVectorLine.points3.Add(new Vector3(maxBounds.x, currentMapY, maxBounds.z));
         }
 
         // Loop through and draw grid. X-up lines

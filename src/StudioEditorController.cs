@@ -310,12 +310,12 @@ public class StudioEditorController : CSEditorController {
     // If goals exist, the camera first tours them with the player frozen, and the callback then
     // hands control back; with no goals control returns at once.
     if (goalsArray.Length > 0) {
-      CameraFollow mainCamera = Camera.main.gameObject.GetComponent<CameraFollow>();
-      mainCamera.enabled = false;
+      CameraFollow cameraFollow = Camera.main.gameObject.GetComponent<CameraFollow>();
+      cameraFollow.enabled = false;
 
       Player.enabled = false;
 
-      Vector3 playerPos = CameraFollow.GetFollowPosition(Camera.main.transform, Player.transform) + mainCamera.targetOffset;
+      Vector3 playerPos = CameraFollow.GetFollowPosition(Camera.main.transform, Player.transform) + cameraFollow.targetOffset;
 
       cutsceneController.StartCameraSequence(
         goalsArray,

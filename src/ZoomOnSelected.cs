@@ -74,13 +74,13 @@ public class ZoomOnSelected : MonoBehaviour
 		
 		// set new zoom position,
 		// camera target transform is parent of the "Camera Controller"
-		var controlTransform = this.transform.parent.gameObject;
-		var newZoomPos = controlTransform.transform.position;
+		var cameraTarget = this.transform.parent.gameObject;
+		var newZoomPos = cameraTarget.transform.position;
 		// Only x follows the character; the target keeps its current y and z.
 		newZoomPos.x = newCenter.x;
 		
 		// Spring
-		SpringPosition.Begin(controlTransform, newZoomPos, CSTouchControl.SpringStrength);
+		SpringPosition.Begin(cameraTarget, newZoomPos, CSTouchControl.SpringStrength);
 		
 		// do zoom tweens
 		StartCoroutine(DoZoomTweens(mZoomInPos, mZoomInPitch));
