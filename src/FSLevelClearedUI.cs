@@ -91,7 +91,7 @@ public class FSLevelClearedUI : MonoBehaviour
 
 				CSFacade.Global.PlayOneShot(CSFacade.Global.fxSpawner.StarAwardClip);
 
-				GameObject starFx = (GameObject)CFX_SpawnSystem.GetNextObject(CSFacade.Global.fxSpawner.RewardStarFxPrefab, true);
+				GameObject starFx = CFX_SpawnSystem.GetNextObject(CSFacade.Global.fxSpawner.RewardStarFxPrefab, true);
 				NGUITools.SetLayer(starFx.gameObject, LayerMask.NameToLayer("NGUI"));
 				Vector3 pos = star.transform.position;
 				// z is set to -1 so the effect sits in front of the star sprite.

@@ -26,7 +26,7 @@ public class FSPlayerInventorySubcategoryUI : MonoBehaviour
 		get { 
 			// Rows are rounded up, so 5 items in 4 columns give 2 rows and a height of 60 + 2 ×
 			// cellHeight.
-			float f = (float)mIconSprites.Count / (float)mColumnLimit;
+			float f = (float)mIconSprites.Count / mColumnLimit;
 			int numRows = Mathf.CeilToInt(f);
 			float gridHeight = numRows * mIconSize;
 			return mPadding + gridHeight;
@@ -69,7 +69,7 @@ public class FSPlayerInventorySubcategoryUI : MonoBehaviour
 				mIconSprites.Add(newObj);
 	
 				GameObject prefab = CSItemtoPrefabUtility.GetPrefab(itemModel.itemId);
-				FSPropTileView tileView = newObj.GetComponent<FSPropTileView>() as FSPropTileView;
+				FSPropTileView tileView = newObj.GetComponent<FSPropTileView>();
 				tileView.PropPrefab = prefab;
 
 				UISprite sprite = newObj.GetComponent<UISprite>();

@@ -160,7 +160,7 @@ public class FSPlayerInventoryUI : MonoBehaviour
 			}
 			
 			// Scrolls the rebuilt list back to the top.
-			UIScrollView gridScroll = subcategoriesPanel.GetComponent<UIScrollView>() as UIScrollView;
+			UIScrollView gridScroll = subcategoriesPanel.GetComponent<UIScrollView>();
 			gridScroll.ResetPosition();
 		}
 	}

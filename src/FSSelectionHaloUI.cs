@@ -34,7 +34,7 @@ public class FSSelectionHaloUI : MonoBehaviour
 		mDidSetScaleValue = false;
 		scaleScroller.onDragFinished += OnDragFinished;
 		
-		panel = GetComponentInChildren<UIPanel>() as UIPanel;
+		panel = GetComponentInChildren<UIPanel>();
 		panel.alpha = 0;
 		
 		paintButton.gameObject.SetActive(false);
