@@ -57,13 +57,9 @@ public class FSPlayerInventorySubcategoryUI : MonoBehaviour
 		
 		if (items != null)
 		{
-			int numSprites = items.Count;
-
 			foreach (InventoryItemModel inventoryItem in items)
 			{
 				ItemModel itemModel = inventoryItem.item;
-				
-				string itemID = itemModel.itemId;
 				
 				GameObject newObj = NGUITools.AddChild(grid.gameObject, Resources.Load<GameObject>("FSInventoryIcon") );
 				mIconSprites.Add(newObj);

@@ -42,7 +42,7 @@ public class FSSelectionHaloRotateUI : MonoBehaviour
 			angle += 360f;
 		}
 
-		float factorRotate = 1.0f * 5f;
+		float factorRotate = 5f;
 		angle = Mathf.Round (angle  / factorRotate) * factorRotate;
 
 		return angle;

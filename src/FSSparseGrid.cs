@@ -24,8 +24,7 @@ public class FSSparseGrid
 
     public bool TryGetValue(GridPoint p, out IPlatformScriptableView view)
     {
-        bool exists = mGrid.TryGetValue(p, out view);
-        return exists;
+        return mGrid.TryGetValue(p, out view);
     }
 
     public bool TryGetValue(int x, int y, out IPlatformScriptableView view)
