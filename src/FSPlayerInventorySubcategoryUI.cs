@@ -26,7 +26,7 @@ public class FSPlayerInventorySubcategoryUI : MonoBehaviour
 		get { 
 			// Rows are rounded up, so 5 items in 4 columns give 2 rows and a height of 60 + 2 ×
 			// cellHeight.
-			float f = (float)mIconSprites.Count / (float)mColumnLimit;
+			float f = (float)mIconSprites.Count / mColumnLimit;
 			int numRows = Mathf.CeilToInt(f);
 			float gridHeight = numRows * mIconSize;
 			return mPadding + gridHeight;
@@ -57,19 +57,15 @@ public class FSPlayerInventorySubcategoryUI : MonoBehaviour
 		
 		if (items != null)
 		{
-			int numSprites = items.Count;
-
 			foreach (InventoryItemModel inventoryItem in items)
 			{
 				ItemModel itemModel = inventoryItem.item;
-				
-				string itemID = itemModel.itemId;
 				
 				GameObject newObj = NGUITools.AddChild(grid.gameObject, Resources.Load<GameObject>("FSInventoryIcon") );
 				mIconSprites.Add(newObj);
 	
 				GameObject prefab = CSItemtoPrefabUtility.GetPrefab(itemModel.itemId);
-				FSPropTileView tileView = newObj.GetComponent<FSPropTileView>() as FSPropTileView;
+				FSPropTileView tileView = newObj.GetComponent<FSPropTileView>();
 				tileView.PropPrefab = prefab;
 
 				UISprite sprite = newObj.GetComponent<UISprite>();
