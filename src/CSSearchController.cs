@@ -26,7 +26,7 @@ public class CSSearchController : CSCommandController
             CSScriptableView view, CSEventLinkController eventLinkController)
             : base(model, view, eventLinkController)
     {
-        mModel = model as CSSearchModel;
+        mModel = model;
     }
 	
 	/// <summary>

@@ -35,7 +35,7 @@ public class CSThrowController : CSCommandController
 
 	public CSPropController InstantiateDefaultProp()
 	{
-		var model = (mScriptableView.model as CSScriptableModel);
+		var model = mScriptableView.model;
 		var fooType = (CSFooType)model.scriptableType;
 
 		CSFooData fooData;

@@ -16,7 +16,7 @@ public class CSUnlockController : CSCommandController
 
 	public static GameObject InstantiateKey(Vector3 location)
 	{
-		GameObject go = GameObject.Instantiate(Resources.Load("Props/Key", typeof(GameObject))as GameObject, location, Quaternion.identity) as GameObject;
+		GameObject go = GameObject.Instantiate(Resources.Load("Props/Key", typeof(GameObject))as GameObject, location, Quaternion.identity);
         go.transform.parent = CSFacade.Global.processor.scene.transform;
         return go;
 	}
