@@ -99,9 +99,7 @@ public class CSJumpController : CSCommandController
 		if (CSProcessor.simTime - mStartTime < 0.5f)
 			return false;
 		
-		bool isGrounded = mScriptableView.controller.IsGrounded();
-		
-		return isGrounded;
+		return mScriptableView.controller.IsGrounded();
 	}
 
 	public override float GetPercentDone() {

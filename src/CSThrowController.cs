@@ -35,8 +35,7 @@ public class CSThrowController : CSCommandController
 
 	public CSPropController InstantiateDefaultProp()
 	{
-		var model = mScriptableView.model;
-		var fooType = (CSFooType)model.scriptableType;
+		var fooType = (CSFooType)mScriptableView.model.scriptableType;
 
 		CSFooData fooData;
 		CSPropType propType = CSPropType.Apple;
