@@ -153,11 +153,11 @@ public class CSKitchenThrowController : CSCommandController {
 
 		// Range formula R = v²·sin(2θ)/g, so this value is v², not v. With θ = 45° and g = 19.2, a
 		// distance of 3 gives v² = 57.6, v ≈ 7.59 and Vx = Vy ≈ 5.37.
-		float projectile_Velocity = target_Distance / (Mathf.Sin(2 * firingAngle * Mathf.Deg2Rad) / gravity);
+		float velocitySquared = target_Distance / (Mathf.Sin(2 * firingAngle * Mathf.Deg2Rad) / gravity);
 
 		// Extract the X  Y componenent of the velocity
-		float Vx = Mathf.Sqrt(projectile_Velocity) * Mathf.Cos(firingAngle * Mathf.Deg2Rad);
-		float Vy = Mathf.Sqrt(projectile_Velocity) * Mathf.Sin(firingAngle * Mathf.Deg2Rad);
+		float Vx = Mathf.Sqrt(velocitySquared) * Mathf.Cos(firingAngle * Mathf.Deg2Rad);
+		float Vy = Mathf.Sqrt(velocitySquared) * Mathf.Sin(firingAngle * Mathf.Deg2Rad);
 
 		// Calculate flight time.
 		float flightDuration = target_Distance / Vx;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CSPlaySoundController : CSCommandController {
     
-    private bool			mIsDone;
+    private bool			mPlaying;
     private CSPlaySoundModel	mModel;
     
     public CSPlaySoundController(CSPlaySoundModel model, CSScriptableView view, CSEventLinkController eventLinkController) :
@@ -18,17 +18,17 @@ public class CSPlaySoundController : CSCommandController {
     
     public override void StartExecution () {
         base.StartExecution();
-        mIsDone = true;
+        mPlaying = true;
         CSFacade.Global.PlayOneShot (mModel.soundClip);
-		mIsDone = false;
+		mPlaying = false;
     }
 
 	public override void Reset () {
 		base.Reset();
-		mIsDone = false;
+		mPlaying = false;
 	}
     
     public override bool IsDone() {
-        return !mIsDone;
+        return !mPlaying;
     }
 }

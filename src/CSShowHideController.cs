@@ -145,15 +145,15 @@ public class CSShowHideController : CSCommandController
 	public override void StartExecution()
 	{
 		// Radius and position for collision detection sphere based on the primitive in our scene
-		Bounds mColliderBounds = mScriptableView.gameObject.GetComponent<Collider>().bounds;
+		Bounds colliderBounds = mScriptableView.gameObject.GetComponent<Collider>().bounds;
 		// A sphere slightly narrower than the collider, e.g. extents.x 0.5 gives radius 0.45, so
 		// touching neighbours do not count as blocking.
-		mCollisionCheckRadius = mColliderBounds.extents.x-0.05f; // hiding width
-		float midX = mColliderBounds.min.x+(mColliderBounds.max.x-mColliderBounds.min.x)/2f;
+		mCollisionCheckRadius = colliderBounds.extents.x-0.05f; // hiding width
+		float midX = colliderBounds.min.x+(colliderBounds.max.x-colliderBounds.min.x)/2f;
 		// Starts the sphere just below the collider's bottom, so the cast sweeps the object's
 		// whole height upward.
-		mCollisionCheckPos = new Vector3(midX, mColliderBounds.min.y-(mCollisionCheckRadius+0.1f), mColliderBounds.center.z ); //  bottom below
-		mCollisionCheckDistance = mColliderBounds.max.y-mColliderBounds.min.y; // hiding height
+		mCollisionCheckPos = new Vector3(midX, colliderBounds.min.y-(mCollisionCheckRadius+0.1f), colliderBounds.center.z ); //  bottom below
+		mCollisionCheckDistance = colliderBounds.max.y-colliderBounds.min.y; // hiding height
 
 		base.StartExecution();
 		mChildColliders = mScriptableView.gameObject.GetComponentsInChildren<Collider>( );

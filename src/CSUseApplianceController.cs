@@ -66,13 +66,13 @@ public class CSUseApplianceController : CSCommandController
 		// Only the x axis is driven; the push per step is the remaining x gap capped at plus or
 		// minus MAX_VELOCITY, e.g. a gap of 1.0 gives 0.4 and a gap of 0.03 gives 0.03.
 		float velocity = Mathf.Clamp(mDestination.x - mScriptableView.gameObject.transform.position.x, -MAX_VELOCITY, MAX_VELOCITY);
-		Vector3 b = new Vector3(velocity, 0f, 0f);
-		mScriptableView.GetComponent<Rigidbody>().AddForce(b, ForceMode.VelocityChange);
+		Vector3 velocityVector = new Vector3(velocity, 0f, 0f);
+		mScriptableView.GetComponent<Rigidbody>().AddForce(velocityVector, ForceMode.VelocityChange);
 		
-		Quaternion quaternion = Quaternion.LookRotation(b);
-		float num = quaternion.eulerAngles.y;
-		Quaternion quaternion2 = Quaternion.Euler(0f, num, 0f);
-		mScriptableView.gameObject.transform.localRotation = Quaternion.Slerp(mScriptableView.gameObject.transform.localRotation, quaternion2, Time.deltaTime * mRotateSpeed);
+		Quaternion rot = Quaternion.LookRotation(velocityVector);
+		float faceHeading = rot.eulerAngles.y;
+		Quaternion finalRot = Quaternion.Euler(0f, faceHeading, 0f);
+		mScriptableView.gameObject.transform.localRotation = Quaternion.Slerp(mScriptableView.gameObject.transform.localRotation, finalRot, Time.deltaTime * mRotateSpeed);
 			
 		// Arrival is tested against the position after this step's push, so the walk stops one
 		// step early instead of overshooting the radius.

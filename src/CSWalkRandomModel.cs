@@ -30,11 +30,11 @@ public class CSWalkRandomModel : CSCommandModel
     public Vector3 generateNewDistance()
     {
         // Only x is used; y and z of the bounds are ignored.
-        float tempX = UnityEngine.Random.Range(minDistVector.x, maxDistVector.x);
+        float distanceX = UnityEngine.Random.Range(minDistVector.x, maxDistVector.x);
         // Picks a random sign with even odds: a range of 1 to 3 gives a distance in [-3,-1] or
         // [1,3].
-        tempX *= (UnityEngine.Random.value < 0.5f ? -1f : 1f);
-        distVector = new Vector3(tempX, 0, 0);
+        distanceX *= (UnityEngine.Random.value < 0.5f ? -1f : 1f);
+        distVector = new Vector3(distanceX, 0, 0);
         Debug.Log("new distance vector:" + distVector.ToString());
         return distVector;
     }

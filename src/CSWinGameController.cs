@@ -26,8 +26,8 @@ public class CSWinGameController : CSCommandController
 		GameObject pickupEffect = CFX_SpawnSystem.GetNextObject(CSFacade.Global.fxSpawner.PickupStarFxPrefab, true);
 		pickupEffect.transform.position = mScriptableView.transform.position;
 		mScriptableView.gameObject.SetActive(false);
-		CSCollectStarEventModel m = new CSCollectStarEventModel();
-		CSFacade.Global.processor.HandleEvent(mScriptableView.controller, m);
+		CSCollectStarEventModel collectStarEvent = new CSCollectStarEventModel();
+		CSFacade.Global.processor.HandleEvent(mScriptableView.controller, collectStarEvent);
 		Messenger.Broadcast(CSFacade.PlayerHitStarNotification);
 		
 		mIsDone = true;
