@@ -19,9 +19,7 @@ public class CSShoutController : CSCommandController
 		// feed the event to whlo pass it to the link system
 		eventLinkController.context.sender = mScriptableView.controller;
 		eventLinkController.context.eventTime = System.DateTime.Now;
-		CSShoutEventModel
-
-		shoutEvent = new CSShoutEventModel(mModel.parameterIndex);
+		CSShoutEventModel shoutEvent = new CSShoutEventModel(mModel.parameterIndex);
 		CSFacade.Global.processor.dispatchEvent(mScriptableView.controller, shoutEvent);
 		mShouting = true;
 		mScriptableView.StartCoroutine(WaitMinimumTime());
