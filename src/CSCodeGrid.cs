@@ -123,8 +123,7 @@ public class CSCodeGrid : UIWidgetContainer
 
 	static public int SortHorizontal (Transform a, Transform b)
 	{
-		int val = a.localPosition.x.CompareTo(b.localPosition.x);
-		return val;
+		return a.localPosition.x.CompareTo(b.localPosition.x);
 	}
 	
 	/// <summary>

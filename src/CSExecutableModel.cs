@@ -46,8 +46,7 @@ public abstract class CSExecutableModel : IParameterizable
     public CSExecutableController CreateController(CSScriptableView scriptableView, CSEventLinkController eventLinkController)
     {
         var controllerConstructor = controllerType.GetConstructor(new Type[] { GetType(), scriptableView.GetType(), eventLinkController.GetType() });
-        var controller = controllerConstructor.Invoke(new object[] { this, scriptableView, eventLinkController }) as CSExecutableController;
-        return controller;
+        return controllerConstructor.Invoke(new object[] { this, scriptableView, eventLinkController }) as CSExecutableController;
     }
 
     [JsonIgnore]

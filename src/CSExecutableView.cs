@@ -173,8 +173,7 @@ public abstract class CSExecutableView : UIDragDropItem
         // Throws if modelType has no parameterless constructor.
         ConstructorInfo theConstructor = modelType.GetConstructor(Type.EmptyTypes);
         object constructed = theConstructor.Invoke(new object[] { });
-        CSExecutableModel theInstancedObject = constructed as CSExecutableModel;
-        return theInstancedObject;
+        return constructed as CSExecutableModel;
     }
 
     public void OnButtonPress()

@@ -103,8 +103,6 @@ public class CSLoopController : CSSequenceController {
 	}
 
 	public override bool RemoveChild(CSExecutableModel childModel) {
-		bool success = base.RemoveChild(childModel);
-
-		return success;
+		return base.RemoveChild(childModel);
 	}
 }

@@ -122,15 +122,13 @@ public class CSProcessor : MonoBehaviour {
     public string SerializeCodeRepo() {
         JsonSerializerSettings settings = new JsonSerializerSettings();
         settings.TypeNameHandling = TypeNameHandling.Objects;
-        String json = JsonConvert.SerializeObject(mCodeRepo, Newtonsoft.Json.Formatting.Indented, settings);
-        return json;
+        return JsonConvert.SerializeObject(mCodeRepo, Newtonsoft.Json.Formatting.Indented, settings);
     }
     
     public void DeserializeCodeRepo (string json) {
         JsonSerializerSettings settings = new JsonSerializerSettings();
         settings.TypeNameHandling = TypeNameHandling.Objects;
-        CSCodeRepo model = JsonConvert.DeserializeObject<CSCodeRepo>(json, settings);
-        mCodeRepo = model;
+        mCodeRepo = JsonConvert.DeserializeObject<CSCodeRepo>(json, settings);
         Messenger.Broadcast (NewCodeRepoEvent);
     }
 }

@@ -154,10 +154,9 @@ public class CSSceneController : BaseBehavior {
                 return true;
             }
             
-			float result = Array.IndexOf(whiteList, value);
-			bool isParameterAllowed = result != -1;
+			int index = Array.IndexOf(whiteList, value);
 			
-			return isParameterAllowed;
+			return index != -1;
 		} else {
 			// no white list, so all are allowed
 			return true;
@@ -429,8 +428,7 @@ public class CSSceneController : BaseBehavior {
         
         JsonSerializerSettings settings = new JsonSerializerSettings();
         settings.TypeNameHandling = TypeNameHandling.Objects;
-        String json = JsonConvert.SerializeObject(model, Newtonsoft.Json.Formatting.Indented, settings);
-        return json;
+        return JsonConvert.SerializeObject(model, Newtonsoft.Json.Formatting.Indented, settings);
     }
     
     public void DeserializeScene(string json) {

@@ -223,11 +223,9 @@ public class CSScriptableView : MonoBehaviour {
         // Fades in over 0.3 s, holds 3 s, then fades out over 0.3 s.
         mShoutColorTween.Append(DOTween.To(() => sprite2.alpha, x => sprite2.alpha = x, 0f, time).SetDelay(3f));
 
-        GameObject shoutIndicator = mShoutGO;
+        mShoutGO.transform.localScale = Vector3.zero;
 
-        shoutIndicator.transform.localScale = Vector3.zero;
-
-        mShoutScaleTween = shoutIndicator.transform.DOScale(Vector3.one, time)
+        mShoutScaleTween = mShoutGO.transform.DOScale(Vector3.one, time)
             .SetEase(Ease.OutBounce);
     }
 
