@@ -65,7 +65,7 @@ public class CSParameterView : MonoBehaviour
 	{
 		set 
 		{ 
-			UIDragScrollView dragScrollView = (UIDragScrollView) GetComponent<UIDragScrollView>(); 
+			UIDragScrollView dragScrollView = GetComponent<UIDragScrollView>(); 
 			dragScrollView.scrollView = value;
 		}
 	}
