@@ -94,10 +94,10 @@ public class CSCodeEditorUI : MonoBehaviour
 	/// </summary>
 	public int GetParameterDefault(CSCommandType commandType, int currentDefault)
 	{
-		int type;
-		if (mParameterDefaults.TryGetValue(commandType, out type))
+		int parameter;
+		if (mParameterDefaults.TryGetValue(commandType, out parameter))
 		{
-			return type;
+			return parameter;
 		}
 		return currentDefault;
 	}

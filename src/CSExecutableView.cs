@@ -327,15 +327,15 @@ public abstract class CSExecutableView : UIDragDropItem
                 {
                     mEditor = CSFacade.Global.codeEditor;
                     // Drop point in code-grid local space, used to choose the insertion slot.
-                    Vector3 g = dropSequence.codeGrid.transform.InverseTransformPoint(transform.position);
+                    Vector3 dropPoint = dropSequence.codeGrid.transform.InverseTransformPoint(transform.position);
                     CSCommandView cmd = surface.GetComponentInParent<CSCommandView>();
 
                     // A control tile dropped onto a command in the root sequence wraps around that
                     // command and does not just insert.
                     if(cmd != null && subSequence == null && isControlSequence()) {
-                        mEditor.SequenceDroppedOnTile(CreateDefaultModel(), dropSequence, cmd, g);
+                        mEditor.SequenceDroppedOnTile(CreateDefaultModel(), dropSequence, cmd, dropPoint);
                     } else {
-                        mEditor.TileDroppedInSequence(CreateDefaultModel(), dropSequence, g);    
+                        mEditor.TileDroppedInSequence(CreateDefaultModel(), dropSequence, dropPoint);    
                     }
                 }
 

@@ -885,11 +885,11 @@ public class CSScriptableController : MonoBehaviour {
         PlayerMove pm = gameObject.GetComponent<PlayerMove>();
         if (pm != null)
         {
-            StudioEditorController STUDIOcontroller = CSFacade.Global.editorController as StudioEditorController;
+            StudioEditorController studioController = CSFacade.Global.editorController as StudioEditorController;
             // Assumes a Studio editor controller; in any other editor mode the cast yields null
             // and this line throws.
-            if (STUDIOcontroller.Player == pm)          
-                STUDIOcontroller.Player = null;
+            if (studioController.Player == pm)          
+                studioController.Player = null;
 
             GameObject.Destroy(pm);
         }
@@ -897,7 +897,7 @@ public class CSScriptableController : MonoBehaviour {
 	
     public void BecomePlayer(int playerNum)
     {
-        StudioEditorController STUDIOcontroller = CSFacade.Global.editorController as StudioEditorController;
+        StudioEditorController studioController = CSFacade.Global.editorController as StudioEditorController;
 	    // Already a player: returning early avoids adding a second motor and PlayerMove.
 	    if (gameObject.GetComponent<PlayerMove>() != null)
         {
@@ -914,9 +914,9 @@ public class CSScriptableController : MonoBehaviour {
         pm.jumpSound = (AudioClip)Resources.Load(CSFacade.Global.fxSpawner.JumpClip, typeof(AudioClip));
         pm.landSound = (AudioClip)Resources.Load(CSFacade.Global.fxSpawner.JumpLandClip, typeof(AudioClip));
         pm.animator = gameObject.GetComponentInChildren<Animator>();
-        pm.jumpButton = STUDIOcontroller.playerControls.jumpButton;
-        pm.leftButton = STUDIOcontroller.playerControls.moveLeftButton;
-        pm.rightButton = STUDIOcontroller.playerControls.moveRightButton;
+        pm.jumpButton = studioController.playerControls.jumpButton;
+        pm.leftButton = studioController.playerControls.moveLeftButton;
+        pm.rightButton = studioController.playerControls.moveRightButton;
 
 		// Set physics parameters
 		GetComponent<Collider>().material = Resources.Load<PhysicMaterial>("Foos/Frictionless PMat");;
@@ -929,6 +929,6 @@ public class CSScriptableController : MonoBehaviour {
 		GetComponent<Rigidbody>().interpolation = RigidbodyInterpolation.Extrapolate;
 		GetComponent<Rigidbody>().collisionDetectionMode = CollisionDetectionMode.Continuous;
 		GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
-        STUDIOcontroller.Player = pm; // just for convenience / speed of reference
+        studioController.Player = pm; // just for convenience / speed of reference
 	}
 }

@@ -213,15 +213,15 @@ public class CSScriptableView : MonoBehaviour {
             mShoutScaleTween.Kill();
         }
 
-        UISprite sprite2 = mShoutGO.GetComponent<UISprite>();
-        sprite2.alpha = 0;
+        UISprite shoutSprite = mShoutGO.GetComponent<UISprite>();
+        shoutSprite.alpha = 0;
 
         float time = 0.3f;
 
         mShoutColorTween = DOTween.Sequence();
-        mShoutColorTween.Append(DOTween.To(() => sprite2.alpha, x => sprite2.alpha = x, 1f, time));
+        mShoutColorTween.Append(DOTween.To(() => shoutSprite.alpha, x => shoutSprite.alpha = x, 1f, time));
         // Fades in over 0.3 s, holds 3 s, then fades out over 0.3 s.
-        mShoutColorTween.Append(DOTween.To(() => sprite2.alpha, x => sprite2.alpha = x, 0f, time).SetDelay(3f));
+        mShoutColorTween.Append(DOTween.To(() => shoutSprite.alpha, x => shoutSprite.alpha = x, 0f, time).SetDelay(3f));
 
         mShoutGO.transform.localScale = Vector3.zero;
 
@@ -411,9 +411,9 @@ public class CSScriptableView : MonoBehaviour {
             return false;
 
         
-        Vector2 mousePos = UICamera.currentTouch.totalDelta;
-        bool dragDown = mousePos.y < -100.0f 
-            && Mathf.Abs(mousePos.x) < Mathf.Abs(mousePos.y);
+        Vector2 dragDelta = UICamera.currentTouch.totalDelta;
+        bool dragDown = dragDelta.y < -100.0f 
+            && Mathf.Abs(dragDelta.x) < Mathf.Abs(dragDelta.y);
         bool bottomHalf = transform.position.y <= 0.5f;
 
         return dragDown && bottomHalf;
