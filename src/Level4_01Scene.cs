@@ -24,16 +24,16 @@ public class Level4_01Scene : Chapter4Base
 	private void DragMoveTutorial()
 	{
 		#if UNITY_WEBPLAYER
-		GameObject p1 = CSFacade.Global.codeLibrary.transform.Find("FooSpecificGrid/Tile_Move").gameObject;
+		GameObject startTarget = CSFacade.Global.codeLibrary.transform.Find("FooSpecificGrid/Tile_Move").gameObject;
 		#else
-		GameObject p1 = CSFacade.Global.codeLibrary.transform.Find("FooSpecificGrid/Tile_Move(Clone)").gameObject;
+		GameObject startTarget = CSFacade.Global.codeLibrary.transform.Find("FooSpecificGrid/Tile_Move(Clone)").gameObject;
 		#endif
-		GameObject p2 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
+		GameObject endTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
 
-		Vector3 p2Offset = new Vector3(0.05f, -0.05f, 0f);
+		Vector3 startOffset = new Vector3(0.05f, -0.05f, 0f);
 		Vector3 slotsOffset = new Vector3(0.2f, 0.0f, 0f);
 		
-		CSDragTutorial.Drag(p1, p2Offset, p2, tilesDropped * slotsOffset, "TileDroppedEvent");
+		CSDragTutorial.Drag(startTarget, startOffset, endTarget, tilesDropped * slotsOffset, "TileDroppedEvent");
 	}
 	
 	private void DroppedTile()
@@ -57,8 +57,8 @@ public class Level4_01Scene : Chapter4Base
 	{
 		Messenger.RemoveListener("TileDroppedEvent", OpenParameterTutorial);
 		
-		GameObject p1 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget2").gameObject;
-		CSDragTutorial.TapUI(p1, new Vector3(0f, 0.05f, 0f), "ParameterSelectorOpen");
+		GameObject tapTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget2").gameObject;
+		CSDragTutorial.TapUI(tapTarget, new Vector3(0f, 0.05f, 0f), "ParameterSelectorOpen");
 		
 		StartCoroutine(WaitThenOpen());
 	}
@@ -82,16 +82,16 @@ public class Level4_01Scene : Chapter4Base
 	{
 		Messenger.AddListener("ParameterSelected", TapFooTutorial);
 		
-		GameObject p1 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget2").gameObject;
-		CSDragTutorial.TapUI(p1, new Vector3(-0.07f, -0.03f, 0f), "ParameterSelected");
+		GameObject tapTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget2").gameObject;
+		CSDragTutorial.TapUI(tapTarget, new Vector3(-0.07f, -0.03f, 0f), "ParameterSelected");
 	}
 	
 	private void TapFooTutorial()
 	{
 		Messenger.RemoveListener("ParameterSelected", TapFooTutorial);
 		
-		CSFooController p1 = GetComponentInChildren<CSFooController>();
+		CSFooController fooController = GetComponentInChildren<CSFooController>();
 		
-		CSDragTutorial.TapWorld(p1.gameObject, Vector3.zero, "HandleTapEvent");
+		CSDragTutorial.TapWorld(fooController.gameObject, Vector3.zero, "HandleTapEvent");
 	}
 }

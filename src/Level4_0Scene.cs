@@ -23,16 +23,16 @@ public class Level4_0Scene : Chapter4Base
 	private void DragMoveTutorial()
 	{
 		#if UNITY_WEBPLAYER
-		GameObject p1 = CSFacade.Global.codeLibrary.transform.Find("FooSpecificGrid/Tile_Move").gameObject;
+		GameObject startTarget = CSFacade.Global.codeLibrary.transform.Find("FooSpecificGrid/Tile_Move").gameObject;
 		#else
-		GameObject p1 = CSFacade.Global.codeLibrary.transform.Find("FooSpecificGrid/Tile_Move(Clone)").gameObject;
+		GameObject startTarget = CSFacade.Global.codeLibrary.transform.Find("FooSpecificGrid/Tile_Move(Clone)").gameObject;
 		#endif
-		GameObject p2 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
+		GameObject endTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
 
-		Vector3 p2Offset = new Vector3(0.05f, -0.05f, 0f);
+		Vector3 startOffset = new Vector3(0.05f, -0.05f, 0f);
 		Vector3 slotsOffset = new Vector3(0.2f, 0.0f, 0f);
 		
-		CSDragTutorial.Drag(p1, p2Offset, p2, tilesDropped * slotsOffset, "TileDroppedEvent");
+		CSDragTutorial.Drag(startTarget, startOffset, endTarget, tilesDropped * slotsOffset, "TileDroppedEvent");
 	}
 	
 	private void DroppedTile()
@@ -56,8 +56,8 @@ public class Level4_0Scene : Chapter4Base
 	{
 		Messenger.RemoveListener("TileDroppedEvent", TapFooTutorial);
 		
-		CSFooController p1 = GetComponentInChildren<CSFooController>();
+		CSFooController fooController = GetComponentInChildren<CSFooController>();
 		
-		CSDragTutorial.TapWorld(p1.gameObject, Vector3.zero, "HandleTapEvent");
+		CSDragTutorial.TapWorld(fooController.gameObject, Vector3.zero, "HandleTapEvent");
 	}
 }

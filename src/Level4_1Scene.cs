@@ -20,12 +20,12 @@ public class Level4_1Scene : Chapter4Base
 	{
 		Messenger.AddListener("LoopDroppedEvent", DragMoveTutorial);
 		
-		GameObject p1 = CSFacade.Global.codeLibrary.transform.Find("LoopBlockTile").gameObject;
-		GameObject p2 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
+		GameObject startTarget = CSFacade.Global.codeLibrary.transform.Find("LoopBlockTile").gameObject;
+		GameObject endTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
 		
-		Vector3 p2Offset = new Vector3(0.1f, -0.1f, 0f);
+		Vector3 startOffset = new Vector3(0.1f, -0.1f, 0f);
 		
-		CSDragTutorial.Drag(p1, p2Offset, p2, Vector3.zero, "LoopDroppedEvent");
+		CSDragTutorial.Drag(startTarget, startOffset, endTarget, Vector3.zero, "LoopDroppedEvent");
 	}
 	
 	private void DragMoveTutorial()
@@ -34,23 +34,23 @@ public class Level4_1Scene : Chapter4Base
 		Messenger.AddListener("TileDroppedEvent", TapFooTutorial);
 		
 		#if UNITY_WEBPLAYER
-		GameObject p1 = CSFacade.Global.codeLibrary.transform.Find("FooSpecificGrid/Tile_Move").gameObject;
+		GameObject startTarget = CSFacade.Global.codeLibrary.transform.Find("FooSpecificGrid/Tile_Move").gameObject;
 		#else
-		GameObject p1 = CSFacade.Global.codeLibrary.transform.Find("FooSpecificGrid/Tile_Move(Clone)").gameObject;
+		GameObject startTarget = CSFacade.Global.codeLibrary.transform.Find("FooSpecificGrid/Tile_Move(Clone)").gameObject;
 		#endif
-		GameObject p2 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
+		GameObject endTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
 
-		Vector3 p2Offset = new Vector3(0.05f, -0.05f, 0f);
+		Vector3 startOffset = new Vector3(0.05f, -0.05f, 0f);
 		
-		CSDragTutorial.Drag(p1, p2Offset, p2, Vector3.zero, "TileDroppedEvent");
+		CSDragTutorial.Drag(startTarget, startOffset, endTarget, Vector3.zero, "TileDroppedEvent");
 	}
 	
 	private void TapFooTutorial()
 	{
 		Messenger.RemoveListener("TileDroppedEvent", TapFooTutorial);
 		
-		CSFooController p1 = GetComponentInChildren<CSFooController>();
+		CSFooController fooController = GetComponentInChildren<CSFooController>();
 		
-		CSDragTutorial.TapWorld(p1.gameObject, Vector3.zero, "HandleTapEvent");
+		CSDragTutorial.TapWorld(fooController.gameObject, Vector3.zero, "HandleTapEvent");
 	}
 }

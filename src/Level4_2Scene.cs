@@ -36,12 +36,12 @@ public class Level4_2Scene : Chapter4Base
 		GameObject scrollTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
 		GameObject scrollDismiss = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
 		
-		Vector3 off1 = new Vector3(0.7f, 0f, 0f);
-		Vector3 off2 = new Vector3(0.7f, 0.2f, 0f);
+		Vector3 startOffset = new Vector3(0.7f, 0f, 0f);
+		Vector3 endOffset = new Vector3(0.7f, 0.2f, 0f);
 		
 		UIScrollView scroll = CSFacade.Global.codeEditor.transform.Find("Scroll View").GetComponent<UIScrollView>();
 		
-		CSDragTutorial.DragScroll(scrollTarget, off1, scrollDismiss, off2, scroll, scrollEvent);
+		CSDragTutorial.DragScroll(scrollTarget, startOffset, scrollDismiss, endOffset, scroll, scrollEvent);
 	}
 	
 	private void DragMoveTutorial()
@@ -51,23 +51,23 @@ public class Level4_2Scene : Chapter4Base
 		
 		
 		#if UNITY_WEBPLAYER
-		GameObject p1 = CSFacade.Global.codeLibrary.transform.Find("FooSpecificGrid/Tile_Bomb").gameObject;
+		GameObject startTarget = CSFacade.Global.codeLibrary.transform.Find("FooSpecificGrid/Tile_Bomb").gameObject;
 		#else
-		GameObject p1 = CSFacade.Global.codeLibrary.transform.Find("FooSpecificGrid/Tile_Bomb(Clone)").gameObject;
+		GameObject startTarget = CSFacade.Global.codeLibrary.transform.Find("FooSpecificGrid/Tile_Bomb(Clone)").gameObject;
 		#endif
-		GameObject p2 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
+		GameObject endTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
 
-		Vector3 p2Offset = new Vector3(0.05f, -0.05f, 0f);
+		Vector3 startOffset = new Vector3(0.05f, -0.05f, 0f);
 		
-		CSDragTutorial.Drag(p1, p2Offset, p2, Vector3.zero, "TileDroppedEvent");
+		CSDragTutorial.Drag(startTarget, startOffset, endTarget, Vector3.zero, "TileDroppedEvent");
 	}
 	
 	private void TapFooTutorial()
 	{
 		Messenger.RemoveListener("TileDroppedEvent", TapFooTutorial);
 		
-		CSFooController p1 = GetComponentInChildren<CSFooController>();
+		CSFooController fooController = GetComponentInChildren<CSFooController>();
 		
-		CSDragTutorial.TapWorld(p1.gameObject, Vector3.zero, "HandleTapEvent");
+		CSDragTutorial.TapWorld(fooController.gameObject, Vector3.zero, "HandleTapEvent");
 	}
 }

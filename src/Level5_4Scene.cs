@@ -46,8 +46,8 @@ public class Level5_4Scene : Chapter5Base
 	{
 		Messenger.RemoveListener("TileDroppedEvent", ChangeToTomatoTutorial);
 		
-		GameObject p1 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
-		CSDragTutorial.TapUI(p1, new Vector3(0.15f, 0f, 0f), "ParameterSelectorOpen");
+		GameObject tapTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
+		CSDragTutorial.TapUI(tapTarget, new Vector3(0.15f, 0f, 0f), "ParameterSelectorOpen");
 		
 		// The wait gives the picker tap time to open before the last pot's parameter is clicked.
 		StartCoroutine(WaitThenOpen());
@@ -79,8 +79,8 @@ public class Level5_4Scene : Chapter5Base
 	{
 		Messenger.AddListener("ParameterSelected", DragThrowTutorial);
 		
-		GameObject p1 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
-		CSDragTutorial.TapUI(p1, new Vector3(0.2f, -0.05f, 0f), "ParameterSelected");
+		GameObject tapTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
+		CSDragTutorial.TapUI(tapTarget, new Vector3(0.2f, -0.05f, 0f), "ParameterSelected");
 	}
 	
 	protected override void DragThrowTutorial()

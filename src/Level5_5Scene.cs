@@ -45,12 +45,12 @@ public class Level5_5Scene : Chapter5Base
 		GameObject scrollDismiss = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
 		
 		// Both hint points share the x offset, so the hint is a vertical 0.2 scroll.
-		Vector3 off1 = new Vector3(0.7f, 0f, 0f);
-		Vector3 off2 = new Vector3(0.7f, 0.2f, 0f);
+		Vector3 startOffset = new Vector3(0.7f, 0f, 0f);
+		Vector3 endOffset = new Vector3(0.7f, 0.2f, 0f);
 		
 		UIScrollView scroll = CSFacade.Global.codeEditor.transform.Find("Scroll View").GetComponent<UIScrollView>();
 		
-		CSDragTutorial.DragScroll(scrollTarget, off1, scrollDismiss, off2, scroll, scrollEvent);
+		CSDragTutorial.DragScroll(scrollTarget, startOffset, scrollDismiss, endOffset, scroll, scrollEvent);
 	}
 	
 	
@@ -59,22 +59,22 @@ public class Level5_5Scene : Chapter5Base
 		Messenger.RemoveListener("PanelScrolledEvent" + CSEventType.ShoutEvent.ToString(), DragConditionalTutorial);
 		Messenger.AddListener("ConditionalDroppedEvent", ChooseFoodConditionalTutorial);
 		
-		GameObject p1 = CSFacade.Global.codeLibrary.transform.Find("ConditionalBlockTile").gameObject;
-		GameObject p2 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
+		GameObject startTarget = CSFacade.Global.codeLibrary.transform.Find("ConditionalBlockTile").gameObject;
+		GameObject endTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
 		
-		Vector3 p2Offset = new Vector3(0.1f, -0.1f, 0f);
+		Vector3 startOffset = new Vector3(0.1f, -0.1f, 0f);
 		// The conditional lands one tile offset right, after the cook block added above.
 		Vector3 slotsOffset = new Vector3(TutorialTileOffset, 0.0f, 0f);
 		
-		CSDragTutorial.Drag(p1, p2Offset, p2, slotsOffset, "ConditionalDroppedEvent");
+		CSDragTutorial.Drag(startTarget, startOffset, endTarget, slotsOffset, "ConditionalDroppedEvent");
 	}
 	
 	private void ChooseFoodConditionalTutorial()
 	{
 		Messenger.RemoveListener("ConditionalDroppedEvent", ChooseFoodConditionalTutorial);
 		
-		GameObject p1 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
-		CSDragTutorial.TapUI(p1, new Vector3(0.125f, -0.1f, 0f), "ParameterSelectorOpen");
+		GameObject tapTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
+		CSDragTutorial.TapUI(tapTarget, new Vector3(0.125f, -0.1f, 0f), "ParameterSelectorOpen");
 		
 		// The wait gives the picker tap time to open before the parameter is clicked.
 		StartCoroutine(WaitThenOpenConditional());
@@ -112,8 +112,8 @@ public class Level5_5Scene : Chapter5Base
 	{
 		Messenger.AddListener("ParameterSelected", DragCookTutorial);
 		
-		GameObject p1 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
-		CSDragTutorial.TapUI(p1, new Vector3(0.2f, -0.1f, 0f), "ParameterSelected");
+		GameObject tapTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
+		CSDragTutorial.TapUI(tapTarget, new Vector3(0.2f, -0.1f, 0f), "ParameterSelected");
 	}
 	
 	protected override void DragCookTutorial()
@@ -129,8 +129,8 @@ public class Level5_5Scene : Chapter5Base
 	{
 		Messenger.RemoveListener("TileDroppedEvent", ChangeToTomatoTutorial);
 		
-		GameObject p1 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
-		CSDragTutorial.TapUI(p1, new Vector3(0.325f, 0f, 0f), "ParameterSelectorOpen");
+		GameObject tapTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
+		CSDragTutorial.TapUI(tapTarget, new Vector3(0.325f, 0f, 0f), "ParameterSelectorOpen");
 		
 		// Must wait for the picker to open before clicking the last pot's parameter.
 		StartCoroutine(WaitThenOpen());
@@ -161,8 +161,8 @@ public class Level5_5Scene : Chapter5Base
 	{
 		Messenger.AddListener("ParameterSelected", DragThrowTutorial);
 		
-		GameObject p1 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
-		CSDragTutorial.TapUI(p1, new Vector3(0.35f, -0.1f, 0f), "ParameterSelected");
+		GameObject tapTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
+		CSDragTutorial.TapUI(tapTarget, new Vector3(0.35f, -0.1f, 0f), "ParameterSelected");
 	}
 	
 	protected override void DragThrowTutorial()

@@ -60,20 +60,20 @@ public class Level6Scene : Chapter1Base
 		// Subscribed before the drag starts, so the drop cannot be missed.
 		Messenger.AddListener("TileDroppedEvent", OpenParameterTutorial);
 		
-		GameObject p1 = CSFacade.Global.codeLibrary.transform.Find("Scroll View/Grid/Tile_Walk").gameObject;
-		GameObject p2 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
+		GameObject startTarget = CSFacade.Global.codeLibrary.transform.Find("Scroll View/Grid/Tile_Walk").gameObject;
+		GameObject endTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
 		
-		Vector3 p2Offset = new Vector3(0.05f, -0.05f, 0f);
+		Vector3 startOffset = new Vector3(0.05f, -0.05f, 0f);
 		
-		CSDragTutorial.Drag(p1, p2Offset, p2, Vector3.zero, "TileDroppedEvent");
+		CSDragTutorial.Drag(startTarget, startOffset, endTarget, Vector3.zero, "TileDroppedEvent");
 	}
 	
 	private void OpenParameterTutorial()
 	{
 		Messenger.RemoveListener("TileDroppedEvent", OpenParameterTutorial);
 		
-		GameObject p1 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
-		CSDragTutorial.TapUI(p1, new Vector3(0f, -0.1f, 0f), "ParameterSelectorOpen");
+		GameObject tapTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
+		CSDragTutorial.TapUI(tapTarget, new Vector3(0f, -0.1f, 0f), "ParameterSelectorOpen");
 		
 		// The wait gives the picker tap time to open before the parameter is clicked.
 		StartCoroutine(WaitThenOpen());
@@ -97,8 +97,8 @@ public class Level6Scene : Chapter1Base
 	
 	private void ChangeDirectionTutorial()
 	{
-		GameObject p1 = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
+		GameObject tapTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
 		// This is the final step; no listener is added for ParameterSelected.
-		CSDragTutorial.TapUI(p1, new Vector3(-0.12f, -0.15f, 0f), "ParameterSelected");
+		CSDragTutorial.TapUI(tapTarget, new Vector3(-0.12f, -0.15f, 0f), "ParameterSelected");
 	}
 }
