@@ -43,9 +43,9 @@ public class CSBomb : MonoBehaviour {
             // Distance is measured to the object's pivot and not to the collider surface, so an
             // intensity can come out negative for a large object.
             float distance = Vector3.Distance(this.gameObject.transform.position, hit.gameObject.transform.position);
-            Rigidbody r = hit.GetComponent<Rigidbody>();
-            if (r != null) {
-                r.AddExplosionForce(mExplosionForce, explosionPos, mExplosionRadius, 1.0f, ForceMode.VelocityChange);
+            Rigidbody body = hit.GetComponent<Rigidbody>();
+            if (body != null) {
+                body.AddExplosionForce(mExplosionForce, explosionPos, mExplosionRadius, 1.0f, ForceMode.VelocityChange);
             }
 
             // Scales from 1 at the centre to 0 at the radius. At distance 2 with radius 5 it is

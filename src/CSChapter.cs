@@ -24,12 +24,12 @@ public class CSChapter : MonoBehaviour {
 		float progress = 0.0f;
 
 		var levels = Levels;
-		foreach (var l in levels) {
-			var missionId = l.missionId;
+		foreach (var level in levels) {
+			var missionId = level.missionId;
 			var levelName = CSMissionController.GetSceneName(missionId);
 			// Level status is refreshed every frame while downloading, so buttons unlock as scenes
 			// arrive.
-			l.ConfigureLevelStatus();
+			level.ConfigureLevelStatus();
 			progress += Application.GetStreamProgressForLevel(levelName);
 		}
 

@@ -75,8 +75,8 @@ public class CSKitchenIntroDialogUI : MonoBehaviour
         int foodCount = foodsToFadein.Count;
         for (int i = 0; i < foodCount; i++)
         {
-            CSKitchenDialogFoodIcon foodSprite = foodsToFadein[i];
-            foodSprite.DoFadeAndPunchScale();
+            CSKitchenDialogFoodIcon foodIcon = foodsToFadein[i];
+            foodIcon.DoFadeAndPunchScale();
             yield return new WaitForSeconds(1.5f);
         }
         playButton.transform.DOScale(new Vector3(1.1f, 1.1f, 1.1f), .5f).SetLoops(-1, LoopType.Yoyo);
@@ -88,10 +88,10 @@ public class CSKitchenIntroDialogUI : MonoBehaviour
 	/// </summary>
 	private void HideCustomerImages()
 	{
-		for (int l = 0; l < customers.Length; l++)
+		for (int i = 0; i < customers.Length; i++)
 		{
-			customers[l].SetHidden(false);
-			customers [l].gameObject.SetActive (false);
+			customers[i].SetHidden(false);
+			customers [i].gameObject.SetActive (false);
 		}
 	}
 

@@ -72,9 +72,9 @@ public class CSLevelButton : MonoBehaviour
 	public void ConfigureLevelStatus()
 	{
 		// A locked mission returns early, so it never reaches the scene check and never bounces.
-		var nis = isMissionLocked();
+		var isLocked = isMissionLocked();
 		
-		if (nis)
+		if (isLocked)
 		{
 			Star.spriteName = "Lock";
 			Star.alpha = 0.5f;

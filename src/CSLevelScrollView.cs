@@ -111,14 +111,14 @@ public class CSLevelScrollView : MonoBehaviour
 			if (null == lastChapter)
 			{
 				// This code looks through all the levels in a chapter object
-				CSLevelButton lb = System.Array.Find(chapter.Levels, (levelBtn) => {
+				CSLevelButton levelButton = System.Array.Find(chapter.Levels, (levelBtn) => {
 					// Compare the level button mission id with the current configured mission
 					return (levelBtn.missionId == CSMissionController.lastLoadedMission);
 				});
 
-				if (null != lb)
+				if (null != levelButton)
 				{
-					lastChapter = lb.Chapter;
+					lastChapter = levelButton.Chapter;
 				}
 			}
 		}

@@ -14,13 +14,13 @@ public class CSPetStar : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		int random = 0;
+		int petIndex = 0;
 		// The last character of the scene name picks the pet. When it is not a digit, TryParse
 		// leaves 0; for example a name ending in 7 with 3 prefabs gives 7 % 3 = 1.
 		char last = Application.loadedLevelName[Application.loadedLevelName.Length-1];
-		int.TryParse(last.ToString(), out random);
-		random = random % DogPrefabs.Length;
-		var pet = Instantiate(DogPrefabs[random]) as GameObject;
+		int.TryParse(last.ToString(), out petIndex);
+		petIndex = petIndex % DogPrefabs.Length;
+		var pet = Instantiate(DogPrefabs[petIndex]) as GameObject;
 		pet.transform.parent = transform;
 		pet.transform.localPosition = Vector3.zero;
 		var shinyItemGO = Instantiate(shinyItem2DPrefab) as GameObject;

@@ -21,16 +21,16 @@ public class CSStar : MonoBehaviour
         // Pick an alt prefab.
         if (AltPrefabs.Length > 0)
         {
-            int numStars = 0;
-            // Uses the last character of the scene name as a digit; a non-digit leaves numStars at
+            int prefabIndex = 0;
+            // Uses the last character of the scene name as a digit; a non-digit leaves prefabIndex at
             // 0, the first prefab.
             char levelNameOneChar = Application.loadedLevelName[Application.loadedLevelName.Length - 1];
-            int.TryParse(levelNameOneChar.ToString(), out numStars);
+            int.TryParse(levelNameOneChar.ToString(), out prefabIndex);
 
             // Wraps the digit into range, e.g. scene "Level7" with 3 prefabs picks index 1.
-            numStars %= AltPrefabs.Length;
+            prefabIndex %= AltPrefabs.Length;
 
-            GameObject newStarPrefab = (GameObject)Instantiate(AltPrefabs[numStars]);
+            GameObject newStarPrefab = (GameObject)Instantiate(AltPrefabs[prefabIndex]);
             newStarPrefab.transform.parent = transform;
             // The new visual takes over the old child's local pose so placement in the scene is
             // kept.

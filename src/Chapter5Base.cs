@@ -108,11 +108,11 @@ public class Chapter5Base : MissionSceneController
         // The under-par bonus needs at least half correct, so the top score is three stars.
         if (percentCorrect >= 50)
         {
-            MissionFacade mf = (MissionFacade)CSFacade.Global;
-            if (mf != null)
+            MissionFacade missionFacade = (MissionFacade)CSFacade.Global;
+            if (missionFacade != null)
             {
-                CSMissionController mc = mf.missionController;
-                if (mc != null && mc.IsMissionCompletedUnderPar())
+                CSMissionController missionController = missionFacade.missionController;
+                if (missionController != null && missionController.IsMissionCompletedUnderPar())
                 {
                     numStars += 1;
                 }
@@ -498,8 +498,8 @@ public class Chapter5Base : MissionSceneController
         }
 
         customer.GetComponent<Rigidbody>().velocity = Vector3.zero;
-        var chefPos = customer.transform.position;
-        customer.transform.position = new Vector3(destinationXPos, chefPos.y, chefPos.z);
+        var customerPos = customer.transform.position;
+        customer.transform.position = new Vector3(destinationXPos, customerPos.y, customerPos.z);
         RemoveCustomer(customer);
     }
 

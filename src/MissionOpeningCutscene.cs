@@ -49,7 +49,7 @@ public class MissionOpeningCutscene : MonoBehaviour
 		var distance = Vector3.Distance(mStartPos, mEndPos);
 		// Duration follows from a fixed speed. For example, points 20 units apart at 4 units per
 		// second give a 5 second fly-over. If the two points coincide, the time is 0.
-		var t = distance / speed;
+		var duration = distance / speed;
 		
 		
 		// Move parent camera to start
@@ -59,10 +59,10 @@ public class MissionOpeningCutscene : MonoBehaviour
 		yield return new WaitForSeconds(1);
 				
 		// Tween to end position over specified time...
-		iTween.MoveTo(camParent.gameObject, iTween.Hash("time", t, "easeType", "easeInOutQuad", "position", mEndPos));
+		iTween.MoveTo(camParent.gameObject, iTween.Hash("time", duration, "easeType", "easeInOutQuad", "position", mEndPos));
 		
 		// Wait for the tween to end, then hand the camera back
-		yield return new WaitForSeconds(t);
+		yield return new WaitForSeconds(duration);
 		
 		// The camera goes back to Free only after the full tween time has passed.
 		Camera.main.gameObject.GetComponent<CameraFSM>().state = CameraState.Free;

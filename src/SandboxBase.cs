@@ -74,8 +74,8 @@ public class SandboxBase : CSSceneController {
 	}
 
 	public override void Exit() {
-		int num = CSFacade.Global.processor.scene.FooCount(CSFooType.Any);
-		CSAnalytics.SandboxEnded(Application.loadedLevelName, num);
+		int fooCount = CSFacade.Global.processor.scene.FooCount(CSFooType.Any);
+		CSAnalytics.SandboxEnded(Application.loadedLevelName, fooCount);
 		base.Exit();
 	}
 }
