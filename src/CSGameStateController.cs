@@ -175,8 +175,7 @@ public class CSGameStateController : MonoBehaviour
     float secondsElapsed = Time.time - mLevelStartTime;
     // Average FPS since the scene started, e.g. 300 frames over 5 s gives 60; zero elapsed time
     // returns 0 instead of dividing by zero.
-    int fps = secondsElapsed <= 0 ? 0 : Mathf.RoundToInt(mFrameCount / secondsElapsed);
-    return fps;
+    return secondsElapsed <= 0 ? 0 : Mathf.RoundToInt(mFrameCount / secondsElapsed);
   }
 	
 	void Update()
@@ -298,8 +297,7 @@ public class CSGameStateController : MonoBehaviour
   {
     for (int i = 0; i < chapter; i++)
     {
-      int inventoryChapter = i;
-      foreach (CSMissionId missionId in CSMissionController.Chapters[inventoryChapter])
+      foreach (CSMissionId missionId in CSMissionController.Chapters[i])
       {
         CSFacade.inventoryController.SetMissionCompleted(missionId, 3);
         CSFacade.inventoryController.GiveRewards(missionId);
@@ -312,8 +310,8 @@ public class CSGameStateController : MonoBehaviour
   /// </summary>
   public void UnlockChapterAndSync(int chapter)
   {
-    List<CSMissionId> missionArray = CSMissionController.Chapters[chapter - 1];
-    foreach (CSMissionId missionId in missionArray)
+    List<CSMissionId> missionIds = CSMissionController.Chapters[chapter - 1];
+    foreach (CSMissionId missionId in missionIds)
     {
       CSFacade.inventoryController.SetMissionCompleted(missionId, 0);
     }

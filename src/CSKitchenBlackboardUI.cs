@@ -38,10 +38,8 @@ public class CSKitchenBlackboardUI : MonoBehaviour
 		Vector3[] positions = iconPositions[uniqueCount];
 
 
-		foreach (string currOrder in uniqueOrders)
+		foreach (string order in uniqueOrders)
 		{
-			string order = currOrder;
-
 			if (foodIndex < foods.Length)
 			{
 				// get food

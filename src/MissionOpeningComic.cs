@@ -55,7 +55,7 @@ public class MissionOpeningComic : MonoBehaviour
 		yield return new WaitForSeconds(PreTime);
 
 		// Total run time is PreTime + SlideTime + PostTime, which is 13 s with the defaults.
-		Tweener tweener = mUITexture.transform.DOLocalMoveX(-1536, SlideTime).SetEase(Ease.InOutSine);
+		mUITexture.transform.DOLocalMoveX(-1536, SlideTime).SetEase(Ease.InOutSine);
 
 		yield return new WaitForSeconds(SlideTime);
 
