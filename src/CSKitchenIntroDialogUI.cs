@@ -105,7 +105,6 @@ public class CSKitchenIntroDialogUI : MonoBehaviour
 		int totalFoodsToDisplay = foodOrders.Count;
 		for (int i = 0; i < totalFoodsToDisplay; i++)
 		{
-			CSRecipeType.FoodNames food = foodOrders[i];
 			if (i < customers.Length)
 			{
 				CSKitchenCustomerSilhouette customer = customers[i];

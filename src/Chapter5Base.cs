@@ -149,9 +149,6 @@ public class Chapter5Base : MissionSceneController
 
     private void PlayCutscene()
     {
-        Chapter5Base kitchenMission = CSFacade.Global.processor.scene as Chapter5Base;
-        GameObject customer = kitchenMission.GetLastCustomer();
-        Vector3 camStart = Camera.main.transform.position;
         cutscene.StartCameraSequence(CameraSequenceCallback);
     }
 
@@ -788,8 +785,7 @@ public class Chapter5Base : MissionSceneController
         Messenger.RemoveListener("PanelScrolledEvent" + CSEventType.Tap, HearEventTutorial);
         string hearEvent = "PanelScrolledEvent" + CSEventType.ShoutEvent;
 
-        Callback callback = DragCookTutorial;
-        Messenger.AddListener(hearEvent, callback);
+        Messenger.AddListener(hearEvent, DragCookTutorial);
 
         GameObject startTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
         GameObject endTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
