@@ -14,11 +14,11 @@ public class CSFooUITemplateGrid : MonoBehaviour
     void FooUITemplateAssignment()
     {
         var itemsInGrid = gameObject.GetComponentsInChildren<CSFooTemplateUI>();
-        var items = itemsInGrid.Length;
+        var itemCount = itemsInGrid.Length;
         var index = 0;
         foreach( var fooType in CSFacade.inventoryController.GetFooTypes )
         {
-            if( index >= items ) break;
+            if( index >= itemCount ) break;
             itemsInGrid[index].fooType = fooType;
             index++;
         }
