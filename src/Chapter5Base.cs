@@ -108,11 +108,11 @@ public class Chapter5Base : MissionSceneController
         // The under-par bonus needs at least half correct, so the top score is three stars.
         if (percentCorrect >= 50)
         {
-            MissionFacade mf = (MissionFacade)CSFacade.Global;
-            if (mf != null)
+            MissionFacade missionFacade = (MissionFacade)CSFacade.Global;
+            if (missionFacade != null)
             {
-                CSMissionController mc = mf.missionController;
-                if (mc != null && mc.IsMissionCompletedUnderPar())
+                CSMissionController missionController = missionFacade.missionController;
+                if (missionController != null && missionController.IsMissionCompletedUnderPar())
                 {
                     numStars += 1;
                 }
@@ -149,9 +149,6 @@ public class Chapter5Base : MissionSceneController
 
     private void PlayCutscene()
     {
-        Chapter5Base kitchenMission = CSFacade.Global.processor.scene as Chapter5Base;
-        GameObject customer = kitchenMission.GetLastCustomer();
-        Vector3 camStart = Camera.main.transform.position;
         cutscene.StartCameraSequence(CameraSequenceCallback);
     }
 
@@ -498,8 +495,8 @@ public class Chapter5Base : MissionSceneController
         }
 
         customer.GetComponent<Rigidbody>().velocity = Vector3.zero;
-        var chefPos = customer.transform.position;
-        customer.transform.position = new Vector3(destinationXPos, chefPos.y, chefPos.z);
+        var customerPos = customer.transform.position;
+        customer.transform.position = new Vector3(destinationXPos, customerPos.y, customerPos.z);
         RemoveCustomer(customer);
     }
 
@@ -788,8 +785,7 @@ public class Chapter5Base : MissionSceneController
         Messenger.RemoveListener("PanelScrolledEvent" + CSEventType.Tap, HearEventTutorial);
         string hearEvent = "PanelScrolledEvent" + CSEventType.ShoutEvent;
 
-        Callback callback = DragCookTutorial;
-        Messenger.AddListener(hearEvent, callback);
+        Messenger.AddListener(hearEvent, DragCookTutorial);
 
         GameObject startTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
         GameObject endTarget = CSFacade.Global.codeEditor.transform.Find("TutorialTarget").gameObject;
