@@ -20,26 +20,26 @@ public class CSConditionalController : CSSequenceController
 
     private bool TestCondition()
     {
-        CSConditionalModel cmdModel = mModel as CSConditionalModel;
+        CSConditionalModel conditionalModel = mModel as CSConditionalModel;
         // Every category except Eat reads context.target; Eat checks the context sender instead.
-        if (cmdModel.categoryType != CSConditionalCategoryType.ConditionalEat &&
+        if (conditionalModel.categoryType != CSConditionalCategoryType.ConditionalEat &&
             eventLinkController.context.target == null)
         {
             return false;
         }
-        switch(cmdModel.categoryType)
+        switch(conditionalModel.categoryType)
         {
             case CSConditionalCategoryType.ConditionalScriptable:
                 CSScriptableType targetScriptableType = eventLinkController.context.target.scriptableType;
                 // parameterIndex must be within the choice list, or the indexing throws.
-                bool hasTargetType = targetScriptableType == CSParameterChoices.ConditionalScriptableChoices[cmdModel.parameterIndex].Key;
+                bool hasTargetType = targetScriptableType == CSParameterChoices.ConditionalScriptableChoices[conditionalModel.parameterIndex].Key;
                 if (hasTargetType)
                 {
                     return true;
                 }
 
                 // handle "Foo" option
-                if (CSParameterChoices.ConditionalScriptableChoices[cmdModel.parameterIndex].Key == CSScriptableType.AnyFoo)
+                if (CSParameterChoices.ConditionalScriptableChoices[conditionalModel.parameterIndex].Key == CSScriptableType.AnyFoo)
                 {
                     // The cast accepts any value whose number matches a defined CSFooType member.
                     bool isFoo = System.Enum.IsDefined(typeof(CSFooType), (CSFooType)targetScriptableType);
@@ -51,7 +51,7 @@ public class CSConditionalController : CSSequenceController
             case CSConditionalCategoryType.ConditionalBumpDirection:
                 Vector3 direction = eventLinkController.context.direction;
 
-                Vector3 queryDirection = CSParameterChoices.ConditionalBumpDirectionChoices[cmdModel.parameterIndex].Key;
+                Vector3 queryDirection = CSParameterChoices.ConditionalBumpDirectionChoices[conditionalModel.parameterIndex].Key;
                 float x = direction.x;
                 float y = direction.y;
                 
@@ -80,7 +80,7 @@ public class CSConditionalController : CSSequenceController
                 }
 
             case CSConditionalCategoryType.ConditionalEat:
-                string parameter = CSParameterChoices.ConditionalEatChoices[cmdModel.parameterIndex].Key.ToString();
+                string parameter = CSParameterChoices.ConditionalEatChoices[conditionalModel.parameterIndex].Key.ToString();
 
                 // Only Chapter5 scenes can satisfy Eat. It is true only when the sender is the
                 // first customer and the order matches the chosen food.

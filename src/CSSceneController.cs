@@ -444,13 +444,13 @@ public class CSSceneController : BaseBehavior {
         CSFacade.Global.processor.codeRepo = model.codeRepo != null ? model.codeRepo : new CSCodeRepo();
  
         foreach (CSScriptableModelData data in model.scriptables) {
-            var SCRIPT_PREFAB_PATH = CSScriptableTypeUtility.GetResourcePath(data.scriptableType);
-            if(SCRIPT_PREFAB_PATH.Length == 0) {
+            var prefabPath = CSScriptableTypeUtility.GetResourcePath(data.scriptableType);
+            if(prefabPath.Length == 0) {
                 continue;                
             }
-            GameObject prefab = Instantiate(Resources.Load(SCRIPT_PREFAB_PATH, typeof(GameObject))) as GameObject;
-            prefab.transform.parent = this.transform;
-            CSScriptableController controller = prefab.GetComponent<CSScriptableController>();
+            GameObject scriptable = Instantiate(Resources.Load(prefabPath, typeof(GameObject))) as GameObject;
+            scriptable.transform.parent = this.transform;
+            CSScriptableController controller = scriptable.GetComponent<CSScriptableController>();
             controller.ApplyData(data);
         }
     }

@@ -109,11 +109,9 @@ public class CSScriptableController : MonoBehaviour {
 	{
 		// Shifts bind tighter than bitwise OR, so this ORs three single-layer bits into one mask
 		// for the ground check.
-		int playerMask = 1 << LayerMask.NameToLayer("Default")
+		mGroundCheckLayerMask = 1 << LayerMask.NameToLayer("Default")
                     |    1 << LayerMask.NameToLayer("Foo")
                     |    1 << LayerMask.NameToLayer("PropCollide"); // For foos on platforms
-
-        mGroundCheckLayerMask = playerMask;
 
         mEventControllers = new Dictionary<CSEventLinkModel, CSSequenceController>();
         mEventLinkControllers = new Dictionary<CSEventLinkModel, CSEventLinkController>();
